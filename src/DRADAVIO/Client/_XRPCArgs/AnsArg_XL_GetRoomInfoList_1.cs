@@ -1,0 +1,330 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Net;
+using UnityEngine;
+using XDR;
+using XDR.Translator;
+using XRPC;
+
+namespace DRADAVIO.Client._XRPCArgs
+{
+    /// <summary>
+    /// Server reply carrying one page of a room list as parallel per-field lists; entry i of each
+    /// list describes the same room, though the wire format never checks that the lists have equal
+    /// lengths.
+    /// </summary>
+    internal sealed class AnsArg_XL_GetRoomInfoList_1 : IMessage
+    {
+        public const int nMsgID = 254674058;
+        private bool bSubMessageFlag;
+        public int errCode;
+        public uint roomViewId;
+        public uint fromIndex;
+        public List<uint> roomIdList = new List<uint>();
+        public List<uint> roomNoList = new List<uint>();
+        public List<string> titleList = new List<string>();
+        public List<bool> hasPasswordList = new List<bool>();
+        public List<uint> curUsersList = new List<uint>();
+        public List<uint> curMalesList = new List<uint>();
+        public List<uint> curFemalesList = new List<uint>();
+        public List<uint> maxUsersList = new List<uint>();
+        public List<uint> roomStateList = new List<uint>();
+        public List<uint> gameStateList = new List<uint>();
+        public List<int> creationTimeList = new List<int>();
+        public List<byte> contentData = new List<byte>();
+
+        public AnsArg_XL_GetRoomInfoList_1()
+        {
+            // Messages start as sub-messages, so by default no message ID is written or expected;
+            // call SetSubMessageFlag(false) to frame it as a top-level message.
+            bSubMessageFlag = true;
+        }
+
+        public int GetID()
+        {
+            return nMsgID;
+        }
+
+        public override string GetName()
+        {
+            return "AnsArg_XL_GetRoomInfoList_1";
+        }
+
+        /// <summary>
+        /// Must stay in step with Save field for field, or a buffer sized from this will not match
+        /// the bytes written.
+        /// </summary>
+        public override int GetLength()
+        {
+            int nMsgLen = 0;
+            // The ID prefix counts only when the message is sent on its own, matching the same
+            // test in Save and Load.
+            if (!bSubMessageFlag)
+                nMsgLen += Serializer.GetIntLength(nMsgID);
+            nMsgLen += Serializer.GetIntLength(errCode);
+            nMsgLen += Serializer.GetUIntLength(roomViewId);
+            nMsgLen += Serializer.GetUIntLength(fromIndex);
+            // Each list is preceded by a 4-byte element count written as a raw Int32, which is why
+            // a literal 4 is added rather than a Serializer length.
+            nMsgLen += 4;
+            foreach (uint item in roomIdList)
+            {
+                nMsgLen += Serializer.GetUIntLength(item);
+            }
+            nMsgLen += 4;
+            foreach (uint item in roomNoList)
+            {
+                nMsgLen += Serializer.GetUIntLength(item);
+            }
+            nMsgLen += 4;
+            foreach (string item in titleList)
+            {
+                // Strings are sized as UTF-8, so a title's length depends on its content, not its
+                // character count.
+                nMsgLen += Serializer.GetStringLength(item, "utf-8");
+            }
+            nMsgLen += 4;
+            foreach (bool item in hasPasswordList)
+            {
+                nMsgLen += Serializer.GetBooleanLength(item);
+            }
+            nMsgLen += 4;
+            foreach (uint item in curUsersList)
+            {
+                nMsgLen += Serializer.GetUIntLength(item);
+            }
+            nMsgLen += 4;
+            foreach (uint item in curMalesList)
+            {
+                nMsgLen += Serializer.GetUIntLength(item);
+            }
+            nMsgLen += 4;
+            foreach (uint item in curFemalesList)
+            {
+                nMsgLen += Serializer.GetUIntLength(item);
+            }
+            nMsgLen += 4;
+            foreach (uint item in maxUsersList)
+            {
+                nMsgLen += Serializer.GetUIntLength(item);
+            }
+            nMsgLen += 4;
+            foreach (uint item in roomStateList)
+            {
+                nMsgLen += Serializer.GetUIntLength(item);
+            }
+            nMsgLen += 4;
+            foreach (uint item in gameStateList)
+            {
+                nMsgLen += Serializer.GetUIntLength(item);
+            }
+            nMsgLen += 4;
+            foreach (int item in creationTimeList)
+            {
+                nMsgLen += Serializer.GetIntLength(item);
+            }
+            nMsgLen += 4;
+            foreach (byte item in contentData)
+            {
+                nMsgLen += Serializer.GetByteLength(item);
+            }
+            return nMsgLen;
+        }
+
+        /// <summary>
+        /// Field order here is the wire layout; Load reads in exactly this order and any reordering
+        /// breaks both sides at once.
+        /// </summary>
+        public override void Save(BinaryWriter stream)
+        {
+            if (!bSubMessageFlag)
+                stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
+            Serializer.SaveInt(stream, errCode);
+            Serializer.SaveUInt(stream, roomViewId);
+            Serializer.SaveUInt(stream, fromIndex);
+            // Counts are written through HostToNetworkOrder so they are big-endian like the values
+            // from Serializer.
+            stream.Write(IPAddress.HostToNetworkOrder(roomIdList.Count));
+            foreach (uint item in roomIdList)
+            {
+                Serializer.SaveUInt(stream, item);
+            }
+            stream.Write(IPAddress.HostToNetworkOrder(roomNoList.Count));
+            foreach (uint item in roomNoList)
+            {
+                Serializer.SaveUInt(stream, item);
+            }
+            stream.Write(IPAddress.HostToNetworkOrder(titleList.Count));
+            foreach (string item in titleList)
+            {
+                Serializer.SaveString(stream, item, "utf-8");
+            }
+            stream.Write(IPAddress.HostToNetworkOrder(hasPasswordList.Count));
+            foreach (bool item in hasPasswordList)
+            {
+                Serializer.SaveBoolean(stream, item);
+            }
+            stream.Write(IPAddress.HostToNetworkOrder(curUsersList.Count));
+            foreach (uint item in curUsersList)
+            {
+                Serializer.SaveUInt(stream, item);
+            }
+            stream.Write(IPAddress.HostToNetworkOrder(curMalesList.Count));
+            foreach (uint item in curMalesList)
+            {
+                Serializer.SaveUInt(stream, item);
+            }
+            stream.Write(IPAddress.HostToNetworkOrder(curFemalesList.Count));
+            foreach (uint item in curFemalesList)
+            {
+                Serializer.SaveUInt(stream, item);
+            }
+            stream.Write(IPAddress.HostToNetworkOrder(maxUsersList.Count));
+            foreach (uint item in maxUsersList)
+            {
+                Serializer.SaveUInt(stream, item);
+            }
+            stream.Write(IPAddress.HostToNetworkOrder(roomStateList.Count));
+            foreach (uint item in roomStateList)
+            {
+                Serializer.SaveUInt(stream, item);
+            }
+            stream.Write(IPAddress.HostToNetworkOrder(gameStateList.Count));
+            foreach (uint item in gameStateList)
+            {
+                Serializer.SaveUInt(stream, item);
+            }
+            stream.Write(IPAddress.HostToNetworkOrder(creationTimeList.Count));
+            foreach (int item in creationTimeList)
+            {
+                Serializer.SaveInt(stream, item);
+            }
+            stream.Write(IPAddress.HostToNetworkOrder(contentData.Count));
+            foreach (byte item in contentData)
+            {
+                Serializer.SaveByte(stream, item);
+            }
+        }
+
+        /// <summary>
+        /// Every list is cleared before filling, so reusing an instance replaces rather than
+        /// appends the previous page.
+        /// </summary>
+        public override void Load(BinaryReader stream)
+        {
+            if (!bSubMessageFlag)
+            {
+                int nMsgID = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+                // A top-level message whose leading ID differs is rejected here before any field
+                // is read.
+                if (nMsgID != AnsArg_XL_GetRoomInfoList_1.nMsgID)
+                    throw new XDRException("AnsArg_XL_GetRoomInfoList_1.Load() - Invalid message identifier");
+            }
+            errCode = Serializer.LoadInt(stream);
+            roomViewId = Serializer.LoadUInt(stream);
+            fromIndex = Serializer.LoadUInt(stream);
+            roomIdList.Clear();
+            // A zero or negative count leaves the list empty because the loop never runs; a count
+            // larger than the data remaining fails inside the read.
+            int dim0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i1 = 0; i1 < dim0; i1++)
+            {
+                uint temp1 = Serializer.LoadUInt(stream);
+                roomIdList.Add(temp1);
+            }
+            roomNoList.Clear();
+            int dim01 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i1 = 0; i1 < dim01; i1++)
+            {
+                uint temp1 = Serializer.LoadUInt(stream);
+                roomNoList.Add(temp1);
+            }
+            titleList.Clear();
+            int dim02 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i1 = 0; i1 < dim02; i1++)
+            {
+                // Titles are made non-null on load, so callers can use them without null checks.
+                string temp1 = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
+                titleList.Add(temp1);
+            }
+            hasPasswordList.Clear();
+            int dim03 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i1 = 0; i1 < dim03; i1++)
+            {
+                bool temp1 = Serializer.LoadBoolean(stream);
+                hasPasswordList.Add(temp1);
+            }
+            curUsersList.Clear();
+            int dim04 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i1 = 0; i1 < dim04; i1++)
+            {
+                uint temp1 = Serializer.LoadUInt(stream);
+                curUsersList.Add(temp1);
+            }
+            curMalesList.Clear();
+            int dim05 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i1 = 0; i1 < dim05; i1++)
+            {
+                uint temp1 = Serializer.LoadUInt(stream);
+                curMalesList.Add(temp1);
+            }
+            curFemalesList.Clear();
+            int dim06 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i1 = 0; i1 < dim06; i1++)
+            {
+                uint temp1 = Serializer.LoadUInt(stream);
+                curFemalesList.Add(temp1);
+            }
+            maxUsersList.Clear();
+            int dim07 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i1 = 0; i1 < dim07; i1++)
+            {
+                uint temp1 = Serializer.LoadUInt(stream);
+                maxUsersList.Add(temp1);
+            }
+            roomStateList.Clear();
+            int dim08 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i1 = 0; i1 < dim08; i1++)
+            {
+                uint temp1 = Serializer.LoadUInt(stream);
+                roomStateList.Add(temp1);
+            }
+            gameStateList.Clear();
+            int dim09 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i1 = 0; i1 < dim09; i1++)
+            {
+                uint temp1 = Serializer.LoadUInt(stream);
+                gameStateList.Add(temp1);
+            }
+            creationTimeList.Clear();
+            int dim010 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i1 = 0; i1 < dim010; i1++)
+            {
+                int temp1 = Serializer.LoadInt(stream);
+                creationTimeList.Add(temp1);
+            }
+            contentData.Clear();
+            int dim011 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i1 = 0; i1 < dim011; i1++)
+            {
+                byte temp1 = Serializer.LoadByte(stream);
+                contentData.Add(temp1);
+            }
+        }
+
+        /// <summary>
+        /// Changing this flag after sizing a message changes its length by the 4-byte ID, so set it
+        /// before calling GetLength or Save.
+        /// </summary>
+        public void SetSubMessageFlag(bool bSubMessageFlag)
+        {
+            this.bSubMessageFlag = bSubMessageFlag;
+        }
+
+        public bool GetSubMessageFlag()
+        {
+            return bSubMessageFlag;
+        }
+    }
+}

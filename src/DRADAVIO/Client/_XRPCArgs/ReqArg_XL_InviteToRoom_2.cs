@@ -1,0 +1,131 @@
+using System.IO;
+using System.Net;
+using System.Collections.Generic;
+using XRPC;
+using XDR;
+using XDR.Translator;
+
+namespace DRADAVIO.Client._XRPCArgs
+{
+    /// <summary>
+    /// <para>
+    /// ReqArg_XL_InviteToRoom_2
+    /// </para>
+    /// </summary>
+    internal sealed class ReqArg_XL_InviteToRoom_2 : IMessage
+    {
+        /// <summary>
+        /// Shares its identifier with ReqArg_XL_InviteToRoom_1, but the layout adds routing and
+        /// lobbyId, so the two ends must agree on which version is in use.
+        /// </summary>
+        public const int nMsgID = 257540698;
+
+        private bool bSubMessageFlag;
+
+        public System.UInt64 usn;
+        public System.UInt32 roomNo;
+        public System.Boolean routing;
+        public System.UInt32 lobbyId;
+        public List<System.Byte> contentData = new List<System.Byte>();
+
+        /**
+         * @brief Argument struct ReqArg_XL_InviteToRoom_2의 기본 생성자
+         * @remarks 해당 Argument가 다른 메시지의 필드로 쓰일 경우, 
+         *          부모 메시지의 바이너리 identifier 저장을 생략합니다.
+         */
+        public ReqArg_XL_InviteToRoom_2()
+        {
+            bSubMessageFlag = true;
+        }
+
+        /**
+         * @return 메시지 식별자
+         */
+        public int GetID()
+        {
+            return nMsgID;
+        }
+
+        public override string GetName()
+        {
+            return "ReqArg_XL_InviteToRoom_2";
+        }
+
+        /// <summary>
+        /// Must add the boolean and lobbyId sizes in the same place where Save writes them.
+        /// </summary>
+        public override int GetLength()
+        {
+            int nByteCount = 0;
+
+            if (bSubMessageFlag == false)
+                nByteCount += Serializer.GetIntLength(nMsgID);
+            nByteCount += Serializer.GetULongLength(usn);
+            nByteCount += Serializer.GetUIntLength(roomNo);
+            nByteCount += Serializer.GetBooleanLength(routing);
+            nByteCount += Serializer.GetUIntLength(lobbyId);
+            nByteCount += 4; // contentData Count의 byte수
+            foreach (var contentData in contentData)
+            {
+                nByteCount += Serializer.GetByteLength(contentData);
+            }
+
+            return nByteCount;
+        }
+
+        /// <summary>
+        /// routing and lobbyId sit between roomNo and the content count; moving them shifts every
+        /// later byte.
+        /// </summary>
+        public override void Save(BinaryWriter stream)
+        {
+            if (bSubMessageFlag == false)
+                stream.Write((IPAddress.HostToNetworkOrder((System.Int32)nMsgID)));
+            Serializer.SaveULong(stream, usn);
+            Serializer.SaveUInt(stream, roomNo);
+            Serializer.SaveBoolean(stream, routing);
+            Serializer.SaveUInt(stream, lobbyId);
+            stream.Write((IPAddress.HostToNetworkOrder((System.Int32)contentData.Count)));
+            foreach (var contentData in contentData)
+                Serializer.SaveByte(stream, contentData);
+        }
+
+        public override void Load(BinaryReader stream)
+        {
+            if (bSubMessageFlag == false)
+            {
+                var messageID = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+                if(messageID != nMsgID)
+                {
+                    // The message text names the _1 class even though the check runs for this
+                    // class.
+                    throw new XDRException("ReqArg_XL_InviteToRoom_1.Load() - Invalid message identifier");
+                }
+            }
+            usn = Serializer.LoadULong(stream);
+            roomNo = Serializer.LoadUInt(stream);
+            routing = Serializer.LoadBoolean(stream);
+            lobbyId = Serializer.LoadUInt(stream);
+            contentData.Clear();
+            {
+                var contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+                for(int i = 0; i < contentDataCount; ++i)
+                {
+                    var contentData = Serializer.LoadByte(stream);
+                    this.contentData.Add(contentData);
+                }
+            }
+        }
+
+        // 기본 Flow로 메시지를 전송하지 않는 경우 (Xpn 성능 테스트, 등)
+        public void SetSubMessageFlag(bool bSubMessageFlag)
+        {
+            this.bSubMessageFlag = bSubMessageFlag;
+        }
+
+        public bool GetSubMessageFlag()
+        {
+            return bSubMessageFlag;
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using System.IO;
+using System.Net;
+using System.Collections.Generic;
+using XRPC;
+using XDR;
+using XDR.Translator;
+
+namespace DRADAVIO.Client._XRPCArgs
+{
+    /// <summary>
+    /// <para>
+    /// ReqArg_XL_RequestRoomServerToCreateRoom_1
+    /// </para>
+    /// </summary>
+    internal sealed class ReqArg_XL_RequestRoomServerToCreateRoom_1 : IMessage
+    {
+        /// <summary>
+        /// Identifier validated by Load when this message is not nested.
+        /// </summary>
+        public const int nMsgID = 151239706;
+
+        private bool bSubMessageFlag;
+
+        public List<System.Byte> contentData = new List<System.Byte>();
+
+        /**
+         * @brief Argument struct ReqArg_XL_RequestRoomServerToCreateRoom_1의 기본 생성자
+         * @remarks 해당 Argument가 다른 메시지의 필드로 쓰일 경우, 
+         *          부모 메시지의 바이너리 identifier 저장을 생략합니다.
+         */
+        public ReqArg_XL_RequestRoomServerToCreateRoom_1()
+        {
+            bSubMessageFlag = true;
+        }
+
+        /**
+         * @return 메시지 식별자
+         */
+        public int GetID()
+        {
+            return nMsgID;
+        }
+
+        public override string GetName()
+        {
+            return "ReqArg_XL_RequestRoomServerToCreateRoom_1";
+        }
+
+        /// <summary>
+        /// Always at least the 4-byte count, plus 4 when the identifier is included.
+        /// </summary>
+        public override int GetLength()
+        {
+            int nByteCount = 0;
+
+            if (bSubMessageFlag == false)
+                nByteCount += Serializer.GetIntLength(nMsgID);
+            nByteCount += 4; // contentData Count의 byte수
+            foreach (var contentData in contentData)
+            {
+                nByteCount += Serializer.GetByteLength(contentData);
+            }
+
+            return nByteCount;
+        }
+
+        /// <summary>
+        /// The count is written as a big-endian Int32 and then each content byte in order.
+        /// </summary>
+        public override void Save(BinaryWriter stream)
+        {
+            if (bSubMessageFlag == false)
+                stream.Write((IPAddress.HostToNetworkOrder((System.Int32)nMsgID)));
+            stream.Write((IPAddress.HostToNetworkOrder((System.Int32)contentData.Count)));
+            foreach (var contentData in contentData)
+                Serializer.SaveByte(stream, contentData);
+        }
+
+        public override void Load(BinaryReader stream)
+        {
+            if (bSubMessageFlag == false)
+            {
+                var messageID = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+                if(messageID != nMsgID)
+                {
+                    throw new XDRException("ReqArg_XL_RequestRoomServerToCreateRoom_1.Load() - Invalid message identifier");
+                }
+            }
+            // Old bytes are dropped before the new count is read.
+            contentData.Clear();
+            {
+                var contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+                for(int i = 0; i < contentDataCount; ++i)
+                {
+                    var contentData = Serializer.LoadByte(stream);
+                    this.contentData.Add(contentData);
+                }
+            }
+        }
+
+        // 기본 Flow로 메시지를 전송하지 않는 경우 (Xpn 성능 테스트, 등)
+        public void SetSubMessageFlag(bool bSubMessageFlag)
+        {
+            this.bSubMessageFlag = bSubMessageFlag;
+        }
+
+        public bool GetSubMessageFlag()
+        {
+            return bSubMessageFlag;
+        }
+    }
+}
