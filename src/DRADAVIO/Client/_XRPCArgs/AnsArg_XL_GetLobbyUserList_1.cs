@@ -12,7 +12,7 @@ namespace DRADAVIO.Client._XRPCArgs
     /// AnsArg_XL_GetLobbyUserList_1
     /// </para>
     /// </summary>
-    internal sealed class AnsArg_XL_GetLobbyUserList_1 : IMessage
+    internal sealed class AnsArg_XL_GetLobbyUserList_1 : XRPC.IMessage
     {
         /// <summary>
         /// Identifier written ahead of the fields only when this message is sent on its own; Load

@@ -14,7 +14,7 @@ namespace DRADAVIO.Client._XRPCArgs
     /// list describes the same room, though the wire format never checks that the lists have equal
     /// lengths.
     /// </summary>
-    internal sealed class AnsArg_XL_GetRoomInfoList_1 : IMessage
+    internal sealed class AnsArg_XL_GetRoomInfoList_1 : XRPC.IMessage
     {
         public const int nMsgID = 254674058;
         private bool bSubMessageFlag;

@@ -12,7 +12,7 @@ namespace DRADAVIO.Client._XRPCArgs
     /// AnsArg_XL_RequestRoomServerToCreateRoom_1
     /// </para>
     /// </summary>
-    internal sealed class AnsArg_XL_RequestRoomServerToCreateRoom_1 : IMessage
+    internal sealed class AnsArg_XL_RequestRoomServerToCreateRoom_1 : XRPC.IMessage
     {
         /// <summary>
         /// Answer identifier, checked on Load unless this is used as a sub-message.

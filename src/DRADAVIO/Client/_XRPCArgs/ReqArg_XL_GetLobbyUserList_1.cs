@@ -13,7 +13,7 @@ namespace DRADAVIO.Client._XRPCArgs
     /// Request for a page of lobby users starting at fromIndex, up to count entries, sorted by
     /// lobbyUserSortFlag and filtered by the three parallel filter lists.
     /// </summary>
-    internal sealed class ReqArg_XL_GetLobbyUserList_1 : IMessage
+    internal sealed class ReqArg_XL_GetLobbyUserList_1 : XRPC.IMessage
     {
         public const int nMsgID = 101535818;
         private bool bSubMessageFlag;

@@ -12,7 +12,7 @@ namespace DRADAVIO.Client._XRPCArgs
     /// ReqArg_XL_InviteToRoom_1
     /// </para>
     /// </summary>
-    internal sealed class ReqArg_XL_InviteToRoom_1 : IMessage
+    internal sealed class ReqArg_XL_InviteToRoom_1 : XRPC.IMessage
     {
         /// <summary>
         /// Same identifier as ReqArg_XL_InviteToRoom_2, so the identifier check alone cannot tell

@@ -12,7 +12,7 @@ namespace DRADAVIO.Client._XRPCArgs
     /// ReqArg_XL_InviteToRoom_2
     /// </para>
     /// </summary>
-    internal sealed class ReqArg_XL_InviteToRoom_2 : IMessage
+    internal sealed class ReqArg_XL_InviteToRoom_2 : XRPC.IMessage
     {
         /// <summary>
         /// Shares its identifier with ReqArg_XL_InviteToRoom_1, but the layout adds routing and

@@ -11,7 +11,7 @@ namespace DRADAVIO.Client._XRPCArgs
     /// ReqArg_XL_ReleaseLobbyUserList_1
     /// </para>
     /// </summary>
-    internal sealed class ReqArg_XL_ReleaseLobbyUserList_1 : IMessage
+    internal sealed class ReqArg_XL_ReleaseLobbyUserList_1 : XRPC.IMessage
     {
         /// <summary>
         /// Identifier checked by Load only when the sub-message flag is false.

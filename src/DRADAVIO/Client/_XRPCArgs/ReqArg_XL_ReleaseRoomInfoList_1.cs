@@ -10,7 +10,7 @@ namespace DRADAVIO.Client._XRPCArgs
     /// <summary>
     /// Request telling the server the client is done with the room list view named by roomViewId.
     /// </summary>
-    internal sealed class ReqArg_XL_ReleaseRoomInfoList_1 : IMessage
+    internal sealed class ReqArg_XL_ReleaseRoomInfoList_1 : XRPC.IMessage
     {
         public const int nMsgID = 2355674;
         private bool bSubMessageFlag;

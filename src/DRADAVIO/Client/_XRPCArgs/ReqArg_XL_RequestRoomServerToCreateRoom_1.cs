@@ -12,7 +12,7 @@ namespace DRADAVIO.Client._XRPCArgs
     /// ReqArg_XL_RequestRoomServerToCreateRoom_1
     /// </para>
     /// </summary>
-    internal sealed class ReqArg_XL_RequestRoomServerToCreateRoom_1 : IMessage
+    internal sealed class ReqArg_XL_RequestRoomServerToCreateRoom_1 : XRPC.IMessage
     {
         /// <summary>
         /// Identifier validated by Load when this message is not nested.

@@ -12,7 +12,7 @@ namespace DRADAVIO.Client._XRPCArgs
     /// ReqArg_XL_RequestRoomServerToJoinRoom_1
     /// </para>
     /// </summary>
-    internal sealed class ReqArg_XL_RequestRoomServerToJoinRoom_1 : IMessage
+    internal sealed class ReqArg_XL_RequestRoomServerToJoinRoom_1 : XRPC.IMessage
     {
         /// <summary>
         /// Identifier is checked on Load only when the flag is false.

@@ -12,7 +12,7 @@ namespace DRADAVIO.Client._XRPCArgs
     /// ReqArg_XL_SendToUser_1
     /// </para>
     /// </summary>
-    internal sealed class ReqArg_XL_SendToUser_1 : IMessage
+    internal sealed class ReqArg_XL_SendToUser_1 : XRPC.IMessage
     {
         /// <summary>
         /// Identifier checked on Load only outside sub-message mode.

@@ -12,7 +12,7 @@ namespace DRADAVIO.Client._XRPCArgs
     /// ReqArg_XL_Send_1
     /// </para>
     /// </summary>
-    internal sealed class ReqArg_XL_Send_1 : IMessage
+    internal sealed class ReqArg_XL_Send_1 : XRPC.IMessage
     {
         /// <summary>
         /// Identifier is sent only when the sub-message flag has been cleared.

@@ -8,7 +8,7 @@ using XRPC;
 
 namespace DRADAVIO.Client._XRPCArgs
 {
-	internal sealed class ReqArg_XR_SetRoomPassword_1 : IMessage
+	internal sealed class ReqArg_XR_SetRoomPassword_1 : XRPC.IMessage
 	{
 		//Members
 		public const int nMsgID = 209176058;
