@@ -87,7 +87,7 @@ namespace XPN
 			try {	
 				context.s_.EndConnect(result);
 				if (context.s_.Connected == false) {
-					connectResult.errorCode = (int)ConnectError.ConnectError_Failed;
+					connectResult.errorCode = (int)ConnectError.ConnectError_NotConnected;
 					connectResult.socketErrorCode = 0;
 					connectResult.errorMessage = string.Empty;
 					connectResult.stackTrace = string.Empty;
@@ -456,7 +456,7 @@ namespace XPN
 				{
 					singletonInstance_.dradavioClient_.recvQueueCollection_.Remove(receiveResultQueue_);
 					singletonInstance_.log_.DebugLog_XpnTcp("[TCPSocket.OnConnected] state(" + state_ + "), ReceivePendingFailed (" + e.Message + ") : " + strLocalEndPoint_ + "<->" + strRemoteEndPoint_);
-					connectErrorCode = (int)ConnectError.ConnectError_ReceiveFailed;
+					connectErrorCode = (int)ConnectError.ConnectError_ReceivePendingFailed;
 				}
 
 				if(onConnected_ != null)

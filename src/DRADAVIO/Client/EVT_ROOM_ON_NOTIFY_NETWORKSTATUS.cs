@@ -9,7 +9,7 @@ namespace DRADAVIO.Client
          
         public EVT_ROOM_ON_NOTIFY_NETWORKSTATUS()
         {
-            id = (int) JEVENTQID.EID_ROOM_ON_NOTIFY_NETWORKSTATUS;
+            id = (int) EvtID.EVTID_ROOM_ON_NOTIFY_NETWORKSTATUS;
         }
     }
 }

@@ -21,7 +21,7 @@ namespace DRADAVIO.Client
 			secure_ = secure;
 			// The event callback is registered at construction, so the RPC init event reaches
 			// OnEvent before any Connect.
-			peer_ = XPN.XPN.CreatePeer(XPN.SessionType.ServerClient, XPN.TransportType.XTCP, singletonInstance);
+			peer_ = XPN.XPN.CreatePeer(XPN.SessionType.ST_HOST_PEER, XPN.TransportType.XTCP, singletonInstance);
 
 			peer_.SetEventCallBack(new XPN.OnXpnEvent(OnEvent), null);
 		}

@@ -1,0 +1,363 @@
+using System;
+using System.Collections.Generic;
+
+using Common;
+using DRADAVIO.Client._XRPCArgs;
+
+namespace DRADAVIO.Client
+{
+	internal sealed class LobbyUser
+	{
+		private ulong usn_;
+
+		public LobbyUser(ulong usn)
+		{
+			usn_ = usn;
+		}
+
+		public ulong GetUserNo()
+		{
+			return usn_;
+		}
+	}
+
+	/// <summary>
+	/// One lobby session over its own XRPCConnector: the join or restore call is made once the
+	/// session is joined, and its answer is reported through the joined callback.
+	/// </summary>
+	internal sealed class Lobby : ILobby
+	{
+		public enum JOINTYPE
+		{
+			JOINTYPE_ANONYMOUS,
+			JOINTYPE_TICKET,
+			JOINTYPE_PASSWORD,
+			JOINTYPE_RESTORE_TICKET,
+			JOINTYPE_RESTORE_PASSWORD,
+		}
+
+		public delegate void OnJoined(Lobby lobby, JOINTYPE joinType, int errorCode, object context);
+
+		public delegate void OnLobbyEvent(Lobby lobby, object context);
+
+		private SingletonManager singletonInstance_;
+		private EventHandler eventHandler_;
+		private bool secure_;
+		private XRPCConnector connector_;
+
+		private JOINTYPE joinType_;
+		private XRPC.IMessage joinReq_;
+		private XRPC.IMessage joinAns_;
+		private bool joinReported_ = false;
+		private bool joined_ = false;
+		private bool released_ = false;
+
+		private uint lobbyId_;
+		private LobbyUser myLobbyUser_;
+		private List<byte> lobbyUserToken_ = new List<byte>();
+		private byte[] inContentData_;
+		private RestoreRoomTicketList restoreRoomTicketList_ = new RestoreRoomTicketList();
+		private RoomList myRoomList_ = new RoomList();
+
+		private OnJoined onJoined_;
+		private object onJoinedContext_;
+		private OnLobbyEvent onLeaved_;
+		private object onLeavedContext_;
+		private OnLobbyEvent onKicked_;
+		private object onKickedContext_;
+		private OnLobbyEvent onDisconnected_;
+		private object onDisconnectedContext_;
+
+		public Lobby(SingletonManager singletonInstance, EventHandler eventHandler, bool secure)
+		{
+			singletonInstance_ = singletonInstance;
+			eventHandler_ = eventHandler;
+			secure_ = secure;
+		}
+
+		public void SetOnJoined(OnJoined onJoined, object context) { onJoined_ = onJoined; onJoinedContext_ = context; }
+		public void SetOnLeaved(OnLobbyEvent onLeaved, object context) { onLeaved_ = onLeaved; onLeavedContext_ = context; }
+		public void SetOnKicked(OnLobbyEvent onKicked, object context) { onKicked_ = onKicked; onKickedContext_ = context; }
+		public void SetOnDisconnected(OnLobbyEvent onDisconnected, object context) { onDisconnected_ = onDisconnected; onDisconnectedContext_ = context; }
+
+		public int JoinLobbyAnonymous(string ip, uint port, uint lobbyId, byte[] payload, int payloadSize)
+		{
+			ReqArg_XL_JoinLobbyAnonymous_1 req = new ReqArg_XL_JoinLobbyAnonymous_1();
+			req.lobbyId = lobbyId;
+			DRADAVIOUtils.ArrayToList(payload, payloadSize, req.contentData);
+			return Join(JOINTYPE.JOINTYPE_ANONYMOUS, ip, port, lobbyId, req, new AnsArg_XL_JoinLobbyAnonymous_1());
+		}
+
+		public int JoinLobbyTicket(string ip, uint port, uint lobbyId, string userId, byte[] ticket, int ticketSize, byte[] payload, int payloadSize)
+		{
+			ReqArg_XL_JoinLobbyTicket_1 req = new ReqArg_XL_JoinLobbyTicket_1();
+			req.userId = userId;
+			req.lobbyId = lobbyId;
+			DRADAVIOUtils.ArrayToList(ticket, ticketSize, req.ticket);
+			DRADAVIOUtils.ArrayToList(payload, payloadSize, req.contentData);
+			return Join(JOINTYPE.JOINTYPE_TICKET, ip, port, lobbyId, req, new AnsArg_XL_JoinLobbyTicket_1());
+		}
+
+		public int JoinLobbyTicket(string ip, uint port, uint lobbyId, ulong usn, byte[] ticket, int ticketSize, byte[] payload, int payloadSize)
+		{
+			ReqArg_XL_JoinLobbyTicket_2 req = new ReqArg_XL_JoinLobbyTicket_2();
+			req.usn = usn;
+			req.lobbyId = lobbyId;
+			DRADAVIOUtils.ArrayToList(ticket, ticketSize, req.ticket);
+			DRADAVIOUtils.ArrayToList(payload, payloadSize, req.contentData);
+			return Join(JOINTYPE.JOINTYPE_TICKET, ip, port, lobbyId, req, new AnsArg_XL_JoinLobbyTicket_1());
+		}
+
+		public int JoinLobbyPassword(string ip, uint port, uint lobbyId, string userId, string password, byte[] payload, int payloadSize)
+		{
+			ReqArg_XL_JoinLobbyPassword_1 req = new ReqArg_XL_JoinLobbyPassword_1();
+			req.userId = userId;
+			req.password = password;
+			req.lobbyId = lobbyId;
+			DRADAVIOUtils.ArrayToList(payload, payloadSize, req.contentData);
+			return Join(JOINTYPE.JOINTYPE_PASSWORD, ip, port, lobbyId, req, new AnsArg_XL_JoinLobbyPassword_1());
+		}
+
+		public int RestoreLobbyTicket(string ip, uint port, uint lobbyId, string userId, byte[] ticket, int ticketSize, byte[] payload, int payloadSize)
+		{
+			ReqArg_XL_RestoreLobbyTicket_1 req = new ReqArg_XL_RestoreLobbyTicket_1();
+			req.userId = userId;
+			req.lobbyId = lobbyId;
+			DRADAVIOUtils.ArrayToList(ticket, ticketSize, req.ticket);
+			DRADAVIOUtils.ArrayToList(payload, payloadSize, req.contentData);
+			return Join(JOINTYPE.JOINTYPE_RESTORE_TICKET, ip, port, lobbyId, req, new AnsArg_XL_RestoreLobbyTicket_1());
+		}
+
+		public int RestoreLobbyTicket(string ip, uint port, uint lobbyId, ulong usn, byte[] ticket, int ticketSize, byte[] payload, int payloadSize)
+		{
+			ReqArg_XL_RestoreLobbyTicket_2 req = new ReqArg_XL_RestoreLobbyTicket_2();
+			req.usn = usn;
+			req.lobbyId = lobbyId;
+			DRADAVIOUtils.ArrayToList(ticket, ticketSize, req.ticket);
+			DRADAVIOUtils.ArrayToList(payload, payloadSize, req.contentData);
+			return Join(JOINTYPE.JOINTYPE_RESTORE_TICKET, ip, port, lobbyId, req, new AnsArg_XL_RestoreLobbyTicket_1());
+		}
+
+		public int RestoreLobbyPassword(string ip, uint port, uint lobbyId, string userId, string password, byte[] payload, int payloadSize)
+		{
+			ReqArg_XL_RestoreLobbyPassword_1 req = new ReqArg_XL_RestoreLobbyPassword_1();
+			req.userId = userId;
+			req.password = password;
+			req.lobbyId = lobbyId;
+			DRADAVIOUtils.ArrayToList(payload, payloadSize, req.contentData);
+			return Join(JOINTYPE.JOINTYPE_RESTORE_PASSWORD, ip, port, lobbyId, req, new AnsArg_XL_RestoreLobbyPassword_1());
+		}
+
+		public int Req_LeaveLobby()
+		{
+			if (!joined_)
+			{
+				return (int)ErrorCode.XLOERR_UNEXPECTED;
+			}
+
+			if (!connector_.GetRemote().Call(new ReqArg_XL_LeaveLobby_1(), new AnsArg_XL_LeaveLobby_1(), OnLeaveAnswer, null))
+			{
+				return (int)ErrorCode.XLOERR_XPNERROR;
+			}
+			return (int)ErrorCode.XLOERR_OK;
+		}
+
+		public void SendKeepAlive(DateTime now)
+		{
+			if (joined_)
+			{
+				connector_.GetRemote().Call(new ReqArg_XL_Alive_1(), new AnsArg_XL_Alive_1(), OnAliveAnswer, null);
+			}
+		}
+
+		public void PollRoomKeepAlive()
+		{
+			DateTime now = DateTime.Now;
+			myRoomList_.PreventFromChangingSize();
+			for (int i = myRoomList_.GetCount(), j = 0; j < i; j++)
+			{
+				myRoomList_.GetRoom(j).SendKeepAlive(now);
+			}
+			myRoomList_.AllowToChangeSize();
+		}
+
+		/// <summary>
+		/// Callbacks stop here: a released lobby reports nothing more.
+		/// </summary>
+		public void Release(int reason)
+		{
+			released_ = true;
+			joined_ = false;
+			if (connector_ != null)
+			{
+				connector_.Disconnect(reason);
+			}
+		}
+
+		public uint GetLobbyId() { return lobbyId_; }
+		public LobbyUser GetMyLobbyUser() { return myLobbyUser_; }
+		public List<byte> GetLobbyUserToken() { return lobbyUserToken_; }
+		public byte[] GetInContentData() { return inContentData_; }
+		public int GetInContentDataSize() { return (inContentData_ == null) ? 0 : inContentData_.Length; }
+		public RestoreRoomTicketList GetRestoreRoomTicketList() { return restoreRoomTicketList_; }
+		public IRoomList GetMyRoomList() { return myRoomList_; }
+		public bool IsValidRoom(Room room) { return myRoomList_.Contains(room); }
+
+		/// <summary>
+		/// Null until the lobby is joined; an anonymous session is known by its lobby id alone.
+		/// </summary>
+		public LobbySessionId GetLobbySessionId()
+		{
+			if (myLobbyUser_ == null)
+			{
+				return null;
+			}
+			if (joinType_ == JOINTYPE.JOINTYPE_ANONYMOUS)
+			{
+				return new LobbySessionId(lobbyId_);
+			}
+			return new LobbySessionId(myLobbyUser_.GetUserNo(), lobbyId_);
+		}
+
+		public void RestoreMyRoomList(RoomList rooms)
+		{
+			for (int i = rooms.GetCount(), j = 0; j < i; j++)
+			{
+				myRoomList_.InsertRoom(rooms.GetRoom(j));
+			}
+		}
+
+		public void OnRoomJoinedTimeout(Room room)
+		{
+			if (room != null)
+			{
+				myRoomList_.RemoveRoom(room);
+				room.Release((int)ErrorCode.XLOERR_TIMEOUT);
+			}
+		}
+
+		private int Join(JOINTYPE joinType, string ip, uint port, uint lobbyId, XRPC.IMessage req, XRPC.IMessage ans)
+		{
+			joinType_ = joinType;
+			lobbyId_ = lobbyId;
+			joinReq_ = req;
+			joinAns_ = ans;
+
+			connector_ = new XRPCConnector(singletonInstance_, secure_);
+			connector_.SetOnConnect(OnConnected);
+			connector_.SetOnDisconnect(OnDisconnected);
+			connector_.SetRegisterRPC(RegisterRPC);
+			return connector_.Connect(ip, port, null);
+		}
+
+		private void RegisterRPC(XPN.IPeer peer)
+		{
+			singletonInstance_.xrpcStub_.Register(peer, "XLC_KickLobbyUser_1", () => new Args_XLC_KickLobbyUser_1(), OnKicked);
+		}
+
+		private void OnConnected(int errorCode, object connectContext)
+		{
+			if (released_)
+			{
+				return;
+			}
+
+			if (errorCode != 0)
+			{
+				ReportJoined(errorCode);
+			}
+			else if (!connector_.GetRemote().Call(joinReq_, joinAns_, OnJoinAnswer, null))
+			{
+				ReportJoined((int)ErrorCode.XLOERR_XPNERROR);
+			}
+		}
+
+		private void OnJoinAnswer(XRPC.IMessage answer, int errorCode, object context)
+		{
+			if (released_)
+			{
+				return;
+			}
+
+			if (errorCode != 0)
+			{
+				ReportJoined(errorCode);
+				return;
+			}
+
+			dynamic ans = answer;
+			if (ans.errCode != 0)
+			{
+				ReportJoined(ans.errCode);
+				return;
+			}
+
+			lobbyId_ = ans.lobbyId;
+			lobbyUserToken_ = ans.lobbyUserToken;
+			inContentData_ = ans.contentData.ToArray();
+			myLobbyUser_ = new LobbyUser((joinType_ == JOINTYPE.JOINTYPE_ANONYMOUS) ? 0 : ans.usn);
+			if (joinType_ == JOINTYPE.JOINTYPE_RESTORE_TICKET || joinType_ == JOINTYPE.JOINTYPE_RESTORE_PASSWORD)
+			{
+				for (int i = 0; i < ans.roomIdList.Count; i++)
+				{
+					restoreRoomTicketList_.Add(new JoinRoomTicket(lobbyId_, ans.roomIdList[i], ans.roomServerXpnAddrList[i], ans.roomSessionTypeList[i], null));
+				}
+			}
+
+			joined_ = true;
+			ReportJoined(0);
+		}
+
+		private void ReportJoined(int errorCode)
+		{
+			if (joinReported_)
+			{
+				return;
+			}
+
+			joinReported_ = true;
+			onJoined_(this, joinType_, errorCode, onJoinedContext_);
+		}
+
+		private void OnLeaveAnswer(XRPC.IMessage answer, int errorCode, object context)
+		{
+			if (!released_ && errorCode == 0)
+			{
+				onLeaved_(this, onLeavedContext_);
+			}
+		}
+
+		private void OnAliveAnswer(XRPC.IMessage answer, int errorCode, object context)
+		{
+			if (errorCode == 0 && ((AnsArg_XL_Alive_1)answer).errCode != 0)
+			{
+				singletonInstance_.log_.DebugLog(string.Format("[Lobby.OnAliveAnswer] LobbyId:0x{0:X}, errCode:0x{1:X}", lobbyId_, ((AnsArg_XL_Alive_1)answer).errCode));
+			}
+		}
+
+		private void OnKicked(XRPC.IMessage arg)
+		{
+			if (joined_ && !released_)
+			{
+				onKicked_(this, onKickedContext_);
+			}
+		}
+
+		private void OnDisconnected(int errorCode)
+		{
+			if (released_)
+			{
+				return;
+			}
+
+			if (!joined_)
+			{
+				ReportJoined((errorCode != 0) ? errorCode : (int)ErrorCode.XLOERR_CONNECTION_LOSE);
+				return;
+			}
+
+			joined_ = false;
+			onDisconnected_(this, onDisconnectedContext_);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace XPN
+{
+	interface ILink
+	{
+		void SetData( object linkContext );
+		object GetData();
+	}
+}
