@@ -6,9 +6,7 @@ public static class UExtensions
 	#region String Extensions
 	public static string Prefix(this string str, string prefix)
 	{
-		// Returns str unchanged when prefix occurs anywhere in it, not only at the start; e.g.
-		// "a/b".Prefix("b") stays "a/b".
-		return str.Contains(prefix) ? str : prefix + str;
+		return str.StartsWith(prefix, StringComparison.Ordinal) ? str : prefix + str;
 	}
 	
 	#region Tokenizer Methods
@@ -35,10 +33,6 @@ public static class UExtensions
 		return source.Substring(i, index - i);
 	}
 	
-	/// <summary>
-	/// Consumes one character after whitespace even when it is not the delimiter, so a failed check
-	/// still advances index.
-	/// </summary>
 	public static bool NextDelimeter(this string source, ref int index, char delimeter)
 	{
 		
@@ -46,13 +40,16 @@ public static class UExtensions
 			if (!char.IsWhiteSpace(source, index))
 				break;
 		
-		return index < source.Length	&&
-			source[index ++] == delimeter;
+		if (index < source.Length && source[index] == delimeter)
+		{
+			index ++;
+			return true;
+		}
+		return false;
 	}
 	
 	/// <summary>
-	/// Throws when only whitespace remains, since source[index] is read without a length check. No
-	/// overflow check: digits past int range wrap.
+	/// No overflow check: digits past int range wrap.
 	/// </summary>
 	public static int NextNumber(this string source, ref int index)
 	{
@@ -64,7 +61,7 @@ public static class UExtensions
 		int sign = 1;
 		
 		// Only '-' is taken as a sign; a leading '+' ends the number with value 0.
-		if (source[index] == '-')
+		if (index < source.Length && source[index] == '-')
 		{
 			sign = -1;
 			index ++;
@@ -122,7 +119,7 @@ public static class UExtensions
 		float integer = 0;
 		float sign = 1;
 		
-		if (source[index] == '-')
+		if (index < source.Length && source[index] == '-')
 		{
 			sign = -1;
 			index ++;
@@ -138,9 +135,8 @@ public static class UExtensions
 			integer = integer * 10 + (digit - '0');
 		}
 		float fraction = 1;
-		// Steps past the '.'; when the loop above ended at the end of the string this moves index
-		// one past Length.
-		index ++;
+		if (index < source.Length)
+			index ++;
 		for (; index < source.Length; index ++)
 		{
 			char digit = source[index];
@@ -163,7 +159,7 @@ public static class UExtensions
 			if (!char.IsWhiteSpace(source, index))
 				break;
 
-		if (source[index] != '"')
+		if (index >= source.Length || source[index] != '"')
 			return NextIdentifier(source, ref index);
 
 		string value = string.Empty;
@@ -198,8 +194,7 @@ public static class UExtensions
 
 			if (letter == '\r')
 			{
-				// A '\r' as the last character makes this read past the end and throw.
-				if (source[++ index] == '\n')
+				if (++ index < source.Length && source[index] == '\n')
 					index ++;
 				return value;
 			}
