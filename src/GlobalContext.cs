@@ -72,7 +72,7 @@ public class GlobalContext
 	private static	DESCryptoServiceProvider _cryptCSP = new DESCryptoServiceProvider();
 	public static string				Encrypt(ulong usn, string str)
 	{
-		string skey = usn.ToString();
+		string skey = usn.ToString().PadLeft(8, '0');
 		skey = skey.Substring(skey.Length - 8, 8);
 
 		byte[] bts = Encoding.ASCII.GetBytes(skey);
@@ -96,7 +96,7 @@ public class GlobalContext
 	{
 		try
 		{
-			string skey = usn.ToString();
+			string skey = usn.ToString().PadLeft(8, '0');
 			skey = skey.Substring(skey.Length - 8, 8);
 
 			byte[] bts = Encoding.ASCII.GetBytes(skey);
