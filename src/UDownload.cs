@@ -228,6 +228,8 @@ public class UDownload {
 						return Array.FindIndex(_jobs, (j) => {return j._node == n;}) < 0 || (n._list != null && n._list.Remains(n._items));
 					});
 				if (node == null || node._paused) {
+					if (node != null)
+						result |= R;
 					i ++;
 					break;
 				}
@@ -409,8 +411,10 @@ public class UDownload {
 		}
 		else if (_jobs[job]._state == State.Failed || _jobs[job]._state == State.Cancelled) {
 			node.Loader(item._path, job);
-			if (_jobs[job]._retries <= 0)
+			if (_jobs[job]._retries <= 0) {
+				node._items --;
 				list._downloadFails ++;
+			}
 		}
 		else if (!node._paused && item != null) {
 			switch (item._bundle) {

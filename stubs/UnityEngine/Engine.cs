@@ -124,6 +124,15 @@ namespace UnityEngine
 			return component;
 		}
 
+		public Component AddComponent(Type type)
+		{
+			Component component = (Component)Activator.CreateInstance(type);
+			component.gameObject = this;
+			component.name = name;
+			components_.Add(component);
+			return component;
+		}
+
 		public T GetComponent<T>() where T : Component
 		{
 			foreach (Component component in components_)
