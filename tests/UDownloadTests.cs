@@ -288,4 +288,74 @@ public class UDownloadTests : IDisposable
 		Assert.Equal("iOS", UDownloadList.targetName);
 		Application.platform = platform;
 	}
+
+	[Theory]
+	[InlineData(CompressionLevel.NoCompression)]
+	[InlineData(CompressionLevel.Optimal)]
+	public void UZipReadsLocalEntriesInOrder(CompressionLevel level)
+	{
+		UZip.Archive archive = new UZip.Archive(Zip("zipped content", level));
+		foreach (string expected in new[] { "zipped content", "2nd" })
+		{
+			UZip.Entry entry = archive.ReadLocal();
+			MemoryStream data = new MemoryStream();
+			archive.ExtractLocal(entry, data);
+			Assert.Equal(level == CompressionLevel.NoCompression ? 0 : 8, entry._method);
+			Assert.Equal(expected.Length, entry.Size);
+			Assert.Equal(expected, Encoding.UTF8.GetString(data.ToArray()));
+		}
+		Assert.Null(archive.ReadLocal());
+	}
+
+	static WWW Finish(WWW www)
+	{
+		SpinWait.SpinUntil(() => www.isDone, 10000);
+		return www;
+	}
+
+	[Fact]
+	public void WWWFetchesHttpAndReportsRefusedConnection()
+	{
+		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+		server.Start();
+		int port = ((IPEndPoint)server.LocalEndpoint).Port;
+		System.Threading.Tasks.Task.Run(() =>
+		{
+			using (TcpClient client = server.AcceptTcpClient())
+			using (StreamReader reader = new StreamReader(client.GetStream()))
+			{
+				while (reader.ReadLine() != "")
+				{}
+				string body = TextBundle(new byte[] { 7, 8 });
+				client.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body));
+			}
+		});
+		WWW www = Finish(new WWW("http://127.0.0.1:" + port + "/b.unity3d"));
+		server.Stop();
+		Assert.Null(www.error);
+		Assert.Equal(1f, www.progress);
+		Assert.Equal(new byte[] { 7, 8 }, ((TextAsset)www.assetBundle.mainAsset).bytes);
+		Assert.NotNull(Finish(new WWW("http://127.0.0.1:" + port + "/b.unity3d")).error);
+		Assert.NotNull(Finish(new WWW(Url("none"))).error);
+	}
+
+	[Fact]
+	public void LoadFromCacheOrDownloadKeepsVersions()
+	{
+		Write("b.unity3d", ListBundle(new UDownloadList.Item("a", 1, UDownloadList.Bundle.ZippedRaw, 0))
+			.Replace("{\"_items\"", "{\"_downloadFails\":9,\"_immediate\":false,\"_items\"").Replace("{\"_path\"", "{\"_cachePath\":\"x\",\"_path\""));
+		Assert.False(Caching.IsVersionCached(Url("b.unity3d"), 3));
+		Assert.Null(Finish(WWW.LoadFromCacheOrDownload(Url("b.unity3d"), 3)).error);
+		File.Delete(Path.Combine(dir_, "b.unity3d"));
+		Assert.True(Caching.IsVersionCached(Url("b.unity3d"), 3));
+		Assert.False(Caching.IsVersionCached(Url("b.unity3d"), 4));
+		UDownloadList list = ((GameObject)Finish(WWW.LoadFromCacheOrDownload(Url("b.unity3d"), 3)).assetBundle.mainAsset).GetComponent<UDownloadList>();
+		Assert.Equal(UDownloadList.Bundle.ZippedRaw, Assert.Single(list._items)._bundle);
+		Assert.Null(list._items[0]._cachePath);
+		Assert.Equal(0, list._downloadFails);
+		Assert.False(list._immediate);
+		Assert.NotNull(Finish(WWW.LoadFromCacheOrDownload(Url("b.unity3d"), 4)).error);
+		Write("c.txt", "not a bundle");
+		Assert.Null(Finish(new WWW(Url("c.txt"))).assetBundle);
+	}
 }
