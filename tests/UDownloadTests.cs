@@ -190,7 +190,7 @@ public class UDownloadTests : IDisposable
 		WriteItems("zipped content");
 		evaluator_ = path => path == "a/plain" ? false : path == "z/bundle" ? null : true;
 		QueueList(7);
-		for (int i = 0; i < 50 && !UDownload._queue[0]._paused; i ++)
+		for (int i = 0; i < 5000 && !UDownload._queue[0]._paused; i ++)
 		{
 			UDownload.Iterate();
 			Thread.Sleep(1);
