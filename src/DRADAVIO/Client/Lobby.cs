@@ -295,7 +295,7 @@ namespace DRADAVIO.Client
 			lobbyId_ = ans.lobbyId;
 			lobbyUserToken_ = ans.lobbyUserToken;
 			inContentData_ = ans.contentData.ToArray();
-			myLobbyUser_ = new LobbyUser((joinType_ == JOINTYPE.JOINTYPE_ANONYMOUS) ? 0 : ans.usn);
+			myLobbyUser_ = new LobbyUser((joinType_ == JOINTYPE.JOINTYPE_ANONYMOUS) ? 0UL : (ulong)ans.usn);
 			if (joinType_ == JOINTYPE.JOINTYPE_RESTORE_TICKET || joinType_ == JOINTYPE.JOINTYPE_RESTORE_PASSWORD)
 			{
 				for (int i = 0; i < ans.roomIdList.Count; i++)
