@@ -135,7 +135,7 @@ namespace XPN.Security
 				
 			// 배열을 꼭 암호화된 버퍼 크기로 할당하여 복호화 시키도록 한다
 			byte[] decryptSourcePacket = new byte[encBuffSize];
-			cs.Read( decryptSourcePacket, 0, encBuffSize );
+			cs.ReadExactly( decryptSourcePacket, 0, encBuffSize );
 			cs.Close();
 				
 			mems.Close();
