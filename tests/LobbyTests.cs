@@ -10,17 +10,10 @@ namespace Tests
 {
 	public class LobbyTests
 	{
-		static LobbyServer Server()
-		{
-			LobbyServer server = new LobbyServer(0, 11);
-			server.accounts.Add(new Account { userId = "kim", usn = 1001, password = "pw", ticket = Encoding.UTF8.GetBytes("t-kim") });
-			return server;
-		}
-
 		[Fact]
 		public void EachJoinKindJoinsTheLobbyWithTheAnswersContentAndAWrongPasswordIsRefused()
 		{
-			LobbyServer server = Server();
+			LobbyServer server = Net.Lobby();
 			DirectoryServer directory = Net.Directory(server);
 			byte[] ticket = Encoding.UTF8.GetBytes("t-kim");
 			byte[] payload = { 1, 2, 3 };
@@ -63,7 +56,7 @@ namespace Tests
 		[Fact]
 		public void ARestorePutsTheLobbyBackInTheListAndNeedsAnEarlierSession()
 		{
-			LobbyServer server = Server();
+			LobbyServer server = Net.Lobby();
 			DirectoryServer directory = Net.Directory(server);
 			byte[] ticket = Encoding.UTF8.GetBytes("t-kim");
 			using (Game game = new Game())
@@ -86,7 +79,7 @@ namespace Tests
 		[Fact]
 		public void AKeepAliveRoundReachesTheServer()
 		{
-			LobbyServer server = Server();
+			LobbyServer server = Net.Lobby();
 			DirectoryServer directory = Net.Directory(server);
 			using (Game game = new Game())
 			{
@@ -100,7 +93,7 @@ namespace Tests
 		[Fact]
 		public void LeaveKickAndALostConnectionEachTakeTheLobbyOutOfTheList()
 		{
-			LobbyServer server = Server();
+			LobbyServer server = Net.Lobby();
 			DirectoryServer directory = Net.Directory(server);
 			using (Game game = new Game())
 			using (Game other = new Game())

@@ -103,6 +103,16 @@ namespace Tests
 			return ((IPEndPoint)listener.LocalEndpoint).Port;
 		}
 
+		/// <summary>
+		/// Lobby 11, with the account kim (user number 1001, password pw, ticket t-kim).
+		/// </summary>
+		public static LobbyServer Lobby()
+		{
+			LobbyServer server = new LobbyServer(0, 11);
+			server.accounts.Add(new Account { userId = "kim", usn = 1001, password = "pw", ticket = System.Text.Encoding.UTF8.GetBytes("t-kim") });
+			return server;
+		}
+
 		public static DirectoryServer Directory(params LobbyServer[] lobbies)
 		{
 			DirectoryServer directory = new DirectoryServer(0);

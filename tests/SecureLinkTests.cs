@@ -8,13 +8,6 @@ namespace Tests
 {
 	public class SecureLinkTests
 	{
-		static LobbyServer Server()
-		{
-			LobbyServer server = new LobbyServer(0, 11);
-			server.accounts.Add(new Account { userId = "kim", usn = 1001, password = "pw", ticket = Encoding.UTF8.GetBytes("t-kim") });
-			return server;
-		}
-
 		static EVT_LOBBYMANAGER_ANS_JOIN_LOBBY Join(Game game, DirectoryServer directory)
 		{
 			Assert.Equal(0, game.lobbyManager.Req_JoinLobbyPassword("kim", "pw", game.LobbyInfo(directory), new byte[] { 9, 8, 7 }, 3));
@@ -24,7 +17,7 @@ namespace Tests
 		[Fact]
 		public void ALobbyIsJoinedAndLeftOverASecureLink()
 		{
-			LobbyServer server = Server();
+			LobbyServer server = Net.Lobby();
 			DirectoryServer directory = Net.Directory(server);
 			using (Game game = new Game(secure: true))
 			{
@@ -41,7 +34,7 @@ namespace Tests
 		[Fact]
 		public void AKeyThatDoesNotMatchItsHashFailsTheJoin()
 		{
-			LobbyServer server = Server();
+			LobbyServer server = Net.Lobby();
 			server.breakKeyHash = true;
 			DirectoryServer directory = Net.Directory(server);
 			using (Game game = new Game(secure: true))
@@ -57,7 +50,7 @@ namespace Tests
 		[Fact]
 		public void ALobbyIsJoinedWithoutLocks()
 		{
-			LobbyServer server = Server();
+			LobbyServer server = Net.Lobby();
 			DirectoryServer directory = Net.Directory(server);
 			using (Game game = new Game(noLock: true))
 			{
