@@ -314,7 +314,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 	}
 
-	internal sealed class Args_XRC_NotifyNetworkStatus_1 : XDR.IMessage
+	internal sealed class Args_XRC_NotifyNetworkStatus_1 : XRPC.IMessage
 	{
 		public const int nMsgID = 142170282;
 		private bool bSubMessageFlag;
@@ -326,7 +326,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			bSubMessageFlag = true;
 		}
 
-		public override int GetID() { return nMsgID; }
+		public int GetID() { return nMsgID; }
 		public override string GetName() { return "Args_XRC_NotifyNetworkStatus_1"; }
 
 		public override int GetLength()
@@ -376,12 +376,12 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 		}
 
-		public override void SetSubMessageFlag(bool bSubMessageFlag)
+		public void SetSubMessageFlag(bool bSubMessageFlag)
 		{
 			this.bSubMessageFlag = bSubMessageFlag;
 		}
 
-		public override bool GetSubMessageFlag()
+		public bool GetSubMessageFlag()
 		{
 			return bSubMessageFlag;
 		}
