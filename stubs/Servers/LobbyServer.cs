@@ -1,6 +1,8 @@
 // Stand-in for the game's lobby server: checks joins and restores against its accounts, issues each
 // session a lobby user token, answers alive and leave, kicks the older connection when the same
 // user joins twice, and keeps a user's session (and rooms) for a restore after a lost connection.
+// Room requests are answered with the room server's address: a create reserves a room number for
+// the asking session, a join looks the room up by number.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,6 +24,7 @@ namespace Servers
 	{
 		public uint roomId;
 		public string xpnAddr;
+		public byte sessionType;
 	}
 
 	public class LobbySession
@@ -38,12 +41,18 @@ namespace Servers
 		public const int ERR_AUTH_FAILED = 0x113302;
 		public const int ERR_NO_SESSION = 0x113303;
 		public const int ERR_NOT_JOINED = 0x113304;
+		public const int ERR_NO_ROOM = 0x113305;
 
 		public uint lobbyId;
 		public string lobbyName = "lobby";
 		public readonly List<Account> accounts = new List<Account>();
 		public int aliveCount;
+		public string roomXpnAddr;
+		public byte roomSessionType;
 		readonly Dictionary<ulong, LobbySession> sessions_ = new Dictionary<ulong, LobbySession>();
+		readonly Dictionary<uint, LobbySession> reserved_ = new Dictionary<uint, LobbySession>();
+		readonly Dictionary<uint, RoomEntry> rooms_ = new Dictionary<uint, RoomEntry>();
+		uint nextRoomNo_ = 1;
 
 		public LobbyServer(int port, uint lobbyId) : base(port)
 		{
@@ -58,6 +67,41 @@ namespace Servers
 			lock (lock_)
 			{
 				return sessions_.Values.FirstOrDefault(s => s.token.SequenceEqual(token));
+			}
+		}
+
+		/// <summary>
+		/// The session that asked for this room number to be created, taken once.
+		/// </summary>
+		public LobbySession TakeReserved(uint roomNo)
+		{
+			lock (lock_)
+			{
+				LobbySession session;
+				if (reserved_.TryGetValue(roomNo, out session))
+					reserved_.Remove(roomNo);
+				return session;
+			}
+		}
+
+		public void AddRoom(uint roomNo, RoomEntry room)
+		{
+			lock (lock_)
+			{
+				rooms_[roomNo] = room;
+			}
+		}
+
+		/// <summary>
+		/// Records whether the session's user is in the room, for a restore to return.
+		/// </summary>
+		public void SetMember(LobbySession session, RoomEntry room, bool member)
+		{
+			lock (lock_)
+			{
+				session.rooms.Remove(room);
+				if (member)
+					session.rooms.Add(room);
 			}
 		}
 
@@ -76,6 +120,29 @@ namespace Servers
 					sessions_.Remove(left.account.usn);
 				connection.user = null;
 				answer.errCode = (left == null) ? ERR_NOT_JOINED : 0;
+				return;
+			}
+			if (name.StartsWith("XL_RequestRoomServerTo"))
+			{
+				RoomEntry room = null;
+				bool join = name.Contains("Join");
+				if (connection.user == null || (join && !rooms_.TryGetValue((uint)arg.roomNo, out room)))
+				{
+					answer.errCode = (connection.user == null) ? ERR_NOT_JOINED : ERR_NO_ROOM;
+					return;
+				}
+				if (join)
+				{
+					answer.roomId = room.roomId;
+				}
+				else
+				{
+					answer.roomNo = nextRoomNo_++;
+					reserved_[answer.roomNo] = (LobbySession)connection.user;
+				}
+				answer.errCode = 0;
+				answer.roomServerXpnAddr = join ? room.xpnAddr : roomXpnAddr;
+				answer.roomSessionType = join ? room.sessionType : roomSessionType;
 				return;
 			}
 			if (arg.lobbyId != lobbyId)
@@ -108,7 +175,7 @@ namespace Servers
 				{
 					answer.roomIdList.Add(room.roomId);
 					answer.roomServerXpnAddrList.Add(room.xpnAddr);
-					answer.roomSessionTypeList.Add((byte)0);
+					answer.roomSessionTypeList.Add(room.sessionType);
 				}
 			}
 			else

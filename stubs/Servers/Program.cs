@@ -1,5 +1,5 @@
 // Starts the stand-in servers on loopback: a directory server that lists one lobby served by the
-// lobby server. Ports come from the arguments (0, the default, picks a free one); accounts are
+// lobby server, and the room server that lobby sends its users to. Ports come from the arguments (0, the default, picks a free one); accounts are
 // given as userId:usn:password:ticket.
 using System;
 using System.Collections.Generic;
@@ -34,6 +34,7 @@ namespace Servers
 
 			LobbyServer lobby = new LobbyServer(Option(options, "lobby-port", 0), (uint)Option(options, "lobby-id", 1));
 			lobby.accounts.AddRange(accounts);
+			RoomServer room = new RoomServer(Option(options, "room-port", 0), lobby);
 			DirectoryServer directory = new DirectoryServer(Option(options, "directory-port", 0));
 			LobbyEntry entry = new LobbyEntry();
 			entry.lobbyId = lobby.lobbyId;
@@ -45,6 +46,7 @@ namespace Servers
 
 			Console.WriteLine("directory port " + directory.Port);
 			Console.WriteLine("lobby port " + lobby.Port);
+			Console.WriteLine("room port " + room.Port);
 			Thread.Sleep(Timeout.Infinite);
 		}
 

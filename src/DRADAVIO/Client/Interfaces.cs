@@ -94,6 +94,9 @@ namespace DRADAVIO.Client
 		uint GetLobbyId();
 		IRoomList GetMyRoomList();
 		int Req_LeaveLobby();
+		int Req_CreateRoom(string title, uint maxUsers, string password, object context);
+		int Req_JoinRoom(uint roomNo, string password, object context);
+		int Req_RestoreRoom(IJoinRoomTicket ticket, object context);
 	}
 
 	/// <summary>
@@ -101,5 +104,8 @@ namespace DRADAVIO.Client
 	/// </summary>
 	public interface IRoom
 	{
+		uint GetRoomId();
+		uint GetRoomNo();
+		int Req_LeaveRoom();
 	}
 }

@@ -43,6 +43,7 @@ namespace DRADAVIO.Client
 		private SingletonManager singletonInstance_;
 		private EventHandler eventHandler_;
 		private bool secure_;
+		private int timeOut_;
 		private XRPCConnector connector_;
 
 		private JOINTYPE joinType_;
@@ -68,11 +69,12 @@ namespace DRADAVIO.Client
 		private OnLobbyEvent onDisconnected_;
 		private object onDisconnectedContext_;
 
-		public Lobby(SingletonManager singletonInstance, EventHandler eventHandler, bool secure)
+		public Lobby(SingletonManager singletonInstance, EventHandler eventHandler, bool secure, int timeOut)
 		{
 			singletonInstance_ = singletonInstance;
 			eventHandler_ = eventHandler;
 			secure_ = secure;
+			timeOut_ = timeOut;
 		}
 
 		public void SetOnJoined(OnJoined onJoined, object context) { onJoined_ = onJoined; onJoinedContext_ = context; }
@@ -162,6 +164,50 @@ namespace DRADAVIO.Client
 			return (int)ErrorCode.XLOERR_OK;
 		}
 
+		public int Req_CreateRoom(string title, uint maxUsers, string password, object context)
+		{
+			ReqArg_XR_CreateRoom_1 req = new ReqArg_XR_CreateRoom_1();
+			req.lobbyID = lobbyId_;
+			req.roomTitle = title;
+			req.maxUsers = maxUsers;
+			req.roomPassword = password;
+			EVTIMPL_LOBBY_ANS_CREATE_ROOM eventReq = new EVTIMPL_LOBBY_ANS_CREATE_ROOM();
+			eventReq.preroom_ = new Room(singletonInstance_, eventHandler_, GetLobbySessionId(), secure_, req, new AnsArg_XR_CreateRoom_1());
+			return RequestRoom(eventReq, eventReq.preroom_, context, new ReqArg_XL_RequestRoomServerToCreateRoom_1(), new AnsArg_XL_RequestRoomServerToCreateRoom_1(), null);
+		}
+
+		public int Req_JoinRoom(uint roomNo, string password, object context)
+		{
+			ReqArg_XL_RequestRoomServerToJoinRoom_1 lobbyReq = new ReqArg_XL_RequestRoomServerToJoinRoom_1();
+			lobbyReq.roomNo = roomNo;
+			ReqArg_XR_JoinRoom_1 req = new ReqArg_XR_JoinRoom_1();
+			req.roomPassword = password;
+			req.lobbyUserToken = lobbyUserToken_;
+			EVTIMPL_LOBBY_ANS_JOIN_ROOM eventReq = new EVTIMPL_LOBBY_ANS_JOIN_ROOM();
+			eventReq.preroom_ = new Room(singletonInstance_, eventHandler_, GetLobbySessionId(), secure_, req, new AnsArg_XR_JoinRoom_1());
+			return RequestRoom(eventReq, eventReq.preroom_, context, lobbyReq, new AnsArg_XL_RequestRoomServerToJoinRoom_1(), null);
+		}
+
+		/// <summary>
+		/// Takes a ticket of this lobby from a restore answer; one past its minute is refused.
+		/// </summary>
+		public int Req_RestoreRoom(IJoinRoomTicket ticket, object context)
+		{
+			JoinRoomTicket my = ticket as JoinRoomTicket;
+			if (!joined_ || my == null || !my.IsValid() || my.GetLobbyId() != lobbyId_)
+			{
+				return 0x113001;
+			}
+
+			ReqArg_XR_RestoreSession_1 req = new ReqArg_XR_RestoreSession_1();
+			req.usn = myLobbyUser_.GetUserNo();
+			req.roomId = my.GetRoomId();
+			req.lobbyUserToken = lobbyUserToken_;
+			EVTIMPL_LOBBY_ANS_RESTORE_ROOM eventReq = new EVTIMPL_LOBBY_ANS_RESTORE_ROOM();
+			eventReq.preroom_ = new Room(singletonInstance_, eventHandler_, GetLobbySessionId(), secure_, req, new AnsArg_XR_RestoreSession_1());
+			return RequestRoom(eventReq, eventReq.preroom_, context, null, null, my.GetXPNAddr());
+		}
+
 		public void SendKeepAlive(DateTime now)
 		{
 			if (joined_)
@@ -234,6 +280,82 @@ namespace DRADAVIO.Client
 				myRoomList_.RemoveRoom(room);
 				room.Release((int)ErrorCode.XLOERR_TIMEOUT);
 			}
+		}
+
+		/// <summary>
+		/// Without a lobby request the room connects straight to the given address.
+		/// </summary>
+		private int RequestRoom(EVT_LOBBY eventReq, Room room, object context, XRPC.IMessage lobbyReq, XRPC.IMessage lobbyAns, string xpnAddr)
+		{
+			if (!joined_)
+			{
+				return (int)ErrorCode.XLOERR_UNEXPECTED;
+			}
+
+			eventReq.lobby = this;
+			eventReq.context = context;
+			uint reqId = eventHandler_.InsertRequestItem(eventReq, timeOut_);
+			room.SetOnJoined(OnRoomJoined, reqId);
+
+			int nRtn = (int)ErrorCode.XLOERR_OK;
+			if (lobbyReq == null)
+			{
+				nRtn = room.Connect(xpnAddr, null);
+			}
+			else if (!connector_.GetRemote().Call(lobbyReq, lobbyAns, OnRoomServerAnswer, room))
+			{
+				nRtn = (int)ErrorCode.XLOERR_XPNERROR;
+			}
+			if (nRtn != 0)
+			{
+				eventHandler_.DeleteRequestItem(reqId);
+				room.Release(0x113F02);
+			}
+			return nRtn;
+		}
+
+		private void OnRoomServerAnswer(XRPC.IMessage answer, int errorCode, object context)
+		{
+			Room room = (Room)context;
+			dynamic ans = answer;
+			if (errorCode == 0)
+			{
+				errorCode = (ans.errCode != 0) ? (int)ans.errCode : (int)room.Connect(ans.roomServerXpnAddr, ans);
+			}
+			if (errorCode != 0)
+			{
+				room.ReportJoined(errorCode);
+			}
+		}
+
+		/// <summary>
+		/// A request already ended by its timeout has released its room; a failed room is released
+		/// here and the event carries no room.
+		/// </summary>
+		private void OnRoomJoined(Room room, int errorCode, object context)
+		{
+			EVT_LOBBY eventReq = (EVT_LOBBY)eventHandler_.DeleteRequestItem((uint)context);
+			if (eventReq == null)
+			{
+				return;
+			}
+
+			if (errorCode == 0 && released_)
+			{
+				errorCode = (int)ErrorCode.XLOERR_UNEXPECTED;
+			}
+			if (errorCode == 0)
+			{
+				myRoomList_.InsertRoom(room);
+			}
+			else
+			{
+				room.Release(0x113F02);
+				room = null;
+			}
+			((dynamic)eventReq).room = room;
+			eventReq.errorCode = errorCode;
+			eventHandler_.QueueEvent(eventReq);
 		}
 
 		private int Join(JOINTYPE joinType, string ip, uint port, uint lobbyId, XRPC.IMessage req, XRPC.IMessage ans)

@@ -245,7 +245,7 @@ namespace DRADAVIO.Client
             // A joining lobby stays in preLobbyList_ until OnLobbyJoined moves it to lobbyList_ or
             // a failure or timeout releases it. The reqId is passed as the join context so the
             // answer can be matched to its request.
-            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_);
+            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_, timeOut_);
             preLobbyList_.InsertLobby(pre);
             pre.SetOnJoined(OnLobbyJoined, reqId);
             pre.SetOnLeaved(OnLobbyLeaved, null);
@@ -292,7 +292,7 @@ namespace DRADAVIO.Client
             int timeout = (joinLobbyTimeout <= 0) ? timeOut_ : joinLobbyTimeout;
             uint reqId = eventHandler_.InsertRequestItem(eventReq, timeout);
 
-            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_);
+            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_, timeOut_);
             preLobbyList_.InsertLobby(pre);
             pre.SetOnJoined(OnLobbyJoined, reqId);
             pre.SetOnLeaved(OnLobbyLeaved, null);
@@ -335,7 +335,7 @@ namespace DRADAVIO.Client
             int timeout = (joinLobbyTimeout <= 0) ? timeOut_ : joinLobbyTimeout;
             uint reqId = eventHandler_.InsertRequestItem(eventReq, timeout);
 
-            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_);
+            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_, timeOut_);
             preLobbyList_.InsertLobby(pre);
             pre.SetOnJoined(OnLobbyJoined, reqId);
             pre.SetOnLeaved(OnLobbyLeaved, null);
@@ -382,7 +382,7 @@ namespace DRADAVIO.Client
             int timeout = (joinLobbyTimeout <= 0) ? timeOut_ : joinLobbyTimeout;
             uint reqId = eventHandler_.InsertRequestItem(eventReq, timeout);
 
-            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_);
+            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_, timeOut_);
             preLobbyList_.InsertLobby(pre);
             pre.SetOnJoined(OnLobbyJoined, reqId);
             pre.SetOnLeaved(OnLobbyLeaved, null);
@@ -427,7 +427,7 @@ namespace DRADAVIO.Client
             int timeout = (joinLobbyTimeout <= 0) ? timeOut_ : joinLobbyTimeout;
             uint reqId = eventHandler_.InsertRequestItem(eventReq, timeout);
 
-            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_);
+            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_, timeOut_);
             preLobbyList_.InsertLobby(pre);
             // Restores use OnLobbyRestored rather than OnLobbyJoined, so the temp orphan rooms of
             // the same session are handed back to the lobby.
@@ -473,7 +473,7 @@ namespace DRADAVIO.Client
             int timeout = (joinLobbyTimeout <= 0) ? timeOut_ : joinLobbyTimeout;
             uint reqId = eventHandler_.InsertRequestItem(eventReq, timeout);
 
-            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_);
+            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_, timeOut_);
             preLobbyList_.InsertLobby(pre);
             pre.SetOnJoined(OnLobbyRestored, reqId);
             pre.SetOnLeaved(OnLobbyLeaved, null);
@@ -516,7 +516,7 @@ namespace DRADAVIO.Client
             int timeout = (joinLobbyTimeout <= 0) ? timeOut_ : joinLobbyTimeout;
             uint reqId = eventHandler_.InsertRequestItem(eventReq, timeout);
 
-            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_);
+            Lobby pre = new Lobby(singletonInstance_, eventHandler_, secure_, timeOut_);
             preLobbyList_.InsertLobby(pre);
             pre.SetOnJoined(OnLobbyRestored, reqId);
             pre.SetOnLeaved(OnLobbyLeaved, null);
@@ -1101,6 +1101,21 @@ namespace DRADAVIO.Client
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// A left room is dropped from the orphan lists or else from the lobby holding it.
+        /// </summary>
+        internal void OnRoomLeaved(Room room)
+        {
+            if (!RemoveOrphanRoom(room) && !RemoveTempOrphanRoom(room))
+            {
+                for (int i = lobbyList_.GetCount(), j = 0; j < i; j++)
+                {
+                    ((RoomList)lobbyList_.GetLobby(j).GetMyRoomList()).RemoveRoom(room);
+                }
+            }
+            room.Release(0x113F08);
         }
 
         internal bool DebugTest_OrphanRoomCount(int count)

@@ -1,6 +1,7 @@
 using System;
 
 using Common;
+using DRADAVIO.Client._XRPCArgs;
 
 namespace DRADAVIO.Client
 {
@@ -10,31 +11,198 @@ namespace DRADAVIO.Client
 	/// </summary>
 	internal sealed class Room : IRoom
 	{
+		public delegate void OnJoined(Room room, int errorCode, object context);
+
 		private SingletonManager singletonInstance_;
+		private EventHandler eventHandler_;
 		private LobbySessionId lobbySessionId_;
+		private bool secure_;
 		private XRPCConnector connector_;
 
-		public Room(SingletonManager singletonInstance, LobbySessionId lobbySessionId)
+		private XRPC.IMessage joinReq_;
+		private XRPC.IMessage joinAns_;
+		private OnJoined onJoined_;
+		private object onJoinedContext_;
+		private bool joinReported_ = false;
+		private bool joined_ = false;
+		private bool released_ = false;
+
+		private uint roomId_;
+		private uint roomNo_;
+		private int rttValue_;
+
+		public Room(SingletonManager singletonInstance, EventHandler eventHandler, LobbySessionId lobbySessionId, bool secure, XRPC.IMessage joinReq, XRPC.IMessage joinAns)
 		{
 			singletonInstance_ = singletonInstance;
+			eventHandler_ = eventHandler;
 			lobbySessionId_ = lobbySessionId;
+			secure_ = secure;
+			joinReq_ = joinReq;
+			joinAns_ = joinAns;
 		}
+
+		public void SetOnJoined(OnJoined onJoined, object context) { onJoined_ = onJoined; onJoinedContext_ = context; }
 
 		public LobbySessionId GetLobbySessionId()
 		{
 			return lobbySessionId_;
 		}
 
+		public uint GetRoomId() { return roomId_; }
+		public uint GetRoomNo() { return roomNo_; }
+
+		/// <summary>
+		/// The lobby's answer, when there is one, gives the create call its room number and session
+		/// type and the join call its room id.
+		/// </summary>
+		public int Connect(string xpnAddr, dynamic lobbyAns)
+		{
+			dynamic req = joinReq_;
+			if (lobbyAns is AnsArg_XL_RequestRoomServerToCreateRoom_1)
+			{
+				req.roomNo = lobbyAns.roomNo;
+				req.roomSessionType = lobbyAns.roomSessionType;
+			}
+			else if (lobbyAns is AnsArg_XL_RequestRoomServerToJoinRoom_1)
+			{
+				req.roomId = lobbyAns.roomId;
+			}
+
+			connector_ = new XRPCConnector(singletonInstance_, secure_);
+			connector_.SetOnConnect(OnConnected);
+			connector_.SetOnDisconnect(OnDisconnected);
+			connector_.SetRegisterRPC(RegisterRPC);
+			return connector_.ConnectXPNAddr(xpnAddr, null);
+		}
+
+		public int Req_LeaveRoom()
+		{
+			if (!joined_)
+			{
+				return (int)ErrorCode.XLOERR_UNEXPECTED;
+			}
+
+			if (!connector_.GetRemote().Call(new ReqArg_XR_LeaveRoom_1(), new AnsArg_XR_LeaveRoom_1(), OnLeaveAnswer, null))
+			{
+				return (int)ErrorCode.XLOERR_XPNERROR;
+			}
+			return (int)ErrorCode.XLOERR_OK;
+		}
+
 		public void SendKeepAlive(DateTime now)
 		{
+			if (joined_)
+			{
+				ReqArg_XR_Alive_1 req = new ReqArg_XR_Alive_1();
+				req.rttValue = rttValue_;
+				connector_.GetRemote().Call(req, new AnsArg_XR_Alive_1(), OnAliveAnswer, now);
+			}
+		}
+
+		/// <summary>
+		/// Reports the join once; a released room reports nothing.
+		/// </summary>
+		public void ReportJoined(int errorCode)
+		{
+			if (joinReported_ || released_)
+			{
+				return;
+			}
+
+			joinReported_ = true;
+			onJoined_(this, errorCode, onJoinedContext_);
 		}
 
 		public void Release(int reason)
 		{
+			released_ = true;
+			joined_ = false;
 			if (connector_ != null)
 			{
 				connector_.Disconnect(reason);
 			}
+		}
+
+		private void RegisterRPC(XPN.IPeer peer)
+		{
+			singletonInstance_.xrpcStub_.Register(peer, "XRC_NotifyNetworkStatus_1", () => new Args_XRC_NotifyNetworkStatus_1(), OnNotifyNetworkStatus);
+		}
+
+		private void OnConnected(int errorCode, object connectContext)
+		{
+			if (released_)
+			{
+				return;
+			}
+
+			if (errorCode != 0)
+			{
+				ReportJoined(errorCode);
+			}
+			else if (!connector_.GetRemote().Call(joinReq_, joinAns_, OnJoinAnswer, null))
+			{
+				ReportJoined((int)ErrorCode.XLOERR_XPNERROR);
+			}
+		}
+
+		private void OnJoinAnswer(XRPC.IMessage answer, int errorCode, object context)
+		{
+			dynamic ans = answer;
+			if (errorCode == 0 && ans.errCode == 0)
+			{
+				roomId_ = ans.roomId;
+				roomNo_ = ans.roomNo;
+				joined_ = !released_;
+			}
+			ReportJoined((errorCode != 0) ? errorCode : (int)ans.errCode);
+		}
+
+		private void OnLeaveAnswer(XRPC.IMessage answer, int errorCode, object context)
+		{
+			if (!released_ && errorCode == 0)
+			{
+				((LobbyManager)singletonInstance_.dradavioClient_.GetLobbyManager()).OnRoomLeaved(this);
+			}
+		}
+
+		private void OnAliveAnswer(XRPC.IMessage answer, int errorCode, object context)
+		{
+			if (errorCode == 0)
+			{
+				rttValue_ = (int)DateTime.Now.Subtract((DateTime)context).TotalMilliseconds;
+			}
+		}
+
+		private void OnNotifyNetworkStatus(XRPC.IMessage arg)
+		{
+			if (released_)
+			{
+				return;
+			}
+
+			Args_XRC_NotifyNetworkStatus_1 notify = (Args_XRC_NotifyNetworkStatus_1)arg;
+			EVT_ROOM_ON_NOTIFY_NETWORKSTATUS eventMsg = new EVT_ROOM_ON_NOTIFY_NETWORKSTATUS();
+			eventMsg.room = this;
+			for (int i = 0; i < notify.userNoList.Count && i < notify.networkStatusList.Count; i++)
+			{
+				eventMsg.networkStatusList[notify.userNoList[i]] = notify.networkStatusList[i];
+			}
+			eventHandler_.QueueEvent(eventMsg);
+		}
+
+		private void OnDisconnected(int errorCode)
+		{
+			if (released_)
+			{
+				return;
+			}
+
+			if (!joined_)
+			{
+				ReportJoined((errorCode != 0) ? errorCode : (int)ErrorCode.XLOERR_CONNECTION_LOSE);
+				return;
+			}
+			joined_ = false;
 		}
 	}
 }
