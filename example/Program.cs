@@ -1,5 +1,5 @@
 // The game's part against the stand-in servers: list the lobbies of the directory, join the first,
-// print the events, leave and release. Arguments: the directory's ip and port.
+// create a room and leave it, leave the lobby and release, printing the events. Arguments: the directory's ip and port.
 using System;
 using System.Threading;
 
@@ -10,6 +10,7 @@ public class Example : ILobbyManagerCallback
 	DRADAVIOClient client_ = new DRADAVIOClient();
 	bool done_;
 	bool leaving_;
+	ILobby lobby_;
 
 	public static void Main(string[] args)
 	{
@@ -51,8 +52,17 @@ public class Example : ILobbyManagerCallback
 		EVT_LOBBYMANAGER_ANS_JOIN_LOBBY_ANONYMOUS joined = eventMsg as EVT_LOBBYMANAGER_ANS_JOIN_LOBBY_ANONYMOUS;
 		if (joined != null && !done_)
 		{
-			Console.WriteLine("joined lobby " + joined.lobby.GetLobbyId() + "; leaving");
-			leaving_ = joined.lobby.Req_LeaveLobby() == 0;
+			Console.WriteLine("joined lobby " + joined.lobby.GetLobbyId());
+			lobby_ = joined.lobby;
+			lobby_.Req_CreateRoom("example", 4, "", null);
+		}
+
+		EVT_LOBBY_ANS_CREATE_ROOM created = eventMsg as EVT_LOBBY_ANS_CREATE_ROOM;
+		if (created != null && !done_)
+		{
+			Console.WriteLine("created room " + created.room.GetRoomNo() + "; leaving it and the lobby");
+			created.room.Req_LeaveRoom();
+			leaving_ = lobby_.Req_LeaveLobby() == 0;
 		}
 	}
 }
