@@ -94,9 +94,25 @@ namespace Tests
 		{
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
-			listener.BeginAcceptTcpClient(null, null);
+			new System.Threading.Thread(() =>
+			{
+				try
+				{
+					while (true)
+					{
+						TcpClient accepted = listener.AcceptTcpClient();
+						lock (held_)
+							held_.Add(accepted);
+					}
+				}
+				catch (SocketException)
+				{
+				}
+			}) { IsBackground = true }.Start();
 			return listener;
 		}
+
+		static readonly List<TcpClient> held_ = new List<TcpClient>();
 
 		public static int Port(TcpListener listener)
 		{
