@@ -34,6 +34,20 @@ namespace DRADAVIO.Client
 		}
 	}
 
+	/// <summary>
+	/// What one completed read of a socket left for the game loop.
+	/// </summary>
+	public class SocketReceiveResult<TSocket>
+	{
+		public TSocket tcpSocket;
+		public int errorCode;
+		public int socketErrorCode;
+		public string errorMessage;
+		public int bytes;
+		public byte[] buffer;
+		public DateTime timeStamp = DateTime.Now;
+	}
+
 	public class RequestTimeoutResultQueue : ResultQueue<uint>
 	{}
 
@@ -42,16 +56,8 @@ namespace DRADAVIO.Client
 
 	public class ReceiveResultQueue : ResultQueue<ReceiveResultQueue.ReceiveResult>
 	{
-		public class ReceiveResult
-		{
-			public XPN.TCPSocket tcpSocket;
-			public int errorCode;
-			public int socketErrorCode;
-			public string errorMessage;
-			public int bytes;
-			public byte[] buffer;
-			public DateTime timeStamp = DateTime.Now;
-		}
+		public class ReceiveResult : SocketReceiveResult<XPN.TCPSocket>
+		{}
 	}
 
 	/// <summary>
@@ -59,16 +65,8 @@ namespace DRADAVIO.Client
 	/// </summary>
 	public class ReceiveResultQueue_NoLock
 	{
-		public class ReceiveResult
-		{
-			public XPN.TCPSocket_NoLock tcpSocket;
-			public int errorCode;
-			public int socketErrorCode;
-			public string errorMessage;
-			public int bytes;
-			public byte[] buffer;
-			public DateTime timeStamp = DateTime.Now;
-		}
+		public class ReceiveResult : SocketReceiveResult<XPN.TCPSocket_NoLock>
+		{}
 
 		private ConcurrentQueue<ReceiveResult> queue_ = new ConcurrentQueue<ReceiveResult>();
 
