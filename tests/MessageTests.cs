@@ -112,12 +112,15 @@ public class MessageTests
 	}
 
 	[Fact]
-	public void LoadRejectsAnotherMessagesId()
+	public void LoadRejectsAnotherMessagesIdAndACutString()
 	{
 		MemoryStream stream = new MemoryStream();
-		new CDS_ReqChannelList().Save(new BinaryWriter(stream));
+		new CDS_ReqChannelList { order = "id desc" }.Save(new BinaryWriter(stream));
 		stream.Position = 0;
 		Assert.Throws<XDR.XDRException>(() => new CDS_ResChannelList().Load(new BinaryReader(stream)));
+		stream.SetLength(stream.Length - 3);
+		stream.Position = 0;
+		Assert.Throws<EndOfStreamException>(() => new CDS_ReqChannelList().Load(new BinaryReader(stream)));
 	}
 
 	[Fact]

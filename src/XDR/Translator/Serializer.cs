@@ -72,7 +72,10 @@ namespace XDR.Translator
 			int length = LoadInt(stream);
 			if (length == NULL_STRING)
 				return null;
-			return Encoding.GetEncoding(encoding).GetString(stream.ReadBytes(length));
+			byte[] bytes = stream.ReadBytes(length);
+			if (bytes.Length < length)
+				throw new EndOfStreamException();
+			return Encoding.GetEncoding(encoding).GetString(bytes);
 		}
 
 		public static void LoadMessage(BinaryReader stream, IMessage value)
