@@ -303,13 +303,13 @@ public class UDownload {
 				}
 				else if (!node.Validator(i))
 					_jobs[i]._state = !string.IsNullOrEmpty(_jobs[i]._www.error) ? State.Failed : State.Cancelled;
-				node.Completer(i);
-				// node is not null here because Completer was already called on it above.
 				if (node == null || node._paused) {
+					_jobs[i]._state = State.Downloading;
 					result |= R;
 					i ++;
 				}
 				else {
+					node.Completer(i);
 					_jobs[i].Stop();
 					// With retries left the job keeps its item and node and restarts from Initial.
 					if (_jobs[i]._retries <= 0) {

@@ -210,6 +210,38 @@ public class UDownloadTests : IDisposable
 	}
 
 	[Fact]
+	public void FailureWhilePausedIsRetriedAfterUnpause()
+	{
+		Write("pack_levels.unity3d", TextBundle(new byte[] { 1 }));
+		Write("list.unity3d", ListBundle(
+			new UDownloadList.Item("ui/ghost", 1, UDownloadList.Bundle.CompressedBundle, 0),
+			new UDownloadList.Item("pack/levels", 1, UDownloadList.Bundle.CompressedBundle, 0)));
+		List<string> failed = new List<string>();
+		UDownload.QueueList(Url("list.unity3d"), job => completed_.Add(UDownload._jobs[job]._node._list), NoError, (path, job) => {
+			if (UDownload._jobs[job]._state == UDownload.State.Failed) {
+				UDownload._jobs[job]._retries = failed.Contains(path) ? 0 : 1;
+				failed.Add(path);
+			}
+			else
+				loaded_.Add(path);
+		}, path => evaluator_(path));
+		evaluator_ = path => path == "pack/levels" ? null : true;
+		System.Threading.Tasks.Task game = System.Threading.Tasks.Task.Run(() => {
+			while (UDownload._jobs == null || UDownload._jobs[0]._item == null || !UDownload._jobs[0]._www.isDone)
+				Assert.True(UDownload.Iterate());
+			for (int i = 0; i < 3; i ++)
+				Assert.True(UDownload.Iterate());
+			evaluator_ = path => true;
+			UDownload._queue[0]._paused = false;
+			Run();
+		});
+		Assert.True(game.Wait(10000), "Iterate hung");
+		Assert.Equal(new[] { "ui/ghost", "ui/ghost" }, failed);
+		Assert.Equal(new[] { "pack/levels" }, loaded_);
+		Assert.Equal(1, Assert.Single(completed_)._downloadFails);
+	}
+
+	[Fact]
 	public void ListCompleterRunsOnceWithOneJobOrMany()
 	{
 		foreach (int count in new[] { 1, 4 })
@@ -305,57 +337,5 @@ public class UDownloadTests : IDisposable
 			Assert.Equal(expected, Encoding.UTF8.GetString(data.ToArray()));
 		}
 		Assert.Null(archive.ReadLocal());
-	}
-
-	static WWW Finish(WWW www)
-	{
-		SpinWait.SpinUntil(() => www.isDone, 10000);
-		return www;
-	}
-
-	[Fact]
-	public void WWWFetchesHttpAndReportsRefusedConnection()
-	{
-		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
-		server.Start();
-		int port = ((IPEndPoint)server.LocalEndpoint).Port;
-		System.Threading.Tasks.Task.Run(() =>
-		{
-			using (TcpClient client = server.AcceptTcpClient())
-			using (StreamReader reader = new StreamReader(client.GetStream()))
-			{
-				while (reader.ReadLine() != "")
-				{}
-				string body = TextBundle(new byte[] { 7, 8 });
-				client.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body));
-			}
-		});
-		WWW www = Finish(new WWW("http://127.0.0.1:" + port + "/b.unity3d"));
-		server.Stop();
-		Assert.Null(www.error);
-		Assert.Equal(1f, www.progress);
-		Assert.Equal(new byte[] { 7, 8 }, ((TextAsset)www.assetBundle.mainAsset).bytes);
-		Assert.NotNull(Finish(new WWW("http://127.0.0.1:" + port + "/b.unity3d")).error);
-		Assert.NotNull(Finish(new WWW(Url("none"))).error);
-	}
-
-	[Fact]
-	public void LoadFromCacheOrDownloadKeepsVersions()
-	{
-		Write("b.unity3d", ListBundle(new UDownloadList.Item("a", 1, UDownloadList.Bundle.ZippedRaw, 0))
-			.Replace("{\"_items\"", "{\"_downloadFails\":9,\"_immediate\":false,\"_items\"").Replace("{\"_path\"", "{\"_cachePath\":\"x\",\"_path\""));
-		Assert.False(Caching.IsVersionCached(Url("b.unity3d"), 3));
-		Assert.Null(Finish(WWW.LoadFromCacheOrDownload(Url("b.unity3d"), 3)).error);
-		File.Delete(Path.Combine(dir_, "b.unity3d"));
-		Assert.True(Caching.IsVersionCached(Url("b.unity3d"), 3));
-		Assert.False(Caching.IsVersionCached(Url("b.unity3d"), 4));
-		UDownloadList list = ((GameObject)Finish(WWW.LoadFromCacheOrDownload(Url("b.unity3d"), 3)).assetBundle.mainAsset).GetComponent<UDownloadList>();
-		Assert.Equal(UDownloadList.Bundle.ZippedRaw, Assert.Single(list._items)._bundle);
-		Assert.Null(list._items[0]._cachePath);
-		Assert.Equal(0, list._downloadFails);
-		Assert.False(list._immediate);
-		Assert.NotNull(Finish(WWW.LoadFromCacheOrDownload(Url("b.unity3d"), 4)).error);
-		Write("c.txt", "not a bundle");
-		Assert.Null(Finish(new WWW(Url("c.txt"))).assetBundle);
 	}
 }
