@@ -317,10 +317,12 @@ namespace DRADAVIO.Client
 		private void OnRoomServerAnswer(XRPC.IMessage answer, int errorCode, object context)
 		{
 			Room room = (Room)context;
-			dynamic ans = answer;
 			if (errorCode == 0)
 			{
-				errorCode = (ans.errCode != 0) ? (int)ans.errCode : (int)room.Connect(ans.roomServerXpnAddr, ans);
+				AnsArg_XL_RequestRoomServerToCreateRoom_1 create = answer as AnsArg_XL_RequestRoomServerToCreateRoom_1;
+				AnsArg_XL_RequestRoomServerToJoinRoom_1 join = answer as AnsArg_XL_RequestRoomServerToJoinRoom_1;
+				int errCode = (create != null) ? create.errCode : join.errCode;
+				errorCode = (errCode != 0) ? errCode : room.Connect((create != null) ? create.roomServerXpnAddr : join.roomServerXpnAddr, answer);
 			}
 			if (errorCode != 0)
 			{
@@ -353,7 +355,18 @@ namespace DRADAVIO.Client
 				room.Release(0x113F02);
 				room = null;
 			}
-			((dynamic)eventReq).room = room;
+			if (eventReq is EVT_LOBBY_ANS_CREATE_ROOM)
+			{
+				((EVT_LOBBY_ANS_CREATE_ROOM)eventReq).room = room;
+			}
+			else if (eventReq is EVT_LOBBY_ANS_JOIN_ROOM)
+			{
+				((EVT_LOBBY_ANS_JOIN_ROOM)eventReq).room = room;
+			}
+			else
+			{
+				((EVT_LOBBY_ANS_RESTORE_ROOM)eventReq).room = room;
+			}
 			eventReq.errorCode = errorCode;
 			eventHandler_.QueueEvent(eventReq);
 		}
@@ -407,23 +420,51 @@ namespace DRADAVIO.Client
 				return;
 			}
 
-			dynamic ans = answer;
-			if (ans.errCode != 0)
+			AnsArg_XL_JoinLobbyAnonymous_1 anonymous = answer as AnsArg_XL_JoinLobbyAnonymous_1;
+			AnsArg_XL_JoinLobbyTicket_1 ticket = answer as AnsArg_XL_JoinLobbyTicket_1;
+			AnsArg_XL_JoinLobbyPassword_1 password = answer as AnsArg_XL_JoinLobbyPassword_1;
+			AnsArg_XL_RestoreLobbyTicket_1 restoreTicket = answer as AnsArg_XL_RestoreLobbyTicket_1;
+			AnsArg_XL_RestoreLobbyPassword_1 restorePassword = answer as AnsArg_XL_RestoreLobbyPassword_1;
+			if (anonymous != null)
 			{
-				ReportJoined(ans.errCode);
+				OnJoinAnswer(anonymous.errCode, anonymous.lobbyId, anonymous.lobbyUserToken, anonymous.contentData, 0UL, null, null, null);
+			}
+			else if (ticket != null)
+			{
+				OnJoinAnswer(ticket.errCode, ticket.lobbyId, ticket.lobbyUserToken, ticket.contentData, ticket.usn, null, null, null);
+			}
+			else if (password != null)
+			{
+				OnJoinAnswer(password.errCode, password.lobbyId, password.lobbyUserToken, password.contentData, password.usn, null, null, null);
+			}
+			else if (restoreTicket != null)
+			{
+				OnJoinAnswer(restoreTicket.errCode, restoreTicket.lobbyId, restoreTicket.lobbyUserToken, restoreTicket.contentData, restoreTicket.usn, restoreTicket.roomIdList, restoreTicket.roomServerXpnAddrList, restoreTicket.roomSessionTypeList);
+			}
+			else
+			{
+				OnJoinAnswer(restorePassword.errCode, restorePassword.lobbyId, restorePassword.lobbyUserToken, restorePassword.contentData, restorePassword.usn, restorePassword.roomIdList, restorePassword.roomServerXpnAddrList, restorePassword.roomSessionTypeList);
+			}
+		}
+
+		/// <summary>
+		/// The fields every join answer holds; the room lists come with a restore answer only.
+		/// </summary>
+		private void OnJoinAnswer(int errCode, uint lobbyId, List<byte> lobbyUserToken, List<byte> contentData, ulong usn, List<uint> roomIdList, List<string> roomServerXpnAddrList, List<byte> roomSessionTypeList)
+		{
+			if (errCode != 0)
+			{
+				ReportJoined(errCode);
 				return;
 			}
 
-			lobbyId_ = ans.lobbyId;
-			lobbyUserToken_ = ans.lobbyUserToken;
-			inContentData_ = ans.contentData.ToArray();
-			myLobbyUser_ = new LobbyUser((joinType_ == JOINTYPE.JOINTYPE_ANONYMOUS) ? 0UL : (ulong)ans.usn);
-			if (joinType_ == JOINTYPE.JOINTYPE_RESTORE_TICKET || joinType_ == JOINTYPE.JOINTYPE_RESTORE_PASSWORD)
+			lobbyId_ = lobbyId;
+			lobbyUserToken_ = lobbyUserToken;
+			inContentData_ = contentData.ToArray();
+			myLobbyUser_ = new LobbyUser(usn);
+			for (int i = 0; roomIdList != null && i < roomIdList.Count; i++)
 			{
-				for (int i = 0; i < ans.roomIdList.Count; i++)
-				{
-					restoreRoomTicketList_.Add(new JoinRoomTicket(lobbyId_, ans.roomIdList[i], ans.roomServerXpnAddrList[i], ans.roomSessionTypeList[i], null));
-				}
+				restoreRoomTicketList_.Add(new JoinRoomTicket(lobbyId_, roomIdList[i], roomServerXpnAddrList[i], roomSessionTypeList[i], null));
 			}
 
 			joined_ = true;

@@ -55,17 +55,18 @@ namespace DRADAVIO.Client
 		/// The lobby's answer, when there is one, gives the create call its room number and session
 		/// type and the join call its room id.
 		/// </summary>
-		public int Connect(string xpnAddr, dynamic lobbyAns)
+		public int Connect(string xpnAddr, XRPC.IMessage lobbyAns)
 		{
-			dynamic req = joinReq_;
-			if (lobbyAns is AnsArg_XL_RequestRoomServerToCreateRoom_1)
+			AnsArg_XL_RequestRoomServerToCreateRoom_1 create = lobbyAns as AnsArg_XL_RequestRoomServerToCreateRoom_1;
+			AnsArg_XL_RequestRoomServerToJoinRoom_1 join = lobbyAns as AnsArg_XL_RequestRoomServerToJoinRoom_1;
+			if (create != null)
 			{
-				req.roomNo = lobbyAns.roomNo;
-				req.roomSessionType = lobbyAns.roomSessionType;
+				((ReqArg_XR_CreateRoom_1)joinReq_).roomNo = create.roomNo;
+				((ReqArg_XR_CreateRoom_1)joinReq_).roomSessionType = create.roomSessionType;
 			}
-			else if (lobbyAns is AnsArg_XL_RequestRoomServerToJoinRoom_1)
+			else if (join != null)
 			{
-				req.roomId = lobbyAns.roomId;
+				((ReqArg_XR_JoinRoom_1)joinReq_).roomId = join.roomId;
 			}
 
 			connector_ = new XRPCConnector(singletonInstance_, secure_);
@@ -147,14 +148,20 @@ namespace DRADAVIO.Client
 
 		private void OnJoinAnswer(XRPC.IMessage answer, int errorCode, object context)
 		{
-			dynamic ans = answer;
-			if (errorCode == 0 && ans.errCode == 0)
+			if (errorCode == 0)
 			{
-				roomId_ = ans.roomId;
-				roomNo_ = ans.roomNo;
-				joined_ = !released_;
+				AnsArg_XR_CreateRoom_1 create = answer as AnsArg_XR_CreateRoom_1;
+				AnsArg_XR_JoinRoom_1 join = answer as AnsArg_XR_JoinRoom_1;
+				AnsArg_XR_RestoreSession_1 restore = answer as AnsArg_XR_RestoreSession_1;
+				errorCode = (create != null) ? create.errCode : (join != null) ? join.errCode : restore.errCode;
+				if (errorCode == 0)
+				{
+					roomId_ = (create != null) ? create.roomId : (join != null) ? join.roomId : restore.roomId;
+					roomNo_ = (create != null) ? create.roomNo : (join != null) ? join.roomNo : restore.roomNo;
+					joined_ = !released_;
+				}
 			}
-			ReportJoined((errorCode != 0) ? errorCode : (int)ans.errCode);
+			ReportJoined(errorCode);
 		}
 
 		private void OnLeaveAnswer(XRPC.IMessage answer, int errorCode, object context)
