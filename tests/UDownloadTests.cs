@@ -210,7 +210,7 @@ public class UDownloadTests : IDisposable
 	}
 
 	[Fact]
-	public void FailureWhilePausedIsRetriedAfterUnpause()
+	public async System.Threading.Tasks.Task FailureWhilePausedIsRetriedAfterUnpause()
 	{
 		Write("pack_levels.unity3d", TextBundle(new byte[] { 1 }));
 		Write("list.unity3d", ListBundle(
@@ -235,7 +235,8 @@ public class UDownloadTests : IDisposable
 			UDownload._queue[0]._paused = false;
 			Run();
 		});
-		Assert.True(game.Wait(10000), "Iterate hung");
+		Assert.True(game == await System.Threading.Tasks.Task.WhenAny(game, System.Threading.Tasks.Task.Delay(10000)), "Iterate hung");
+		await game;
 		Assert.Equal(new[] { "ui/ghost", "ui/ghost" }, failed);
 		Assert.Equal(new[] { "pack/levels" }, loaded_);
 		Assert.Equal(1, Assert.Single(completed_)._downloadFails);
