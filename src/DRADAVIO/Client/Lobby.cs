@@ -25,7 +25,7 @@ namespace DRADAVIO.Client
 	/// One lobby session over its own XRPCConnector: the join or restore call is made once the
 	/// session is joined, and its answer is reported through the joined callback.
 	/// </summary>
-	internal sealed class Lobby : ILobby
+	internal sealed class Lobby : JoinSession, ILobby
 	{
 		public enum JOINTYPE
 		{
@@ -40,18 +40,11 @@ namespace DRADAVIO.Client
 
 		public delegate void OnLobbyEvent(Lobby lobby, object context);
 
-		private SingletonManager singletonInstance_;
 		private EventHandler eventHandler_;
-		private bool secure_;
 		private int timeOut_;
-		private XRPCConnector connector_;
 
 		private JOINTYPE joinType_;
-		private XRPC.IMessage joinReq_;
-		private XRPC.IMessage joinAns_;
 		private bool joinReported_ = false;
-		private bool joined_ = false;
-		private bool released_ = false;
 
 		private uint lobbyId_;
 		private LobbyUser myLobbyUser_;
@@ -69,11 +62,9 @@ namespace DRADAVIO.Client
 		private OnLobbyEvent onDisconnected_;
 		private object onDisconnectedContext_;
 
-		public Lobby(SingletonManager singletonInstance, EventHandler eventHandler, bool secure, int timeOut)
+		public Lobby(SingletonManager singletonInstance, EventHandler eventHandler, bool secure, int timeOut) : base(singletonInstance, secure)
 		{
-			singletonInstance_ = singletonInstance;
 			eventHandler_ = eventHandler;
-			secure_ = secure;
 			timeOut_ = timeOut;
 		}
 
@@ -227,19 +218,6 @@ namespace DRADAVIO.Client
 			myRoomList_.AllowToChangeSize();
 		}
 
-		/// <summary>
-		/// Callbacks stop here: a released lobby reports nothing more.
-		/// </summary>
-		public void Release(int reason)
-		{
-			released_ = true;
-			joined_ = false;
-			if (connector_ != null)
-			{
-				connector_.Disconnect(reason);
-			}
-		}
-
 		public uint GetLobbyId() { return lobbyId_; }
 		public LobbyUser GetMyLobbyUser() { return myLobbyUser_; }
 		public List<byte> GetLobbyUserToken() { return lobbyUserToken_; }
@@ -378,36 +356,15 @@ namespace DRADAVIO.Client
 			joinReq_ = req;
 			joinAns_ = ans;
 
-			connector_ = new XRPCConnector(singletonInstance_, secure_);
-			connector_.SetOnConnect(OnConnected);
-			connector_.SetOnDisconnect(OnDisconnected);
-			connector_.SetRegisterRPC(RegisterRPC);
-			return connector_.Connect(ip, port, null);
+			return NewConnector().Connect(ip, port, null);
 		}
 
-		private void RegisterRPC(XPN.IPeer peer)
+		protected override void RegisterRPC(XPN.IPeer peer)
 		{
 			singletonInstance_.xrpcStub_.Register(peer, "XLC_KickLobbyUser_1", () => new Args_XLC_KickLobbyUser_1(), OnKicked);
 		}
 
-		private void OnConnected(int errorCode, object connectContext)
-		{
-			if (released_)
-			{
-				return;
-			}
-
-			if (errorCode != 0)
-			{
-				ReportJoined(errorCode);
-			}
-			else if (!connector_.GetRemote().Call(joinReq_, joinAns_, OnJoinAnswer, null))
-			{
-				ReportJoined((int)ErrorCode.XLOERR_XPNERROR);
-			}
-		}
-
-		private void OnJoinAnswer(XRPC.IMessage answer, int errorCode, object context)
+		protected override void OnJoinAnswer(XRPC.IMessage answer, int errorCode, object context)
 		{
 			if (released_)
 			{
@@ -471,7 +428,7 @@ namespace DRADAVIO.Client
 			ReportJoined(0);
 		}
 
-		private void ReportJoined(int errorCode)
+		public override void ReportJoined(int errorCode)
 		{
 			if (joinReported_)
 			{
@@ -506,20 +463,8 @@ namespace DRADAVIO.Client
 			}
 		}
 
-		private void OnDisconnected(int errorCode)
+		protected override void OnConnectionLost()
 		{
-			if (released_)
-			{
-				return;
-			}
-
-			if (!joined_)
-			{
-				ReportJoined((errorCode != 0) ? errorCode : (int)ErrorCode.XLOERR_CONNECTION_LOSE);
-				return;
-			}
-
-			joined_ = false;
 			onDisconnected_(this, onDisconnectedContext_);
 		}
 	}

@@ -9,34 +9,25 @@ namespace DRADAVIO.Client
 	/// One room session over its own XRPCConnector, kept by its lobby or, once the lobby is gone, as
 	/// an orphan under the lobby's session id.
 	/// </summary>
-	internal sealed class Room : IRoom
+	internal sealed class Room : JoinSession, IRoom
 	{
 		public delegate void OnJoined(Room room, int errorCode, object context);
 
-		private SingletonManager singletonInstance_;
 		private EventHandler eventHandler_;
 		private LobbySessionId lobbySessionId_;
-		private bool secure_;
-		private XRPCConnector connector_;
 
-		private XRPC.IMessage joinReq_;
-		private XRPC.IMessage joinAns_;
 		private OnJoined onJoined_;
 		private object onJoinedContext_;
 		private bool joinReported_ = false;
-		private bool joined_ = false;
-		private bool released_ = false;
 
 		private uint roomId_;
 		private uint roomNo_;
 		private int rttValue_;
 
-		public Room(SingletonManager singletonInstance, EventHandler eventHandler, LobbySessionId lobbySessionId, bool secure, XRPC.IMessage joinReq, XRPC.IMessage joinAns)
+		public Room(SingletonManager singletonInstance, EventHandler eventHandler, LobbySessionId lobbySessionId, bool secure, XRPC.IMessage joinReq, XRPC.IMessage joinAns) : base(singletonInstance, secure)
 		{
-			singletonInstance_ = singletonInstance;
 			eventHandler_ = eventHandler;
 			lobbySessionId_ = lobbySessionId;
-			secure_ = secure;
 			joinReq_ = joinReq;
 			joinAns_ = joinAns;
 		}
@@ -69,11 +60,7 @@ namespace DRADAVIO.Client
 				((ReqArg_XR_JoinRoom_1)joinReq_).roomId = join.roomId;
 			}
 
-			connector_ = new XRPCConnector(singletonInstance_, secure_);
-			connector_.SetOnConnect(OnConnected);
-			connector_.SetOnDisconnect(OnDisconnected);
-			connector_.SetRegisterRPC(RegisterRPC);
-			return connector_.ConnectXPNAddr(xpnAddr, null);
+			return NewConnector().ConnectXPNAddr(xpnAddr, null);
 		}
 
 		public int Req_LeaveRoom()
@@ -103,7 +90,7 @@ namespace DRADAVIO.Client
 		/// <summary>
 		/// Reports the join once; a released room reports nothing.
 		/// </summary>
-		public void ReportJoined(int errorCode)
+		public override void ReportJoined(int errorCode)
 		{
 			if (joinReported_ || released_)
 			{
@@ -114,39 +101,12 @@ namespace DRADAVIO.Client
 			onJoined_(this, errorCode, onJoinedContext_);
 		}
 
-		public void Release(int reason)
-		{
-			released_ = true;
-			joined_ = false;
-			if (connector_ != null)
-			{
-				connector_.Disconnect(reason);
-			}
-		}
-
-		private void RegisterRPC(XPN.IPeer peer)
+		protected override void RegisterRPC(XPN.IPeer peer)
 		{
 			singletonInstance_.xrpcStub_.Register(peer, "XRC_NotifyNetworkStatus_1", () => new Args_XRC_NotifyNetworkStatus_1(), OnNotifyNetworkStatus);
 		}
 
-		private void OnConnected(int errorCode, object connectContext)
-		{
-			if (released_)
-			{
-				return;
-			}
-
-			if (errorCode != 0)
-			{
-				ReportJoined(errorCode);
-			}
-			else if (!connector_.GetRemote().Call(joinReq_, joinAns_, OnJoinAnswer, null))
-			{
-				ReportJoined((int)ErrorCode.XLOERR_XPNERROR);
-			}
-		}
-
-		private void OnJoinAnswer(XRPC.IMessage answer, int errorCode, object context)
+		protected override void OnJoinAnswer(XRPC.IMessage answer, int errorCode, object context)
 		{
 			if (errorCode == 0)
 			{
@@ -195,21 +155,6 @@ namespace DRADAVIO.Client
 				eventMsg.networkStatusList[notify.userNoList[i]] = notify.networkStatusList[i];
 			}
 			eventHandler_.QueueEvent(eventMsg);
-		}
-
-		private void OnDisconnected(int errorCode)
-		{
-			if (released_)
-			{
-				return;
-			}
-
-			if (!joined_)
-			{
-				ReportJoined((errorCode != 0) ? errorCode : (int)ErrorCode.XLOERR_CONNECTION_LOSE);
-				return;
-			}
-			joined_ = false;
 		}
 	}
 }
