@@ -9,8 +9,8 @@ using XPN;
 namespace XRPC
 {
 	/// <summary>
-	/// Called with the loaded answer, or with a null answer and an error code when the call can no
-	/// longer be answered (its remote was freed or the answer did not load).
+	/// Called with the loaded answer, or with a null answer and an error code when its remote is freed
+	/// first. An answer that does not load is dropped as a bad packet and its call is not answered.
 	/// </summary>
 	internal delegate void OnAnswer( IMessage answer, int errorCode, object context );
 
