@@ -222,7 +222,7 @@ public class GlobalContext
 	/// </summary>
 	public static double 				CalcAttributeValue(uint minValue, uint maxValue, ushort curLevel, ushort maxLevel, double multiplyer)
 	{
-		if (curLevel == 0 || maxLevel == 0)
+		if (curLevel == 0 || maxLevel <= 1)
 			return minValue;
 
 		if (minValue > maxValue) { Debug.LogError("minValue is greater than maxValue."); }

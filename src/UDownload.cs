@@ -427,7 +427,7 @@ public class UDownload {
 			case UDownloadList.Bundle.ZippedBundle:
 			case UDownloadList.Bundle.ZippedRaw:
 				// The state is saved and restored after the loader runs, so a Failed set below
-				// reaches only the loader.
+				// reaches only the loader and the item's count.
 				State state = _jobs[job]._state;
 				if (_zippedBundle != null)
 					_zippedBundle.Unload(true);
@@ -465,11 +465,14 @@ public class UDownload {
 					_jobs[job]._state = State.Failed;
 				}
 				node.Loader(item._path, job);
-				_jobs[job]._state = state;
 				if (_jobs[job]._retries <= 0) {
 					node._items --;
-					list.RemoveDownloaded(item);
+					if (_jobs[job]._state == State.Failed)
+						list._downloadFails ++;
+					else
+						list.RemoveDownloaded(item);
 				}
+				_jobs[job]._state = state;
 				break;
 			}
 		}

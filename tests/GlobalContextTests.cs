@@ -38,6 +38,7 @@ public class GlobalContextTests
 		Assert.Equal((short)200, GlobalContext.CalcAttributeValueToShort(100, 200, 11, 11, 1.0));
 		Assert.Equal((ushort)100, GlobalContext.CalcAttributeValueToUShort(100, 200, 0, 11, 1.0));
 		Assert.Equal(130.0, GlobalContext.CalcAttributeValue(100, 200, 4, 11, 1.0), 9);
+		Assert.Equal(100, GlobalContext.CalcAttributeValueToInt(100, 200, 1, 1, 1.0));
 	}
 
 	[Fact]
