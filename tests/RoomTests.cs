@@ -146,6 +146,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public async System.Threading.Tasks.Task ARoomTicketRunsOutAMinuteAfterTheRestore()
+		{
+			using (Stand stand = new Stand())
+			{
+				using (Game lost = new Game())
+					stand.Create(lost, stand.Join(lost, 1001));
+
+				using (Game game = new Game())
+				{
+					Assert.Equal(0, game.lobbyManager.Req_RestoreLobbyPassword("u1001", "pw", game.LobbyInfo(stand.directory)));
+					EVT_LOBBYMANAGER_ANS_RESTORE_LOBBY restored = game.WaitFor<EVT_LOBBYMANAGER_ANS_RESTORE_LOBBY>();
+					IJoinRoomTicket ticket = restored.restoreRoomTicketList.At(0);
+					GC.Collect();
+					GC.WaitForPendingFinalizers();
+					await System.Threading.Tasks.Task.Delay(61000);
+					Assert.NotEqual(0, restored.lobby.Req_RestoreRoom(ticket, null));
+				}
+			}
+		}
+
+		[Fact]
 		public void ARoomServerThatNeverAnswersEndsTheRequestInATimeout()
 		{
 			TcpListener silent = Net.Silent();

@@ -51,6 +51,7 @@ namespace DRADAVIO.Client
         private byte sessionType_;
         private Room room_;
         private bool isValid_;
+        private System.Threading.Timer invalidTimer_;
 
         public JoinRoomTicket(uint lobbyId, uint roomId, string xpnAddr, byte sessionType, Room room)
         {
@@ -63,7 +64,7 @@ namespace DRADAVIO.Client
             // is called; nothing sets it back to true.
             isValid_ = true;
             // チケットは１分で無効とする
-            new System.Threading.Timer(OnInvalidTime, 0, (1000 * 60), System.Threading.Timeout.Infinite);
+            invalidTimer_ = new System.Threading.Timer(OnInvalidTime, 0, (1000 * 60), System.Threading.Timeout.Infinite);
         }
         public uint GetRoomId()
         {

@@ -51,8 +51,8 @@ namespace DRADAVIO.Client
 
         /// <summary>
         /// Release frees orphan rooms, temp orphan rooms, then each joined lobby's rooms before the
-        /// lobby itself. It then drops the callbacks and closes the buffer and socket, and the
-        /// manager is not usable afterwards.
+        /// lobby itself, and the lobbies still joining. It then drops the callbacks and closes the
+        /// buffer and socket, and the manager is not usable afterwards.
         /// </summary>
         public void Release()
         {
@@ -86,6 +86,10 @@ namespace DRADAVIO.Client
                     room_.Release(0x113F07);
                 }
                 lobby.Release(0x113F07);
+            }
+            for (int i = preLobbyList_.GetCount(), j = 0; j < i; j++)
+            {
+                ((Lobby)preLobbyList_.At(j)).Release(0x113F07);
             }
 
             // 解放忘れを防ぐため&&参照カウントする気はないので、ここで解除しておく
@@ -176,16 +180,19 @@ namespace DRADAVIO.Client
             catch (ArgumentOutOfRangeException)
             {
                 singletonInstance_.log_.DebugLog("[Req_LobbyInfoList LobbyManager()] cdsClientSocket_.Connect(" + ip + ", " + port + ") failed. port number is not valid.");
+                ResetCdsData();
                 return 0x113101;
             }
             catch (ArgumentException)
             {
                 singletonInstance_.log_.DebugLog("[Req_LobbyInfoList LobbyManager()] invalid param : ip length is zero.");
+                ResetCdsData();
                 return 0x113001;
             }
             catch
             {
                 singletonInstance_.log_.DebugLog("[Req_LobbyInfoList LobbyManager()] cdsClientSocket_.Connect(" + ip + ", " + port + ") failed.");
+                ResetCdsData();
                 return 0x113101;
             }
 
