@@ -108,6 +108,9 @@ namespace Tests
 				catch (SocketException)
 				{
 				}
+				catch (InvalidOperationException)
+				{
+				}
 			}) { IsBackground = true }.Start();
 			return listener;
 		}
