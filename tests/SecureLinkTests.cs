@@ -60,5 +60,15 @@ namespace Tests
 			server.Stop();
 			directory.Stop();
 		}
+
+		[Fact]
+		public void APolledReceiveKeepsItsPayloadReadable()
+		{
+			XPN.EventGateway gateway = new XPN.EventGateway();
+			gateway.SetPoll(null);
+			gateway.OnRecved(7, 0, new byte[] { 0, 5, 6 }, 0, 3);
+			XPN.EVT_RECEIVED received = (XPN.EVT_RECEIVED)gateway.PollEvent();
+			Assert.Equal(new byte[] { 5, 6 }, received.recvedBuffer.ReadBytes((int)received.bytesReceived));
+		}
 	}
 }

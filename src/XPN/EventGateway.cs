@@ -205,9 +205,9 @@ namespace XPN
 						callback_( peer_, EventID.EVTID_RECEIVED, evt, callbackContext_ );
 					}
 				}
-			}
 
-			br.Close();
+				br.Close();
+			}
 		}
 
 		public void OnChangedHost( uint oldHost, uint newHost )
