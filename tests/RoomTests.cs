@@ -33,6 +33,16 @@ namespace Tests
 				return joined.lobby;
 			}
 
+			public EVT_LOBBYMANAGER_ANS_RESTORE_LOBBY RestoreAfterALostRoom(Game game, out IRoom room)
+			{
+				using (Game lost = new Game())
+					room = Create(lost, Join(lost, 1001));
+				Assert.Equal(0, game.lobbyManager.Req_RestoreLobbyPassword("u1001", "pw", game.LobbyInfo(directory)));
+				EVT_LOBBYMANAGER_ANS_RESTORE_LOBBY restored = game.WaitFor<EVT_LOBBYMANAGER_ANS_RESTORE_LOBBY>();
+				Assert.Equal(0, restored.errorCode);
+				return restored;
+			}
+
 			public IRoom Create(Game game, ILobby lobby, string password = "")
 			{
 				Assert.Equal(0, lobby.Req_CreateRoom("room of " + lobby.GetLobbyId(), 4, password, "ctx"));
@@ -121,15 +131,10 @@ namespace Tests
 		{
 			using (Stand stand = new Stand())
 			{
-				IRoom room;
-				using (Game lost = new Game())
-					room = stand.Create(lost, stand.Join(lost, 1001));
-
 				using (Game game = new Game())
 				{
-					Assert.Equal(0, game.lobbyManager.Req_RestoreLobbyPassword("u1001", "pw", game.LobbyInfo(stand.directory)));
-					EVT_LOBBYMANAGER_ANS_RESTORE_LOBBY restored = game.WaitFor<EVT_LOBBYMANAGER_ANS_RESTORE_LOBBY>();
-					Assert.Equal(0, restored.errorCode);
+					IRoom room;
+					EVT_LOBBYMANAGER_ANS_RESTORE_LOBBY restored = stand.RestoreAfterALostRoom(game, out room);
 					IJoinRoomTicket ticket = restored.restoreRoomTicketList.At(0);
 					Assert.Equal(room.GetRoomId(), ticket.GetRoomId());
 
@@ -150,13 +155,10 @@ namespace Tests
 		{
 			using (Stand stand = new Stand())
 			{
-				using (Game lost = new Game())
-					stand.Create(lost, stand.Join(lost, 1001));
-
 				using (Game game = new Game())
 				{
-					Assert.Equal(0, game.lobbyManager.Req_RestoreLobbyPassword("u1001", "pw", game.LobbyInfo(stand.directory)));
-					EVT_LOBBYMANAGER_ANS_RESTORE_LOBBY restored = game.WaitFor<EVT_LOBBYMANAGER_ANS_RESTORE_LOBBY>();
+					IRoom room;
+					EVT_LOBBYMANAGER_ANS_RESTORE_LOBBY restored = stand.RestoreAfterALostRoom(game, out room);
 					IJoinRoomTicket ticket = restored.restoreRoomTicketList.At(0);
 					GC.Collect();
 					GC.WaitForPendingFinalizers();
