@@ -21,15 +21,15 @@ public class GlobalContext
 	public const int					NICKNAME_LIMIT_BYTES_LENGTH	= 30; //! 로컬 유저 닉네임 최대 크기
 
 	//!@ 메시지 내부 데이터를 쉽게 가져오는 유틸 함수
-	public static T 					GetIMessageFieldData<T>(IMessage o, string name)
+	public static T 					GetIMessageFieldData<T>(IMessage message, string name)
 	{
-		Type objType = o.GetType();
+		Type objType = message.GetType();
 
 		FieldInfo fieldInfo = objType.GetField(name);
 		if (fieldInfo == null)
 			return default(T);
 
-		return (T) fieldInfo.GetValue(o);
+		return (T) fieldInfo.GetValue(message);
 	}
 
 	public static ushort				skillSerialNo				= 0;
@@ -87,9 +87,7 @@ public class GlobalContext
 		cStreamEnc.FlushFinalBlock();
 		cStreamEnc.Close();
 		mStream.Close();
-		string encodedData = System.Convert.ToBase64String(mStream.ToArray());
-
-		return encodedData;
+		return System.Convert.ToBase64String(mStream.ToArray());
 	}
 
 	public static string				Decrypt(ulong usn, string str)
@@ -165,8 +163,7 @@ public class GlobalContext
 
 		if (pixelSizeAdjustment != 1.0f && height > 1.0f)
 		{
-			float pixelScale = 640 / height;
-			return pixelScale;
+			return 640 / height;
 		}
 
 		return 1.0f;
@@ -260,11 +257,11 @@ public class GlobalContext
 		if (limitBreakthrough > 0)
 		{
 			uint temp = (uint)(maxHP + (limitBreakthrough * holyMaxLv_AddLv * holyMaxLv_AddMaxHP));
-			result = (uint)(temp * rareHp / 100);
+			result = temp * rareHp / 100;
 		}
 		else
 		{
-			result = (uint)(maxHP * rareHp / 100);
+			result = maxHP * rareHp / 100;
 		}
 
 		return result;
@@ -278,11 +275,11 @@ public class GlobalContext
 		if (limitBreakthrough > 0)
 		{
 			uint temp = (uint)(maxAtk + (limitBreakthrough * holyMaxLv_AddLv * holyMaxLv_AddMaxAtk));
-			result = (uint)(temp * rareAtk / 100);
+			result = temp * rareAtk / 100;
 		}
 		else
 		{
-			result = (uint)(maxAtk * rareAtk / 100);
+			result = maxAtk * rareAtk / 100;
 		}
 
 		return result;
@@ -296,11 +293,11 @@ public class GlobalContext
 		if (limitBreakthrough > 0)
 		{
 			uint temp = (uint)(maxDef + (limitBreakthrough * holyMaxLv_AddLv * holyMaxLv_AddMaxDef));
-			result = (uint)(temp * rareDef / 100);
+			result = temp * rareDef / 100;
 		}
 		else
 		{
-			result = (uint)(maxDef * rareDef / 100);
+			result = maxDef * rareDef / 100;
 		}
 
 		return result;
