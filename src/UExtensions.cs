@@ -131,7 +131,7 @@ public static class UExtensions
 			if (digit == '.')
 				break;
 			else if (!char.IsDigit(digit))
-				return (float)(integer * sign);
+				return integer * sign;
 			integer = integer * 10 + (digit - '0');
 		}
 		float fraction = 1;
