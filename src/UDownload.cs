@@ -169,8 +169,8 @@ public class UDownload {
 		node._finder = finder;
 		UDownload._queue.Add(node);
 	}
-	public static void QueueList(string url, Action<int> __completer, Func<int, bool> validator, Action<string, int> loader, Func<string, bool?> evaluator) {
-		Queue(url, (int job) => {IterateList(job, __completer);}, validator, null);
+	public static void QueueList(string url, Action<int> completer, Func<int, bool> validator, Action<string, int> loader, Func<string, bool?> evaluator) {
+		Queue(url, (int job) => {IterateList(job, completer);}, validator, null);
 
 		Node node = _queue[_queue.Count - 1];
 		node._loader = loader;
@@ -209,7 +209,7 @@ public class UDownload {
 	/// downloading, so the caller knows to call again.
 	/// </summary>
 	public static bool Iterate() {
-		const bool R = true;
+		const bool Pending = true;
 		bool result = false;
 		
 		// Resizing keeps existing jobs, so changing _count between calls adds or drops slots at
@@ -229,7 +229,7 @@ public class UDownload {
 					});
 				if (node == null || node._paused) {
 					if (node != null)
-						result |= R;
+						result |= Pending;
 					i ++;
 					break;
 				}
@@ -242,7 +242,7 @@ public class UDownload {
 					// is exhausted.
 					node._list.NextItem(i);
 					if (node._paused) {
-						result |= R;
+						result |= Pending;
 						i ++;
 						break;
 					}
@@ -268,16 +268,16 @@ public class UDownload {
 			case State.Finding:
 				bool moved = _jobs[i]._finding.MoveNext();
 				if (moved && !_jobs[i]._finding.Current.HasValue) {
-					result |= R;
+					result |= Pending;
 					i ++;
 				}
 				else if (!moved || _jobs[i]._finding.Current.Value) {
 					_jobs[i]._finding = null;
 					_jobs[i].Start(true);
 				} else {
-					// Current is false on this branch, so the cast is never null and the state set
-					// here is always Failed.
-					_jobs[i]._state = (bool?)_jobs[i]._finding.Current == null ? State.Cancelled : State.Failed;
+					// Current is false on this branch, so it is never null and the state set here
+					// is always Failed.
+					_jobs[i]._state = _jobs[i]._finding.Current == null ? State.Cancelled : State.Failed;
 					node.Completer(i);
 					_jobs[i]._finding = null;
 					_jobs[i]._node = null;
@@ -294,7 +294,7 @@ public class UDownload {
 			case State.Downloading:
 				if (!_jobs[i]._www.isDone) {
 					if (_jobs[i].Progress()) {
-						result |= R;
+						result |= Pending;
 						i ++;
 						break;
 					}
@@ -305,7 +305,7 @@ public class UDownload {
 					_jobs[i]._state = !string.IsNullOrEmpty(_jobs[i]._www.error) ? State.Failed : State.Cancelled;
 				if (node == null || node._paused) {
 					_jobs[i]._state = State.Downloading;
-					result |= R;
+					result |= Pending;
 					i ++;
 				}
 				else {
@@ -560,13 +560,13 @@ public static class UDownloadExtra {
 		int index = list._downloadFails + node._items;
 		while (index < list._items.Count) {
 			UDownloadList.Item item = list._items[index];
-			bool? conj = node.Evaluator(item._path);
-			if (conj == null) {
+			bool? verdict = node.Evaluator(item._path);
+			if (verdict == null) {
 				node._paused = true;
 				UDownload._jobs[job]._item = null;
 				return;
 			}
-			else if (conj == false) {
+			else if (verdict == false) {
 				list._downloadFails ++;
 				index ++;
 				continue;
@@ -576,8 +576,8 @@ public static class UDownloadExtra {
 			if (item._bundle == UDownloadList.Bundle.ZippedBundle || item._bundle == UDownloadList.Bundle.ZippedRaw) {
 				UDownload._jobs[job]._url = node._path + Path.GetFileName(item._cachePath) + UDownloadList.ZipExtension + UDownloadList.BundleExtension;
 				if (item.IsCached(node, UDownload._jobs[job]._url)) {
-					int[] size = node._caches[item._cachePath];
-					item._cachePath += "/" + size[1] + '.' + size[0];
+					int[] pair = node._caches[item._cachePath];
+					item._cachePath += "/" + pair[1] + '.' + pair[0];
 					item._isCached = true;
 					node.Loader(item._path, job);
 					list.RemoveDownloaded(item);
