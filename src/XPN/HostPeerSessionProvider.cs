@@ -57,7 +57,7 @@ namespace XPN
 
             transParams.callback = this;
             transParams.fullAddressUrl = params_.fullAddressUrl;
-            transParams.security = ( ( params_.flags & 0x4 ) == 0x4 ? true : false );
+            transParams.security = ( ( params_.flags & (int)SessionControlFlag.SECURE ) == (int)SessionControlFlag.SECURE ? true : false );
             transParams.userContext = null;
 
             if ( params_.transportProvider.Init( transParams ) == false )
@@ -112,7 +112,7 @@ namespace XPN
                 return false;
             }
 
-            if ( params_.transportProvider.Disconnect( myLink_, 987147 ) == false )
+            if ( params_.transportProvider.Disconnect( myLink_, ErrorCode.XPNSE_PLAYER_LEAVE ) == false )
             {
                 return false;
             }
@@ -361,7 +361,7 @@ namespace XPN
 
                 if ( ansJoin.errorCode != 0 )
                 {
-                    params_.transportProvider.Disconnect( link, 987148 );
+                    params_.transportProvider.Disconnect( link, ErrorCode.XPNSE_SESSION_JOIN_REJECTED );
                     return;
                 }
 
@@ -384,7 +384,7 @@ namespace XPN
                 // then do leaving process
 
                 // disconnect this link
-                params_.transportProvider.Disconnect( myLink_, 987159 );
+                params_.transportProvider.Disconnect( myLink_, ErrorCode.XPNSE_GRACEFUL_SESSION_CLOSE );
 
                 return;
             }
@@ -408,10 +408,7 @@ namespace XPN
                 return;
             }
 
-            uint xpnId = uint.MaxValue;
-            xpnId = peerInfo.xpnId_;
-
-            params_.callback.OnLeft( xpnId, errorCode );
+            params_.callback.OnLeft( peerInfo.xpnId_, errorCode );
         }
 
         #endregion
