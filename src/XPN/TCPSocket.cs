@@ -90,7 +90,7 @@ namespace XPN
 				// size used later.
 				this.readBuffer_ = new byte[this.client_.ReceiveBufferSize];
 			} catch {
-				this.readBuffer_ = new byte[1024];
+				this.readBuffer_ = new byte[AsyncReceiveContext.BufferSize];
 			}
 		}
 
@@ -109,16 +109,14 @@ namespace XPN
 				context.s_.EndConnect(result);
 				if (!context.s_.Connected)
 				{
-					// Code 1 means EndConnect returned but the socket is not connected; 2 is a
-					// SocketException and 3 is any other exception.
-					cr.errorCode = 1;
+					cr.errorCode = (int)ConnectError.ConnectError_NotConnected;
 					cr.socketErrorCode = 0;
 					cr.errorMessage = "";
 					cr.stackTrace = "";
 				}
 				else
 				{
-					cr.errorCode = 0;
+					cr.errorCode = (int)ConnectError.ConnectError_Ok;
 					cr.socketErrorCode = 0;
 					cr.errorMessage = "";
 					cr.stackTrace = "";
@@ -126,14 +124,14 @@ namespace XPN
 			}
 			catch (SocketException e)
 			{
-				cr.errorCode = 2;
+				cr.errorCode = (int)ConnectError.ConnectError_SocketException;
 				cr.socketErrorCode = e.ErrorCode;
 				cr.errorMessage = "";
 				cr.stackTrace = e.StackTrace;
 			}
 			catch (Exception e)
 			{
-					cr.errorCode = 3;
+					cr.errorCode = (int)ConnectError.ConnectError_Exception;
 					cr.socketErrorCode = 0;
 					cr.errorMessage = e.Message;
 					cr.stackTrace = e.StackTrace;
@@ -156,7 +154,7 @@ namespace XPN
 			ReceiveResultQueue.ReceiveResult rr = new ReceiveResultQueue.ReceiveResult();
 			rr.tcpSocket = context.tcpSocket_;
 
-			rr.errorCode = 0;
+			rr.errorCode = (int)ReceiveError.ReceiveError_Ok;
 			rr.socketErrorCode = 0;
 			rr.errorMessage = string.Empty;
 
@@ -236,7 +234,7 @@ namespace XPN
 				newContext.receiveResultQueue_ = context.receiveResultQueue_;
 				try
 				{
-					newContext.s_.BeginReceive(newContext.buffer, 0, newContext.buffer.Length, 0, new System.AsyncCallback(OnAsyncReceived), newContext);
+					newContext.s_.BeginReceive(newContext.buffer, 0, newContext.buffer.Length, SocketFlags.None, new System.AsyncCallback(OnAsyncReceived), newContext);
 				}
 				catch (Exception e)
 				{
@@ -470,9 +468,9 @@ namespace XPN
 				return;
 			}
 
-			// Compares the queued errorCode with SocketError.Success (zero); OnAsyncConnected sets
+			// Compares the queued errorCode with ConnectError_Ok (zero); OnAsyncConnected sets
 			// zero only when EndConnect succeeded and the socket reports Connected.
-			if (errorCode == (int)SocketError.Success)
+			if (errorCode == (int)ConnectError.ConnectError_Ok)
 			{
 				try
 				{
@@ -485,12 +483,12 @@ namespace XPN
 					// An endpoint lookup failure reports error 2 or 3 but does not stop the code
 					// below, so the state still becomes Connected and onConnected_ can be called a
 					// second time.
-					onConnected_(this, onConnectedContext_, 2);
+					onConnected_(this, onConnectedContext_, (int)ConnectError.ConnectError_SocketException);
 				}
 				catch (Exception e)
 				{
 					singletonInstance_.log_.DebugLog_XpnTcp("[TCPSocket.OnConnected] failed to get endpoint. (" + e.ToString() +")");
-					onConnected_(this, onConnectedContext_, 3);
+					onConnected_(this, onConnectedContext_, (int)ConnectError.ConnectError_Exception);
 				}
 				// Set before BeginReceive so that a receive failure delivered through the queue is
 				// handled by OnReceived as a drop of a live connection.
@@ -507,15 +505,15 @@ namespace XPN
 
 				// onConnected_がnullの場合は以下を処理しない設計だが、
 				// とりあえずサーバ接続完了であればonConnectedを呼び出す(=Receiveの開始)とする。
-				int errorCodeForConnectedCallback = 0;
+				int errorCodeForConnectedCallback = (int)ConnectError.ConnectError_Ok;
 				try
 				{
-					client_.BeginReceive(context.buffer, 0, context.buffer.Length, 0, new System.AsyncCallback(OnAsyncReceived), context);
+					client_.BeginReceive(context.buffer, 0, context.buffer.Length, SocketFlags.None, new System.AsyncCallback(OnAsyncReceived), context);
 				}
 				catch (Exception e)
 				{
 					singletonInstance_.log_.DebugLog_XpnTcp("[TCPSocket.OnConnected] state(" + state_ + "), ReceivePendingFailed (" + e.Message + ") : " + strLocalEndPoint_ + "<->" + strRemoteEndPoint_);
-					errorCodeForConnectedCallback = 4;
+					errorCodeForConnectedCallback = (int)ConnectError.ConnectError_ReceivePendingFailed;
 				}
 
 				if (onConnected_ != null)
