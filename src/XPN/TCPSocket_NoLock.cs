@@ -74,7 +74,7 @@ namespace XPN
 			}
 			catch
 			{
-				readBuffer_ = new byte[1024];
+				readBuffer_ = new byte[AsyncReceiveContext_NoLock.BufferSize];
 			}
 		}
 		
@@ -101,7 +101,7 @@ namespace XPN
 			}
 			catch (SocketException socketException) {
 				connectResult.errorCode = (int)ConnectError.ConnectError_SocketException;
-				connectResult.socketErrorCode = (int)socketException.ErrorCode;
+				connectResult.socketErrorCode = socketException.ErrorCode;
 				connectResult.errorMessage = string.Empty;
 				connectResult.stackTrace = socketException.StackTrace;
 			}
@@ -147,7 +147,7 @@ namespace XPN
 			catch(SocketException e)
 			{
 				receiveResult.errorCode			= (int)ReceiveError.ReceiveError_SocketException;
-				receiveResult.socketErrorCode	= (int)e.ErrorCode;
+				receiveResult.socketErrorCode	= e.ErrorCode;
 				receiveResult.errorMessage		= e.Message;
 			}
 			catch(ArgumentNullException ane)
@@ -196,38 +196,38 @@ namespace XPN
 					           		 new AsyncCallback(OnAsyncReceived), 
 					              	 asyncReceiveContext);
 				} catch (Exception e) {
-					ReceiveResultQueue_NoLock.ReceiveResult receiveResult2 = new ReceiveResultQueue_NoLock.ReceiveResult();
-					receiveResult2.tcpSocket		= context.tcpSocket_;
-					receiveResult2.errorCode		= (int)ReceiveError.ReceiveError_Ok;
-					receiveResult2.socketErrorCode	= 0;
-					receiveResult2.errorMessage		= string.Empty;
-					receiveResult2.bytes			= 0;
-					receiveResult2.buffer			= null;
+					ReceiveResultQueue_NoLock.ReceiveResult nextReceiveResult = new ReceiveResultQueue_NoLock.ReceiveResult();
+					nextReceiveResult.tcpSocket		= context.tcpSocket_;
+					nextReceiveResult.errorCode		= (int)ReceiveError.ReceiveError_Ok;
+					nextReceiveResult.socketErrorCode	= 0;
+					nextReceiveResult.errorMessage		= string.Empty;
+					nextReceiveResult.bytes			= 0;
+					nextReceiveResult.buffer			= null;
 					if(e is ArgumentNullException) {
-						receiveResult2.errorCode		= (int)ReceiveError.ReceiveError_ArgumentNullException;
-						receiveResult2.socketErrorCode	= 0;
-						receiveResult2.errorMessage		= e.Message;
+						nextReceiveResult.errorCode		= (int)ReceiveError.ReceiveError_ArgumentNullException;
+						nextReceiveResult.socketErrorCode	= 0;
+						nextReceiveResult.errorMessage		= e.Message;
 
 					}  else if(e is ObjectDisposedException) {
-						receiveResult2.errorCode		= (int)ReceiveError.ReceiveError_ObjectDisposedException;
-						receiveResult2.socketErrorCode	= 0;
-						receiveResult2.errorMessage		= e.Message;
+						nextReceiveResult.errorCode		= (int)ReceiveError.ReceiveError_ObjectDisposedException;
+						nextReceiveResult.socketErrorCode	= 0;
+						nextReceiveResult.errorMessage		= e.Message;
 
 					} else if(e is ArgumentOutOfRangeException) {
-						receiveResult2.errorCode		= (int)ReceiveError.ReceiveError_ArgumentOutOfRangeException;
-						receiveResult2.socketErrorCode	= 0;
-						receiveResult2.errorMessage		= e.Message;
+						nextReceiveResult.errorCode		= (int)ReceiveError.ReceiveError_ArgumentOutOfRangeException;
+						nextReceiveResult.socketErrorCode	= 0;
+						nextReceiveResult.errorMessage		= e.Message;
 
 					} else if(e is SocketException) {
-						receiveResult2.errorCode		= (int)ReceiveError.ReceiveError_SocketException;
-						receiveResult2.socketErrorCode	= 0;
-						receiveResult2.errorMessage		= e.Message;
+						nextReceiveResult.errorCode		= (int)ReceiveError.ReceiveError_SocketException;
+						nextReceiveResult.socketErrorCode	= 0;
+						nextReceiveResult.errorMessage		= e.Message;
 					} else {
-						receiveResult2.errorCode		= (int)ReceiveError.ReceiveError_Exception;
-						receiveResult2.socketErrorCode	= 0;
-						receiveResult2.errorMessage		= e.Message;
+						nextReceiveResult.errorCode		= (int)ReceiveError.ReceiveError_Exception;
+						nextReceiveResult.socketErrorCode	= 0;
+						nextReceiveResult.errorMessage		= e.Message;
 					}
-					asyncReceiveContext.receiveResultQueue_.Enqueue(receiveResult2);
+					asyncReceiveContext.receiveResultQueue_.Enqueue(nextReceiveResult);
 				}
 			}
 			
@@ -282,14 +282,14 @@ namespace XPN
 				return false;
 			}
 
-			int sn;
+			int sent;
 			bool ret;
 			try
 			{
-				sn = (int)client_.Send(byteArray, (int)offset, (int)length, SocketFlags.None);
-				singletonInstance_.log_.DebugLog_XpnTcp("[TCPSocket.Send(" + sn + "[" + length + "])] state(" + state_ + ")" + ", " + strLocalEndPoint_ + "<->" + strRemoteEndPoint_);
-				singletonInstance_.log_.DebugLog_XpnTcp_Pakcket(byteArray, offset, (uint)sn);
-				ret = (sn == length);
+				sent = client_.Send(byteArray, (int)offset, (int)length, SocketFlags.None);
+				singletonInstance_.log_.DebugLog_XpnTcp("[TCPSocket.Send(" + sent + "[" + length + "])] state(" + state_ + ")" + ", " + strLocalEndPoint_ + "<->" + strRemoteEndPoint_);
+				singletonInstance_.log_.DebugLog_XpnTcp_Pakcket(byteArray, offset, (uint)sent);
+				ret = (sent == length);
 			}
 			catch (SocketException e)
 			{
@@ -317,9 +317,7 @@ namespace XPN
 		
 		public bool SendStream(XPNStream Stream)
 		{
-			byte[] b = Stream.GetByteArray();
-			uint length = Stream.GetLength();
-			return this.Send(b,0,length);
+			return this.Send(Stream.GetByteArray(),0,Stream.GetLength());
 		}
 		
 		/*
@@ -376,7 +374,7 @@ namespace XPN
 			if(errorCode == (int)ReceiveError.ReceiveError_Ok)
 			{
 				readStream_.Write(buffer, bytesReceived);
-				singletonInstance_.log_.DebugLog_XpnTcp_Packet((XPNStream)readStream_, buffer, bytesReceived, bytesReceived);
+				singletonInstance_.log_.DebugLog_XpnTcp_Packet(readStream_, buffer, bytesReceived, bytesReceived);
 				if(onReceived_ != null)
 					onReceived_( this, onReceivedContext_);
 				readStream_.Reset();
