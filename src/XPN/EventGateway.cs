@@ -49,9 +49,7 @@ namespace XPN
 		{
 			if ( eventQ_.Count > 0 )
 			{
-				Event evt = eventQ_.Dequeue();
-
-				return evt;
+				return eventQ_.Dequeue();
 			}
 
 			return null;

@@ -47,11 +47,7 @@ namespace XPN
 
 		public Event PollEvent()
 		{
-			Event evt;
-
-			evt = eventGateway_.PollEvent();
-
-			return evt;
+			return eventGateway_.PollEvent();
 		}
 
 		public bool QueueUserEvent( int userEventId, object context )
@@ -89,9 +85,7 @@ namespace XPN
 				xpnMemory.WriteByte( 0 );
 			}
 
-			bool ret = sessionprovider_.Send( targetId, xpnMemory, context, flags );
-
-			return ret;
+			return sessionprovider_.Send( targetId, xpnMemory, context, flags );
 		}
 
 		public SessionType GetSessionProviderType()

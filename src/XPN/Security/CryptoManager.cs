@@ -43,7 +43,7 @@ namespace XPN.Security
 		// 랜덤한 4바이트에 다른부분을 0x11로 채워 만든 키
 		private void GenerateKeyAndIV( byte[] dummyKey, byte[] dummyIV )
 		{
-			int halfNumber = 4;
+			int randomByteCount = 4;
 
 			int keySize = 32;
 			int ivSize = 16;
@@ -54,11 +54,11 @@ namespace XPN.Security
 			// key
 			MemoryStream keyMemoryStream = new MemoryStream();
 			int i;
-			for ( i = 0; i < halfNumber; i++ )
+			for ( i = 0; i < randomByteCount; i++ )
 			{
 				keyMemoryStream.WriteByte( dummyKey[i] );
 			}
-			for ( i = 0; i < keySize - halfNumber; i++ )
+			for ( i = 0; i < keySize - randomByteCount; i++ )
 			{
 				keyMemoryStream.WriteByte( fillKeyByte );
 			}
@@ -66,11 +66,11 @@ namespace XPN.Security
 			// IV
 			MemoryStream ivMemoryStream = new MemoryStream();
 			int j;
-			for ( j = 0; j < halfNumber; j++ )
+			for ( j = 0; j < randomByteCount; j++ )
 			{
 				ivMemoryStream.WriteByte( dummyIV[j] );
 			}
-			for ( j = 0; j < ivSize - halfNumber; j++ )
+			for ( j = 0; j < ivSize - randomByteCount; j++ )
 			{
 				ivMemoryStream.WriteByte( fillIVByte );
 			}
@@ -82,8 +82,6 @@ namespace XPN.Security
 
 		public byte[] Encrypt( byte[] plainData )
 		{
-			byte[] rawData = plainData;
-
 			int rawDataLen = plainData.Length;
 			
 			MemoryStream memoryStream = new MemoryStream();
@@ -91,7 +89,7 @@ namespace XPN.Security
 			CryptoStream cs = new CryptoStream( memoryStream,
 			aes_.CreateEncryptor( aes_.Key, aes_.IV ), CryptoStreamMode.Write );
 
-			cs.Write( rawData, 0, rawDataLen );
+			cs.Write( plainData, 0, rawDataLen );
 			cs.FlushFinalBlock();
 			cs.Close();
 
