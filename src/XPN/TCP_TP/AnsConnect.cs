@@ -34,7 +34,7 @@ namespace XPN.TCP_TP {
 		public override void Save(BinaryWriter stream) {
 			// CXDR_API
 			if(!bSubMessageFlag) {
-				stream.Write(IPAddress.HostToNetworkOrder((int)nMsgID));
+				stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
 			}
 			Serializer.SaveUInt(stream, errorCode);
 		}
@@ -43,7 +43,7 @@ namespace XPN.TCP_TP {
 			// CXDR_API
 			if(!bSubMessageFlag) {
 				int nId = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if(nId != (int)nMsgID) {
+				if(nId != nMsgID) {
 					throw new XDR.XDRException("AnsConnect.Load() - Invalid message identifier");
 				}
 			}

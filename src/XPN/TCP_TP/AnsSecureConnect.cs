@@ -50,17 +50,17 @@ namespace XPN.TCP_TP {
 		public override void Save(BinaryWriter stream) {
 			// CXDR_API
 			if(!bSubMessageFlag) {
-				stream.Write(IPAddress.HostToNetworkOrder((int)nMsgID));
+				stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
 			}
-			stream.Write(IPAddress.HostToNetworkOrder((int)IV.Count));//IV
+			stream.Write(IPAddress.HostToNetworkOrder(IV.Count));//IV
 			foreach( byte i in IV) {
 				Serializer.SaveByte(stream, i);
 			}
-			stream.Write(IPAddress.HostToNetworkOrder((int)Key_Cipher.Count));//Key_Cipher
+			stream.Write(IPAddress.HostToNetworkOrder(Key_Cipher.Count));//Key_Cipher
 			foreach( byte i in Key_Cipher) {
 				Serializer.SaveByte(stream, i);
 			}
-			stream.Write(IPAddress.HostToNetworkOrder((int)Key_SHA1.Count));//Key_SHA1
+			stream.Write(IPAddress.HostToNetworkOrder(Key_SHA1.Count));//Key_SHA1
 			foreach( byte i in Key_SHA1) {
 				Serializer.SaveByte(stream, i);
 			}
@@ -71,27 +71,21 @@ namespace XPN.TCP_TP {
 			// CXDR_API
 			if(!bSubMessageFlag) {
 				int nId = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if(nId != (int)nMsgID) {
+				if(nId != nMsgID) {
 					throw new XDR.XDRException("AnsSecureConnect.Load() - Invalid message identifier");
 				}
 			}
 			IV.Clear();
 			for(int i= IPAddress.NetworkToHostOrder(stream.ReadInt32()); i>0; --i) {
-				Byte abyte0;
-				abyte0 = Serializer.LoadByte(stream);
-				IV.Add(abyte0);
+				IV.Add(Serializer.LoadByte(stream));
 			}
 			Key_Cipher.Clear();
 			for(int i= IPAddress.NetworkToHostOrder(stream.ReadInt32()); i>0; --i) {
-				Byte abyte0;
-				abyte0 = Serializer.LoadByte(stream);
-				Key_Cipher.Add(abyte0);
+				Key_Cipher.Add(Serializer.LoadByte(stream));
 			}
 			Key_SHA1.Clear();
 			for(int i= IPAddress.NetworkToHostOrder(stream.ReadInt32()); i>0; --i) {
-				Byte abyte0;
-				abyte0 = Serializer.LoadByte(stream);
-				Key_SHA1.Add(abyte0);
+				Key_SHA1.Add(Serializer.LoadByte(stream));
 			}
 			errorCode = Serializer.LoadUInt(stream);
 		}

@@ -30,7 +30,7 @@ namespace XPN.TCP_TP {
 		public override void Save(BinaryWriter stream) {
 			// CXDR_API
 			if(!bSubMessageFlag) {
-				stream.Write(IPAddress.HostToNetworkOrder((int)nMsgID));
+				stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
 			}
 		}
 
@@ -38,7 +38,7 @@ namespace XPN.TCP_TP {
 			// CXDR_API
 			if(!bSubMessageFlag) {
 				int nId = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if(nId != (int)nMsgID) {
+				if(nId != nMsgID) {
 					throw new XDR.XDRException("ReqConnect.Load() - Invalid message identifier");
 				}
 			}

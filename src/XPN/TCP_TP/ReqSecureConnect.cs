@@ -43,13 +43,13 @@ namespace XPN.TCP_TP {
 		public override void Save(BinaryWriter stream) {
 			// CXDR_API
 			if(!bSubMessageFlag) {
-				stream.Write(IPAddress.HostToNetworkOrder((int)nMsgID));
+				stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
 			}
-			stream.Write(IPAddress.HostToNetworkOrder((int)n.Count));//n
+			stream.Write(IPAddress.HostToNetworkOrder(n.Count));//n
 			foreach( byte i in n) {
 				Serializer.SaveByte(stream, i);
 			}
-			stream.Write(IPAddress.HostToNetworkOrder((int)e.Count));//e
+			stream.Write(IPAddress.HostToNetworkOrder(e.Count));//e
 			foreach( byte i in e) {
 				Serializer.SaveByte(stream, i);
 			}
@@ -59,21 +59,17 @@ namespace XPN.TCP_TP {
 			// CXDR_API
 			if(!bSubMessageFlag) {
 				int nId = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if(nId != (int)nMsgID) {
+				if(nId != nMsgID) {
 					throw new XDR.XDRException("ReqSecureConnect.Load() - Invalid message identifier");
 				}
 			}
 			n.Clear();
 			for(int i= IPAddress.NetworkToHostOrder(stream.ReadInt32()); i>0; --i) {
-				Byte abyte0;
-				abyte0 = Serializer.LoadByte(stream);
-				n.Add(abyte0);
+				n.Add(Serializer.LoadByte(stream));
 			}
 			e.Clear();
 			for(int i= IPAddress.NetworkToHostOrder(stream.ReadInt32()); i>0; --i) {
-				Byte abyte0;
-				abyte0 = Serializer.LoadByte(stream);
-				e.Add(abyte0);
+				e.Add(Serializer.LoadByte(stream));
 			}
 		}
 		public override void SetSubMessageFlag(bool bSubMessageFlag) {
