@@ -414,7 +414,7 @@ namespace XPN
 					"[TCPSocket.OnConnected] An OnConnected event arrived, but socket does not match. The event is ignored.");
 				return;
 			}
-			if(errorCode == 0)
+			if(errorCode == (int)ConnectError.ConnectError_Ok)
 			{
 				try
 				{
