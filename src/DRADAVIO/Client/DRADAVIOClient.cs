@@ -123,7 +123,7 @@ public sealed class DRADAVIOClient : IXLOClient
 	public void PollKeepAlive()
 	{
 		// Uses local wall-clock time, so a clock change can shorten or lengthen one interval.
-		double intervalMs = (double)System.DateTime.Now.Subtract(prevKeepAliveTime_).TotalMilliseconds;
+		double intervalMs = System.DateTime.Now.Subtract(prevKeepAliveTime_).TotalMilliseconds;
 		if (intervalMs > KEEP_ALIVE_INTERVAL)
 		{
 			// lobby manager
@@ -229,7 +229,7 @@ public sealed class DRADAVIOClient : IXLOClient
 		{
 			// to call OnConnectionError() in client,
 			// pull a timeout event from pending request list.
-			EventMsg eventMsg = (EventMsg)eventHandler_.DeleteRequestItem(reqId);
+			EventMsg eventMsg = eventHandler_.DeleteRequestItem(reqId);
 
 			// we can't ignore event-handle like CANCELED_LOBBY because of state-machine
 			// so, after cleaning, we should process again.

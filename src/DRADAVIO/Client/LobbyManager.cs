@@ -592,7 +592,7 @@ namespace DRADAVIO.Client
                 items.Value.PreventFromChangingSize();
                 for (int i = items.Value.GetCount(), j = 0; j < i; j++)
                 {
-                    Room room = (Room)items.Value.GetRoom(j);
+                    Room room = items.Value.GetRoom(j);
                     room.SendKeepAlive(now);
                 }
                 items.Value.AllowToChangeSize();
@@ -607,7 +607,7 @@ namespace DRADAVIO.Client
                 items.Value.PreventFromChangingSize();
                 for (int i = items.Value.GetCount(), j = 0; j < i; j++)
                 {
-                    Room room = (Room)items.Value.GetRoom(j);
+                    Room room = items.Value.GetRoom(j);
                     room.SendKeepAlive(now);
                 }
                 items.Value.AllowToChangeSize();
@@ -1192,82 +1192,82 @@ namespace DRADAVIO.Client
 
         public int Req_GetLobbyInfoList(string ip, uint port, uint lobbyType, long gameNo)
         {
-            return Req_GetLobbyInfoList(ip, port, lobbyType, gameNo, (object)null);
+            return Req_GetLobbyInfoList(ip, port, lobbyType, gameNo, null);
         }
 
         public int Req_GetLobbyInfoList(string ip, uint port, uint lobbyType, long gameNo, long channelGroupId)
         {
-            return Req_GetLobbyInfoList(ip, port, lobbyType, gameNo, channelGroupId, (object)null);
+            return Req_GetLobbyInfoList(ip, port, lobbyType, gameNo, channelGroupId, null);
         }
 
         public int Req_JoinLobbyAnonymous(ILobbyInfo lobbyInfo, byte[] payload, int payloadSize)
         {
-            return Req_JoinLobbyAnonymous(lobbyInfo, payload, payloadSize, (object)null);
+            return Req_JoinLobbyAnonymous(lobbyInfo, payload, payloadSize, null);
         }
 
         public int Req_JoinLobbyAnonymous(ILobbyInfo lobbyInfo)
         {
-            return Req_JoinLobbyAnonymous(lobbyInfo, (byte[])null, 0, (object)null);
+            return Req_JoinLobbyAnonymous(lobbyInfo, null, 0, null);
         }
 
         public int Req_JoinLobbyTicket(string userId, byte[] ticket, int ticketSize, ILobbyInfo lobbyInfo, byte[] payload, int payloadSize)
         {
-            return Req_JoinLobbyTicket(userId, ticket, ticketSize, lobbyInfo, payload, payloadSize, (object)null);
+            return Req_JoinLobbyTicket(userId, ticket, ticketSize, lobbyInfo, payload, payloadSize, null);
         }
 
         public int Req_JoinLobbyTicket(string userId, byte[] ticket, int ticketSize, ILobbyInfo lobbyInfo)
         {
-            return Req_JoinLobbyTicket(userId, ticket, ticketSize, lobbyInfo, (byte[])null, 0, (object)null);
+            return Req_JoinLobbyTicket(userId, ticket, ticketSize, lobbyInfo, null, 0, null);
         }
 
         public int Req_JoinLobbyTicket(ulong usn, byte[] ticket, int ticketSize, ILobbyInfo lobbyInfo, byte[] payload, int payloadSize)
         {
-            return Req_JoinLobbyTicket(usn, ticket, ticketSize, lobbyInfo, payload, payloadSize, (object)null);
+            return Req_JoinLobbyTicket(usn, ticket, ticketSize, lobbyInfo, payload, payloadSize, null);
         }
 
         public int Req_JoinLobbyTicket(ulong usn, byte[] ticket, int ticketSize, ILobbyInfo lobbyInfo)
         {
-            return Req_JoinLobbyTicket(usn, ticket, ticketSize, lobbyInfo, (byte[])null, 0, (object)null);
+            return Req_JoinLobbyTicket(usn, ticket, ticketSize, lobbyInfo, null, 0, null);
         }
 
         public int Req_JoinLobbyPassword(string userId, string password, ILobbyInfo lobbyInfo, byte[] payload, int payloadSize)
         {
-            return Req_JoinLobbyPassword(userId, password, lobbyInfo, payload, payloadSize, (object)null);
+            return Req_JoinLobbyPassword(userId, password, lobbyInfo, payload, payloadSize, null);
         }
 
         public int Req_JoinLobbyPassword(string userId, string password, ILobbyInfo lobbyInfo)
         {
-            return Req_JoinLobbyPassword(userId, password, lobbyInfo, (byte[])null, 0, (object)null);
+            return Req_JoinLobbyPassword(userId, password, lobbyInfo, null, 0, null);
         }
 
         public int Req_RestoreLobbyTicket(string userId, byte[] ticket, int ticketSize, ILobbyInfo lobbyInfo, byte[] payload, int payloadSize)
         {
-            return Req_RestoreLobbyTicket(userId, ticket, ticketSize, lobbyInfo, payload, payloadSize, (object)null);
+            return Req_RestoreLobbyTicket(userId, ticket, ticketSize, lobbyInfo, payload, payloadSize, null);
         }
 
         public int Req_RestoreLobbyTicket(string userId, byte[] ticket, int ticketSize, ILobbyInfo lobbyInfo)
         {
-            return Req_RestoreLobbyTicket(userId, ticket, ticketSize, lobbyInfo, (byte[])null, 0, (object)null);
+            return Req_RestoreLobbyTicket(userId, ticket, ticketSize, lobbyInfo, null, 0, null);
         }
 
         public int Req_RestoreLobbyTicket(ulong usn, byte[] ticket, int ticketSize, ILobbyInfo lobbyInfo, byte[] payload, int payloadSize)
         {
-            return Req_RestoreLobbyTicket(usn, ticket, ticketSize, lobbyInfo, payload, payloadSize, (object)null);
+            return Req_RestoreLobbyTicket(usn, ticket, ticketSize, lobbyInfo, payload, payloadSize, null);
         }
 
         public int Req_RestoreLobbyTicket(ulong usn, byte[] ticket, int ticketSize, ILobbyInfo lobbyInfo)
         {
-            return Req_RestoreLobbyTicket(usn, ticket, ticketSize, lobbyInfo, (byte[])null, 0, (object)null);
+            return Req_RestoreLobbyTicket(usn, ticket, ticketSize, lobbyInfo, null, 0, null);
         }
 
         public int Req_RestoreLobbyPassword(string userId, string password, ILobbyInfo lobbyInfo, byte[] payload, int payloadSize)
         {
-            return Req_RestoreLobbyPassword(userId, password, lobbyInfo, payload, payloadSize, (object)null);
+            return Req_RestoreLobbyPassword(userId, password, lobbyInfo, payload, payloadSize, null);
         }
 
         public int Req_RestoreLobbyPassword(string userId, string password, ILobbyInfo lobbyInfo)
         {
-            return Req_RestoreLobbyPassword(userId, password, lobbyInfo, (byte[])null, 0, (object)null);
+            return Req_RestoreLobbyPassword(userId, password, lobbyInfo, null, 0, null);
         }
 
         /// <summary>

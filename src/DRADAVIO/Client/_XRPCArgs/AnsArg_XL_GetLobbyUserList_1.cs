@@ -120,31 +120,31 @@ namespace DRADAVIO.Client._XRPCArgs
         public override void Save(BinaryWriter stream)
         {
             if (bSubMessageFlag == false)
-                stream.Write((IPAddress.HostToNetworkOrder((System.Int32)nMsgID)));
+                stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
             Serializer.SaveInt(stream, errCode);
             Serializer.SaveUInt(stream, userViewId);
             Serializer.SaveUInt(stream, fromIndex);
             // Counts go out as big-endian Int32 through HostToNetworkOrder, the same order Load
             // reverses.
-            stream.Write((IPAddress.HostToNetworkOrder((System.Int32)usnList.Count)));
+            stream.Write(IPAddress.HostToNetworkOrder(usnList.Count));
             foreach (var usnList in usnList)
                 Serializer.SaveULong(stream, usnList);
-            stream.Write((IPAddress.HostToNetworkOrder((System.Int32)userIdList.Count)));
+            stream.Write(IPAddress.HostToNetworkOrder(userIdList.Count));
             foreach (var userIdList in userIdList)
                 Serializer.SaveString(stream, userIdList, "utf-8");
-            stream.Write((IPAddress.HostToNetworkOrder((System.Int32)nickList.Count)));
+            stream.Write(IPAddress.HostToNetworkOrder(nickList.Count));
             foreach (var nickList in nickList)
                 Serializer.SaveString(stream, nickList, "utf-8");
-            stream.Write((IPAddress.HostToNetworkOrder((System.Int32)ageList.Count)));
+            stream.Write(IPAddress.HostToNetworkOrder(ageList.Count));
             foreach (var ageList in ageList)
                 Serializer.SaveByte(stream, ageList);
-            stream.Write((IPAddress.HostToNetworkOrder((System.Int32)genderList.Count)));
+            stream.Write(IPAddress.HostToNetworkOrder(genderList.Count));
             foreach (var genderList in genderList)
                 Serializer.SaveByte(stream, genderList);
-            stream.Write((IPAddress.HostToNetworkOrder((System.Int32)avatarIdList.Count)));
+            stream.Write(IPAddress.HostToNetworkOrder(avatarIdList.Count));
             foreach (var avatarIdList in avatarIdList)
                 Serializer.SaveString(stream, avatarIdList, "utf-8");
-            stream.Write((IPAddress.HostToNetworkOrder((System.Int32)contentData.Count)));
+            stream.Write(IPAddress.HostToNetworkOrder(contentData.Count));
             foreach (var contentData in contentData)
                 Serializer.SaveByte(stream, contentData);
         }

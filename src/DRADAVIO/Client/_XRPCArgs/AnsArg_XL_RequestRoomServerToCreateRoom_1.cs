@@ -80,12 +80,12 @@ namespace DRADAVIO.Client._XRPCArgs
         public override void Save(BinaryWriter stream)
         {
             if (bSubMessageFlag == false)
-                stream.Write((IPAddress.HostToNetworkOrder((System.Int32)nMsgID)));
+                stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
             Serializer.SaveInt(stream, errCode);
             Serializer.SaveUInt(stream, roomNo);
             Serializer.SaveString(stream, roomServerXpnAddr, "utf-8");
             Serializer.SaveByte(stream, roomSessionType);
-            stream.Write((IPAddress.HostToNetworkOrder((System.Int32)contentData.Count)));
+            stream.Write(IPAddress.HostToNetworkOrder(contentData.Count));
             foreach (var contentData in contentData)
                 Serializer.SaveByte(stream, contentData);
         }

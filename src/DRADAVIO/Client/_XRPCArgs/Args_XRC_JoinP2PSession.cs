@@ -13,7 +13,7 @@ namespace DRADAVIO.Client
 		/// </summary>
 		internal sealed class Args_XRC_Req_JoinP2PSession_1 : IMessage
 		{
-			public const int nMsgID = (int)113317178;
+			public const int nMsgID = 113317178;
 			
 			public string hostXpnAddr;
 			public string hostIP;
@@ -106,7 +106,7 @@ namespace DRADAVIO.Client
 		/// </summary>
 		internal sealed class Args_XRC_P2PJoined_1 : IMessage
 		{
-			public const int nMsgID = (int)223184554;
+			public const int nMsgID = 223184554;
 			
 			public ulong userNo =	0;
 			public uint p2pXpnId =		0;

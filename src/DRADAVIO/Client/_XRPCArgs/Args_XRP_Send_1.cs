@@ -15,7 +15,7 @@ namespace DRADAVIO.Client
         /// </summary>
         internal sealed class Args_XRP_Send_1 : XRPC.IMessage
 		{
-			public const int nMsgID = (int)11714762;
+			public const int nMsgID = 11714762;
 			
 			public ulong senderUserNo =	0;
 			public List<byte> contentData =	new List<byte>();

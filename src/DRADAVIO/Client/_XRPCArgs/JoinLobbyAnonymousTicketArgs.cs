@@ -14,7 +14,7 @@ namespace DRADAVIO.Client
 		/// </summary>
 		internal sealed class ReqArg_XL_JoinLobbyAnonymous_1 : XRPC.IMessage
 		{
-			public const int nMsgID = (int)133536186;
+			public const int nMsgID = 133536186;
 			
 			public uint lobbyId =	0;
 			public List<byte> contentData =	new List<byte>();
@@ -110,7 +110,7 @@ namespace DRADAVIO.Client
 		/// </summary>
 		internal sealed class AnsArg_XL_JoinLobbyAnonymous_1 : XRPC.IMessage
 		{
-			public const int nMsgID = (int)155702746;
+			public const int nMsgID = 155702746;
 			
 			public int errCode =	0;
 			public uint lobbyId =	0;
@@ -235,7 +235,7 @@ namespace DRADAVIO.Client
 		/// </summary>
 		internal sealed class ReqArg_XL_JoinLobbyTicket_1 : XRPC.IMessage
 		{
-			public const int nMsgID = (int)240818922;
+			public const int nMsgID = 240818922;
 			
 			public string userId;
 			public uint lobbyId =	0;
@@ -360,7 +360,7 @@ namespace DRADAVIO.Client
 			/// Shares the id with the _1 form, so the id check in Load cannot tell the two forms
 			/// apart.
 			/// </summary>
-			public const int nMsgID = (int)240818922;
+			public const int nMsgID = 240818922;
 
 			public ulong usn = 0;
 			public uint lobbyId = 0;
@@ -479,7 +479,7 @@ namespace DRADAVIO.Client
 		/// </summary>
 		internal sealed class AnsArg_XL_JoinLobbyTicket_1 : XRPC.IMessage
 		{
-			public const int nMsgID = (int)64079338;
+			public const int nMsgID = 64079338;
 			
 			public int errCode =	0;
 			public uint lobbyId =	0;

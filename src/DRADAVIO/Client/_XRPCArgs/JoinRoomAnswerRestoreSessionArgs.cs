@@ -7,7 +7,7 @@ namespace DRADAVIO.Client._XRPCArgs
 	/// </summary>
 	internal sealed class AnsArg_XR_JoinRoom_1 : XRPC.IMessage
 	{
-		public const int nMsgID = unchecked( (int)0x08A78DEA );
+		public const int nMsgID = 0x08A78DEA;
 		bool bSubMessageFlag;
 		public System.Int32 errCode;
 		public System.UInt32 roomId;
@@ -109,7 +109,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			{
 				// The ID is converted to big-endian before BinaryWriter writes it, since
 				// BinaryWriter itself writes in little-endian order.
-				stream.Write(System.Net.IPAddress.HostToNetworkOrder((int)AnsArg_XR_JoinRoom_1.nMsgID));
+				stream.Write(System.Net.IPAddress.HostToNetworkOrder(AnsArg_XR_JoinRoom_1.nMsgID));
 			}
 			XDR.Translator.Serializer.SaveInt(stream, errCode);
 			XDR.Translator.Serializer.SaveUInt(stream, roomId);
@@ -181,7 +181,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				// The count is read as a big-endian Int32; a zero or negative count runs no
 				// iterations and leaves the list empty, and no upper bound is applied before
 				// reading that many elements.
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				// Cleared first so that loading into a reused instance replaces the previous
 				// contents instead of appending to them.
 				usnList.Clear();
@@ -193,7 +193,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				userIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -203,7 +203,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				nickList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -213,7 +213,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				ageList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -223,7 +223,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				genderList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -233,7 +233,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				xpnIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -243,7 +243,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				p2pXpnIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -253,7 +253,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				avatarIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -263,7 +263,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				contentData.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -297,7 +297,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		/// Same layout and field order as the JoinRoom reply; any change to one should be mirrored
 		/// in the other only if both sides of the protocol change together.
 		/// </summary>
-		public const int nMsgID = unchecked( (int)0x08A78DEA );
+		public const int nMsgID = 0x08A78DEA;
 		bool bSubMessageFlag;
 		public System.Int32 errCode;
 		public System.UInt32 roomId;
@@ -390,7 +390,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		{
 			if(!bSubMessageFlag)
 			{
-				stream.Write(System.Net.IPAddress.HostToNetworkOrder((int)AnsArg_XR_RestoreSession_1.nMsgID));
+				stream.Write(System.Net.IPAddress.HostToNetworkOrder(AnsArg_XR_RestoreSession_1.nMsgID));
 			}
 			XDR.Translator.Serializer.SaveInt(stream, errCode);
 			XDR.Translator.Serializer.SaveUInt(stream, roomId);
@@ -457,7 +457,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			{
 				// A zero or negative count leaves the list empty; the count is not bounded before
 				// the loop reads elements.
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				// Cleared so a reused instance does not accumulate elements from an earlier load.
 				usnList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
@@ -468,7 +468,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				userIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -478,7 +478,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				nickList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -488,7 +488,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				ageList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -498,7 +498,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				genderList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -508,7 +508,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				xpnIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -518,7 +518,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				p2pXpnIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -528,7 +528,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				avatarIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -538,7 +538,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				contentData.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
@@ -572,7 +572,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		/// Request sent to restore a session; the ID is only on the wire when the sub-message flag
 		/// is off.
 		/// </summary>
-		public const int nMsgID = unchecked( (int)0x0691DCAA );
+		public const int nMsgID = 0x0691DCAA;
 		bool bSubMessageFlag;
 		public System.UInt64 usn;
 		public System.UInt32 roomId;
@@ -623,7 +623,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			// written by four bytes.
 			if(!bSubMessageFlag)
 			{
-				stream.Write(System.Net.IPAddress.HostToNetworkOrder((int)ReqArg_XR_RestoreSession_1.nMsgID));
+				stream.Write(System.Net.IPAddress.HostToNetworkOrder(ReqArg_XR_RestoreSession_1.nMsgID));
 			}
 			// usn goes first and roomId second; Load reads them in that same order.
 			XDR.Translator.Serializer.SaveULong(stream, usn);
@@ -653,7 +653,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			{
 				// Zero or negative counts leave the list empty; positive counts are read without
 				// an upper bound.
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				// Cleared first so a reused request does not append to an old token.
 				lobbyUserToken.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
@@ -664,7 +664,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			{
-				int nCount = (int)System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int nCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				contentData.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{

@@ -15,7 +15,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		public int errCode;
 		public uint roomId = 0u;
 		public string roomServerXpnAddr;
-		public byte roomSessionType = (byte)0;
+		public byte roomSessionType = 0;
 		public List<byte> contentData = new List<byte>();
 		private bool bSubMessageFlag;
 		public AnsArg_XL_RequestRoomServerToJoinRoom_1()
@@ -63,7 +63,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator).Dispose();
+				enumerator.Dispose();
 			}
 		}
 		public override void Save(BinaryWriter stream)
@@ -93,7 +93,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator).Dispose();
+				enumerator.Dispose();
 			}
 		}
 		public override void Load(BinaryReader stream)
@@ -185,7 +185,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator).Dispose();
+				enumerator.Dispose();
 			}
 			num += 4;
 			List<byte>.Enumerator enumerator2 = compareModeList.GetEnumerator();
@@ -199,7 +199,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator2).Dispose();
+				enumerator2.Dispose();
 			}
 			num += 4;
 			List<long>.Enumerator enumerator3 = compareValueList.GetEnumerator();
@@ -213,7 +213,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator3).Dispose();
+				enumerator3.Dispose();
 			}
 			num += 4;
 			List<byte>.Enumerator enumerator4 = contentData.GetEnumerator();
@@ -228,7 +228,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator4).Dispose();
+				enumerator4.Dispose();
 			}
 		}
 		public override void Save(BinaryWriter stream)
@@ -251,7 +251,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator).Dispose();
+				enumerator.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(compareModeList.Count));
 			List<byte>.Enumerator enumerator2 = compareModeList.GetEnumerator();
@@ -265,7 +265,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator2).Dispose();
+				enumerator2.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(compareValueList.Count));
 			List<long>.Enumerator enumerator3 = compareValueList.GetEnumerator();
@@ -279,7 +279,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator3).Dispose();
+				enumerator3.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(contentData.Count));
 			List<byte>.Enumerator enumerator4 = contentData.GetEnumerator();
@@ -293,7 +293,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator4).Dispose();
+				enumerator4.Dispose();
 			}
 		}
 		public override void Load(BinaryReader stream)
@@ -361,7 +361,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		public int errCode;
 		public uint roomId = 0u;
 		public string roomServerXpnAddr;
-		public byte roomSessionType = (byte)0;
+		public byte roomSessionType = 0;
 		public List<byte> contentData = new List<byte>();
 		private bool bSubMessageFlag;
 		public AnsArg_XL_RequestRoomServerToJoinRoomRandomly_1()
@@ -402,7 +402,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator).Dispose();
+				enumerator.Dispose();
 			}
 		}
 		public override void Save(BinaryWriter stream)
@@ -427,7 +427,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator).Dispose();
+				enumerator.Dispose();
 			}
 		}
 		public override void Load(BinaryReader stream)
@@ -508,7 +508,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator).Dispose();
+				enumerator.Dispose();
 			}
 			num += 4;
 			List<byte>.Enumerator enumerator2 = compareModeList.GetEnumerator();
@@ -522,7 +522,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator2).Dispose();
+				enumerator2.Dispose();
 			}
 			num += 4;
 			List<long>.Enumerator enumerator3 = compareValueList.GetEnumerator();
@@ -536,7 +536,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator3).Dispose();
+				enumerator3.Dispose();
 			}
 			num += 4;
 			List<byte>.Enumerator enumerator4 = contentData.GetEnumerator();
@@ -551,7 +551,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator4).Dispose();
+				enumerator4.Dispose();
 			}
 		}
 		public override void Save(BinaryWriter stream)
@@ -572,7 +572,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator).Dispose();
+				enumerator.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(compareModeList.Count));
 			List<byte>.Enumerator enumerator2 = compareModeList.GetEnumerator();
@@ -586,7 +586,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator2).Dispose();
+				enumerator2.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(compareValueList.Count));
 			List<long>.Enumerator enumerator3 = compareValueList.GetEnumerator();
@@ -600,7 +600,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator3).Dispose();
+				enumerator3.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(contentData.Count));
 			List<byte>.Enumerator enumerator4 = contentData.GetEnumerator();
@@ -614,7 +614,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator4).Dispose();
+				enumerator4.Dispose();
 			}
 		}
 		public override void Load(BinaryReader stream)
@@ -676,7 +676,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		public int errCode;
 		public uint roomId = 0u;
 		public string roomServerXpnAddr;
-		public byte roomSessionType = (byte)0;
+		public byte roomSessionType = 0;
 		public List<byte> contentData = new List<byte>();
 		private bool bSubMessageFlag;
 		public AnsArg_XL_RequestRoomServerToJoinRoomRandomly_2()
@@ -715,7 +715,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator).Dispose();
+				enumerator.Dispose();
 			}
 		}
 		public override void Save(BinaryWriter stream)
@@ -740,7 +740,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator).Dispose();
+				enumerator.Dispose();
 			}
 		}
 		public override void Load(BinaryReader stream)
@@ -819,7 +819,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator).Dispose();
+				enumerator.Dispose();
 			}
 			num += 4;
 			List<byte>.Enumerator enumerator2 = compareModeList.GetEnumerator();
@@ -833,7 +833,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator2).Dispose();
+				enumerator2.Dispose();
 			}
 			num += 4;
 			List<long>.Enumerator enumerator3 = compareValueList.GetEnumerator();
@@ -850,7 +850,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator3).Dispose();
+				enumerator3.Dispose();
 			}
 		}
 		public override void Save(BinaryWriter stream)
@@ -873,7 +873,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator).Dispose();
+				enumerator.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(compareModeList.Count));
 			List<byte>.Enumerator enumerator2 = compareModeList.GetEnumerator();
@@ -887,7 +887,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator2).Dispose();
+				enumerator2.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(compareValueList.Count));
 			List<long>.Enumerator enumerator3 = compareValueList.GetEnumerator();
@@ -901,7 +901,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			finally
 			{
-				((IDisposable)(object)enumerator3).Dispose();
+				enumerator3.Dispose();
 			}
 		}
 		public override void Load(BinaryReader stream)

@@ -14,7 +14,7 @@ namespace DRADAVIO.Client
 		/// </summary>
 		internal sealed class ReqArg_XL_JoinLobbyPassword_1 : XRPC.IMessage
 		{
-			public const int nMsgID = (int)89543498;
+			public const int nMsgID = 89543498;
 			
 			public string userId;
 			public string password;

@@ -68,7 +68,7 @@ namespace DRADAVIO.Client._XRPCArgs
         public override void Save(BinaryWriter stream)
         {
             if (bSubMessageFlag == false)
-                stream.Write((IPAddress.HostToNetworkOrder((System.Int32)nMsgID)));
+                stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
             Serializer.SaveUInt(stream, userViewId);
         }
 

@@ -70,8 +70,8 @@ namespace DRADAVIO.Client._XRPCArgs
         public override void Save(BinaryWriter stream)
         {
             if (bSubMessageFlag == false)
-                stream.Write((IPAddress.HostToNetworkOrder((System.Int32)nMsgID)));
-            stream.Write((IPAddress.HostToNetworkOrder((System.Int32)contentData.Count)));
+                stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
+            stream.Write(IPAddress.HostToNetworkOrder(contentData.Count));
             foreach (var contentData in contentData)
                 Serializer.SaveByte(stream, contentData);
         }

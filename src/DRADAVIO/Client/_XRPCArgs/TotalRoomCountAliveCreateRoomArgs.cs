@@ -92,21 +92,21 @@ namespace DRADAVIO.Client._XRPCArgs
             stream.Write(IPAddress.HostToNetworkOrder(this.roomFilterFlagList.Count));
             foreach(uint v in roomFilterFlagList)
             {
-                Serializer.SaveUInt(stream, (uint)v);
+                Serializer.SaveUInt(stream, v);
             }
 
             // list size and values
             stream.Write(IPAddress.HostToNetworkOrder(this.compareModeList.Count));
             foreach(byte v in compareModeList)
             {
-                Serializer.SaveByte(stream, (byte)v);
+                Serializer.SaveByte(stream, v);
             }
 
             // list size and values
             stream.Write(IPAddress.HostToNetworkOrder(this.compareValueList.Count));
             foreach(Int64 v in compareValueList)
             {
-                Serializer.SaveLong(stream, (Int64)v);
+                Serializer.SaveLong(stream, v);
             }
         }
 
@@ -228,8 +228,8 @@ namespace DRADAVIO.Client._XRPCArgs
                 stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
             }
             // errCode goes first so a reader can see the result code before the room count.
-            Serializer.SaveInt(stream, (int)this.errCode);
-            Serializer.SaveUInt(stream, (uint)this.rooms);
+            Serializer.SaveInt(stream, this.errCode);
+            Serializer.SaveUInt(stream, this.rooms);
         }
 
 
@@ -394,7 +394,7 @@ namespace DRADAVIO.Client._XRPCArgs
                 // write message header
                 stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
             }
-            Serializer.SaveInt(stream, (int)this.errCode);
+            Serializer.SaveInt(stream, this.errCode);
         }
 
 
@@ -493,23 +493,23 @@ namespace DRADAVIO.Client._XRPCArgs
                 // write message header
                 stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
             }
-            Serializer.SaveUInt(stream, (uint)this.lobbyID);
-            Serializer.SaveUInt(stream, (uint)this.roomNo);
+            Serializer.SaveUInt(stream, this.lobbyID);
+            Serializer.SaveUInt(stream, this.roomNo);
             // roomTitle and roomPassword are passed to SaveString as they are; Load turns them
             // into non-null strings, so a round trip may not give back exactly the value that was
             // sent.
             Serializer.SaveString(stream, this.roomTitle, "utf-8");
-            Serializer.SaveUInt(stream, (uint)this.maxUsers);
+            Serializer.SaveUInt(stream, this.maxUsers);
             Serializer.SaveString(stream, this.roomPassword, "utf-8");
             // roomSessionType is a single byte written before the content list, so changing its
             // type shifts where the list count is read.
-            Serializer.SaveByte(stream, (byte)this.roomSessionType);
+            Serializer.SaveByte(stream, this.roomSessionType);
 
             // list size and values
             stream.Write(IPAddress.HostToNetworkOrder(this.contentData.Count));
             foreach(byte v in contentData)
             {
-                Serializer.SaveByte(stream, (byte)v);
+                Serializer.SaveByte(stream, v);
             }
         }
 
@@ -624,16 +624,16 @@ namespace DRADAVIO.Client._XRPCArgs
                 stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
             }
             // The order errCode, roomNo, roomId, roomXpnAddr, contentData must match Load exactly.
-            Serializer.SaveInt(stream, (int)this.errCode);
-            Serializer.SaveUInt(stream, (uint)this.roomNo);
-            Serializer.SaveUInt(stream, (uint)this.roomId);
+            Serializer.SaveInt(stream, this.errCode);
+            Serializer.SaveUInt(stream, this.roomNo);
+            Serializer.SaveUInt(stream, this.roomId);
             Serializer.SaveString(stream, this.roomXpnAddr, "utf-8");
 
             // list size and values
             stream.Write(IPAddress.HostToNetworkOrder(this.contentData.Count));
             foreach(byte v in contentData)
             {
-                Serializer.SaveByte(stream, (byte)v);
+                Serializer.SaveByte(stream, v);
             }
         }
 
@@ -751,7 +751,7 @@ namespace DRADAVIO.Client._XRPCArgs
                 // write message header
                 stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
             }
-            Serializer.SaveUInt(stream, (uint)this.roomId);
+            Serializer.SaveUInt(stream, this.roomId);
             // The password is written before the token, and Load reads them in the same order.
             Serializer.SaveString(stream, this.roomPassword, "utf-8");
 
@@ -759,14 +759,14 @@ namespace DRADAVIO.Client._XRPCArgs
             stream.Write(IPAddress.HostToNetworkOrder(this.lobbyUserToken.Count));
             foreach(byte v in lobbyUserToken)
             {
-                Serializer.SaveByte(stream, (byte)v);
+                Serializer.SaveByte(stream, v);
             }
 
             // list size and values
             stream.Write(IPAddress.HostToNetworkOrder(this.contentData.Count));
             foreach(byte v in contentData)
             {
-                Serializer.SaveByte(stream, (byte)v);
+                Serializer.SaveByte(stream, v);
             }
         }
 
