@@ -633,7 +633,7 @@ namespace DRADAVIO.Client
                 singletonInstance_.log_.DebugLog("[Lobby OnLobbyJoinedTimeout] cannot find the lobby in prelobbylist");
             }
 
-            lobby.Release(0x113002);
+            lobby.Release((int)ErrorCode.XLOERR_TIMEOUT);
         }
 
         private void OnLobbyJoined(Lobby lobby, Lobby.JOINTYPE joinType, int errorCode, object context)

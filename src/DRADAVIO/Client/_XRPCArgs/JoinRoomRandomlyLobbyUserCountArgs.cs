@@ -27,7 +27,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public int GetID()
 		{
-			return 217917290;
+			return nMsgID;
 		}
 		public override string GetName()
 		{
@@ -103,7 +103,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				// An ID mismatch throws before any field is assigned, so the fields keep the
 				// values they held before the call.
-				if (num != 217917290)
+				if (num != nMsgID)
 				{
 					throw new global::XDR.XDRException("AnsArg_XL_RequestRoomServerToJoinRoom_1.Load() - Invalid message identifier");
 				}
@@ -158,7 +158,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public int GetID()
 		{
-			return 76863818;
+			return nMsgID;
 		}
 		public override string GetName()
 		{
@@ -301,7 +301,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			if (!bSubMessageFlag)
 			{
 				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (num != 76863818)
+				if (num != nMsgID)
 				{
 					throw new global::XDR.XDRException("ReqArg_XL_RequestRoomServerToJoinRoomRandomly_1.Load() - Invalid message identifier");
 				}
@@ -370,7 +370,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public int GetID()
 		{
-			return 79356986;
+			return nMsgID;
 		}
 		public override string GetName()
 		{
@@ -435,7 +435,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			if (!bSubMessageFlag)
 			{
 				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (num != 79356986)
+				if (num != nMsgID)
 				{
 					throw new global::XDR.XDRException("AnsArg_XL_RequestRoomServerToJoinRoomRandomly_1.Load() - Invalid message identifier");
 				}
@@ -481,7 +481,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public int GetID()
 		{
-			return 76863818;
+			return nMsgID;
 		}
 		public override string GetName()
 		{
@@ -624,7 +624,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				// This accepts the same ID as the _1 request, so a stream written by either class
 				// loads into this one.
-				if (num != 76863818)
+				if (num != nMsgID)
 				{
 					throw new global::XDR.XDRException("ReqArg_XL_RequestRoomServerToJoinRoomRandomly_2.Load() - Invalid message identifier");
 				}
@@ -685,7 +685,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public int GetID()
 		{
-			return 79356986;
+			return nMsgID;
 		}
 		public override string GetName()
 		{
@@ -748,7 +748,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			if (!bSubMessageFlag)
 			{
 				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (num != 79356986)
+				if (num != nMsgID)
 				{
 					throw new global::XDR.XDRException("AnsArg_XL_RequestRoomServerToJoinRoomRandomly_2.Load() - Invalid message identifier");
 				}
@@ -793,7 +793,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public int GetID()
 		{
-			return 128085978;
+			return nMsgID;
 		}
 		public override string GetName()
 		{
@@ -909,7 +909,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			if (!bSubMessageFlag)
 			{
 				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (num != 128085978)
+				if (num != nMsgID)
 				{
 					throw new global::XDR.XDRException("ReqArg_XL_GetTotalLobbyUserCount_1.Load() - Invalid message identifier");
 				}
@@ -962,7 +962,7 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public int GetID()
 		{
-			return 239649434;
+			return nMsgID;
 		}
 		public override string GetName()
 		{
@@ -993,7 +993,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			if (!bSubMessageFlag)
 			{
 				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (num != 239649434)
+				if (num != nMsgID)
 				{
 					throw new global::XDR.XDRException("AnsArg_XL_GetTotalLobbyUserCount_1.Load() - Invalid message identifier");
 				}
