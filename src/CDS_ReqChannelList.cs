@@ -84,14 +84,12 @@ sealed class CDS_ReqChannelList : IMessage
 		// Lengths are read as big-endian ints, the counterpart of HostToNetworkOrder in Save.
 		int nValGurListLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 		for (int i = 0; i < nValGurListLength; i++) {
-			string aStr = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
-			keyData.Add(aStr);
+			keyData.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 		}
 		columns.Clear();
 		int nValGurListLength2 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 		for (int i = 0; i < nValGurListLength2; i++) {
-			string aStr = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
-			columns.Add(aStr);
+			columns.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 		}
 		order = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
 	}

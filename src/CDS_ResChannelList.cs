@@ -80,8 +80,7 @@ sealed class CDS_ResChannelList : IMessage
 		columns.Clear();
 		int nValGurListLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 		for (int i = 0; i < nValGurListLength; i++) {
-			string aStr = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
-			columns.Add(aStr);
+			columns.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 		}
 		chnDataList.Clear();
 		int nListLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());

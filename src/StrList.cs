@@ -60,8 +60,7 @@ sealed class StrList : IMessage
 		// A negative count skips the loop and leaves the list empty.
 		int nValGurListLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 		for (int i = 0; i < nValGurListLength; i++) {
-			string aStr = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
-			strList.Add(aStr);
+			strList.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 		}
 	}
 

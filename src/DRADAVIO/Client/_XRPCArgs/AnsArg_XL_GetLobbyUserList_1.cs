@@ -174,8 +174,7 @@ namespace DRADAVIO.Client._XRPCArgs
                 var usnListCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
                 for(int i = 0; i < usnListCount; ++i)
                 {
-                    var usnList = Serializer.LoadULong(stream);
-                    this.usnList.Add(usnList);
+                    this.usnList.Add(Serializer.LoadULong(stream));
                 }
             }
             userIdList.Clear();
@@ -185,8 +184,7 @@ namespace DRADAVIO.Client._XRPCArgs
                 {
                     // Null strings from the reader are replaced with non-null values, so consumers
                     // need not check for null.
-                    var userIdList = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
-                    this.userIdList.Add(userIdList);
+                    this.userIdList.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
                 }
             }
             nickList.Clear();
@@ -194,8 +192,7 @@ namespace DRADAVIO.Client._XRPCArgs
                 var nickListCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
                 for(int i = 0; i < nickListCount; ++i)
                 {
-                    var nickList = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
-                    this.nickList.Add(nickList);
+                    this.nickList.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
                 }
             }
             ageList.Clear();
@@ -203,8 +200,7 @@ namespace DRADAVIO.Client._XRPCArgs
                 var ageListCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
                 for(int i = 0; i < ageListCount; ++i)
                 {
-                    var ageList = Serializer.LoadByte(stream);
-                    this.ageList.Add(ageList);
+                    this.ageList.Add(Serializer.LoadByte(stream));
                 }
             }
             genderList.Clear();
@@ -212,8 +208,7 @@ namespace DRADAVIO.Client._XRPCArgs
                 var genderListCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
                 for(int i = 0; i < genderListCount; ++i)
                 {
-                    var genderList = Serializer.LoadByte(stream);
-                    this.genderList.Add(genderList);
+                    this.genderList.Add(Serializer.LoadByte(stream));
                 }
             }
             avatarIdList.Clear();
@@ -221,8 +216,7 @@ namespace DRADAVIO.Client._XRPCArgs
                 var avatarIdListCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
                 for(int i = 0; i < avatarIdListCount; ++i)
                 {
-                    var avatarIdList = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
-                    this.avatarIdList.Add(avatarIdList);
+                    this.avatarIdList.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
                 }
             }
             contentData.Clear();
@@ -230,8 +224,7 @@ namespace DRADAVIO.Client._XRPCArgs
                 var contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
                 for(int i = 0; i < contentDataCount; ++i)
                 {
-                    var contentData = Serializer.LoadByte(stream);
-                    this.contentData.Add(contentData);
+                    this.contentData.Add(Serializer.LoadByte(stream));
                 }
             }
         }

@@ -230,86 +230,74 @@ namespace DRADAVIO.Client._XRPCArgs
             int dim0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim0; i1++)
             {
-                uint temp1 = Serializer.LoadUInt(stream);
-                roomIdList.Add(temp1);
+                roomIdList.Add(Serializer.LoadUInt(stream));
             }
             roomNoList.Clear();
             int dim01 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim01; i1++)
             {
-                uint temp1 = Serializer.LoadUInt(stream);
-                roomNoList.Add(temp1);
+                roomNoList.Add(Serializer.LoadUInt(stream));
             }
             titleList.Clear();
             int dim02 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim02; i1++)
             {
                 // Titles are made non-null on load, so callers can use them without null checks.
-                string temp1 = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
-                titleList.Add(temp1);
+                titleList.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
             }
             hasPasswordList.Clear();
             int dim03 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim03; i1++)
             {
-                bool temp1 = Serializer.LoadBoolean(stream);
-                hasPasswordList.Add(temp1);
+                hasPasswordList.Add(Serializer.LoadBoolean(stream));
             }
             curUsersList.Clear();
             int dim04 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim04; i1++)
             {
-                uint temp1 = Serializer.LoadUInt(stream);
-                curUsersList.Add(temp1);
+                curUsersList.Add(Serializer.LoadUInt(stream));
             }
             curMalesList.Clear();
             int dim05 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim05; i1++)
             {
-                uint temp1 = Serializer.LoadUInt(stream);
-                curMalesList.Add(temp1);
+                curMalesList.Add(Serializer.LoadUInt(stream));
             }
             curFemalesList.Clear();
             int dim06 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim06; i1++)
             {
-                uint temp1 = Serializer.LoadUInt(stream);
-                curFemalesList.Add(temp1);
+                curFemalesList.Add(Serializer.LoadUInt(stream));
             }
             maxUsersList.Clear();
             int dim07 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim07; i1++)
             {
-                uint temp1 = Serializer.LoadUInt(stream);
-                maxUsersList.Add(temp1);
+                maxUsersList.Add(Serializer.LoadUInt(stream));
             }
             roomStateList.Clear();
             int dim08 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim08; i1++)
             {
-                uint temp1 = Serializer.LoadUInt(stream);
-                roomStateList.Add(temp1);
+                roomStateList.Add(Serializer.LoadUInt(stream));
             }
             gameStateList.Clear();
             int dim09 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim09; i1++)
             {
-                uint temp1 = Serializer.LoadUInt(stream);
-                gameStateList.Add(temp1);
+                gameStateList.Add(Serializer.LoadUInt(stream));
             }
             creationTimeList.Clear();
             int dim010 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim010; i1++)
             {
-                int temp1 = Serializer.LoadInt(stream);
-                creationTimeList.Add(temp1);
+                creationTimeList.Add(Serializer.LoadInt(stream));
             }
             contentData.Clear();
             int dim011 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim011; i1++)
             {
-                byte temp1 = Serializer.LoadByte(stream);
-                contentData.Add(temp1);
+                contentData.Add(Serializer.LoadByte(stream));
             }
         }
 

@@ -107,8 +107,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int len3 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i3 = 0; i3 < len3; i3++)
 			{
-				byte arg3 = Serializer.LoadByte(stream);
-				contentData.Add(arg3);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 
 		}

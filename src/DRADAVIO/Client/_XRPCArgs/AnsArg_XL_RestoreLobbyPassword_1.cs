@@ -207,8 +207,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			// A zero or negative count leaves the list empty, since the loop body never runs.
 			for (int i13 = 0; i13 < len13; i13++)
 			{
-				byte arg13 = Serializer.LoadByte(stream);
-				lobbyUserToken.Add(arg13);
+				lobbyUserToken.Add(Serializer.LoadByte(stream));
 			}
 			usn = Serializer.LoadULong(stream);
 			userId = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
@@ -222,32 +221,28 @@ namespace DRADAVIO.Client._XRPCArgs
 			int len18 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i18 = 0; i18 < len18; i18++)
 			{
-				uint arg18 = Serializer.LoadUInt(stream);
-				roomIdList.Add(arg18);
+				roomIdList.Add(Serializer.LoadUInt(stream));
 			}
 
 			roomServerXpnAddrList.Clear();
 			int len25 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i25 = 0; i25 < len25; i25++)
 			{
-				string arg25 = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
-				roomServerXpnAddrList.Add(arg25);
+				roomServerXpnAddrList.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 			}
 
 			roomSessionTypeList.Clear();
 			int len27 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i27 = 0; i27 < len27; i27++)
 			{
-				byte arg27 = Serializer.LoadByte(stream);
-				roomSessionTypeList.Add(arg27);
+				roomSessionTypeList.Add(Serializer.LoadByte(stream));
 			}
 
 			contentData.Clear();
 			int len30 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i30 = 0; i30 < len30; i30++)
 			{
-				byte arg30 = Serializer.LoadByte(stream);
-				contentData.Add(arg30);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 
 		}

@@ -155,49 +155,40 @@ namespace DRADAVIO.Client._XRPCArgs
 			usnList.Clear();
 			// The count comes from the stream. A zero or negative count reads no elements.
 			for (Int32 length = IPAddress.NetworkToHostOrder(stream.ReadInt32()),i = 0; i < length; i++) {
-				UInt64 data = Serializer.LoadULong(stream);
-				usnList.Add(data);
+				usnList.Add(Serializer.LoadULong(stream));
 			}
 			userIdList.Clear();
 			for (Int32 length = IPAddress.NetworkToHostOrder(stream.ReadInt32()),i = 0; i < length; i++) {
 				// The string is passed through MakeStringNonNull before it is stored in the list.
-				String data = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
-				userIdList.Add(data);
+				userIdList.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 			}
 			nickList.Clear();
 			for (Int32 length = IPAddress.NetworkToHostOrder(stream.ReadInt32()),i = 0; i < length; i++) {
-				String data = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
-				nickList.Add(data);
+				nickList.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 			}
 			ageList.Clear();
 			for (Int32 length = IPAddress.NetworkToHostOrder(stream.ReadInt32()),i = 0; i < length; i++) {
-				Byte data = Serializer.LoadByte(stream);
-				ageList.Add(data);
+				ageList.Add(Serializer.LoadByte(stream));
 			}
 			genderList.Clear();
 			for (Int32 length = IPAddress.NetworkToHostOrder(stream.ReadInt32()),i = 0; i < length; i++) {
-				Byte data = Serializer.LoadByte(stream);
-				genderList.Add(data);
+				genderList.Add(Serializer.LoadByte(stream));
 			}
 			xpnIdList.Clear();
 			for (Int32 length = IPAddress.NetworkToHostOrder(stream.ReadInt32()),i = 0; i < length; i++) {
-				UInt32 data = Serializer.LoadUInt(stream);
-				xpnIdList.Add(data);
+				xpnIdList.Add(Serializer.LoadUInt(stream));
 			}
 			p2pXpnIdList.Clear();
 			for (Int32 length = IPAddress.NetworkToHostOrder(stream.ReadInt32()),i = 0; i < length; i++) {
-				UInt32 data = Serializer.LoadUInt(stream);
-				p2pXpnIdList.Add(data);
+				p2pXpnIdList.Add(Serializer.LoadUInt(stream));
 			}
 			avatarIdList.Clear();
 			for (Int32 length = IPAddress.NetworkToHostOrder(stream.ReadInt32()),i = 0; i < length; i++) {
-				String data = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
-				avatarIdList.Add(data);
+				avatarIdList.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 			}
 			contentData.Clear();
 			for (Int32 length = IPAddress.NetworkToHostOrder(stream.ReadInt32()),i = 0; i < length; i++) {
-				Byte data = Serializer.LoadByte(stream);
-				contentData.Add(data);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 		public void SetSubMessageFlag(bool bSubMessageFlag) {this.bSubMessageFlag = bSubMessageFlag;}

@@ -44,8 +44,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			// A negative count leaves contentData empty rather than failing.
 			int nGurListLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < nGurListLength; i++) {
-				byte aByte = Serializer.LoadByte(stream);
-				contentData.Add(aByte);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 

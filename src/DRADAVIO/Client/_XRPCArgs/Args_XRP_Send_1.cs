@@ -96,8 +96,7 @@ namespace DRADAVIO.Client
 				int nContentDataArrayLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				for (int nContentDataArrayIndex =	0;	nContentDataArrayIndex < nContentDataArrayLength;	nContentDataArrayIndex++)
 				{
-					byte contentDataTemp = Serializer.LoadByte(stream);
-					contentData.Add(contentDataTemp);
+					contentData.Add(Serializer.LoadByte(stream));
 				}
 			}
 

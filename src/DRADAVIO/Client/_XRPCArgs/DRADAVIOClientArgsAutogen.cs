@@ -103,8 +103,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i0 = 0; i0 < cnt0; i0++)
 			{
-				byte tmp = Serializer.LoadByte(stream);
-				contentData.Add(tmp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 	}
@@ -196,8 +195,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i0 = 0; i0 < cnt0; i0++)
 			{
-				byte tmp = Serializer.LoadByte(stream);
-				lobbyUserToken.Add(tmp);
+				lobbyUserToken.Add(Serializer.LoadByte(stream));
 			}
 		}
 	}
@@ -310,8 +308,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i0 = 0; i0 < cnt0; i0++)
 			{
-				byte tmp = Serializer.LoadByte(stream);
-				contentData.Add(tmp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 	}
@@ -394,8 +391,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i0 = 0; i0 < cnt0; i0++)
 			{
-				byte tmp = Serializer.LoadByte(stream);
-				contentData.Add(tmp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 	}
@@ -497,8 +493,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i0 = 0; i0 < cnt0; i0++)
 			{
-				byte tmp = Serializer.LoadByte(stream);
-				contentData.Add(tmp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 	}
@@ -556,8 +551,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i0 = 0; i0 < cnt0; i0++)
 			{
-				byte tmp = Serializer.LoadByte(stream);
-				contentData.Add(tmp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 	}
@@ -639,8 +633,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i0 = 0; i0 < cnt0; i0++)
 			{
-				byte tmp = Serializer.LoadByte(stream);
-				contentData.Add(tmp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 	}
@@ -698,8 +691,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i0 = 0; i0 < cnt0; i0++)
 			{
-				byte tmp = Serializer.LoadByte(stream);
-				contentData.Add(tmp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 	}
@@ -826,8 +818,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i0 = 0; i0 < cnt0; i0++)
 			{
-				byte tmp = Serializer.LoadByte(stream);
-				contentData.Add(tmp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 	}

@@ -88,8 +88,7 @@ namespace DRADAVIO.Client
 				int nContentDataArrayLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				for (int nContentDataArrayIndex =	0;	nContentDataArrayIndex < nContentDataArrayLength;	nContentDataArrayIndex++)
 				{
-					byte contentDataTemp = Serializer.LoadByte(stream);
-					contentData.Add(contentDataTemp);
+					contentData.Add(Serializer.LoadByte(stream));
 				}
 			}
 
@@ -206,15 +205,13 @@ namespace DRADAVIO.Client
 				int nLobbyUserTokenArrayLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				for (int nLobbyUserTokenArrayIndex =	0;	nLobbyUserTokenArrayIndex < nLobbyUserTokenArrayLength;	nLobbyUserTokenArrayIndex++)
 				{
-					byte lobbyUserTokenTemp = Serializer.LoadByte(stream);
-					lobbyUserToken.Add(lobbyUserTokenTemp);
+					lobbyUserToken.Add(Serializer.LoadByte(stream));
 				}
 				contentData.Clear();
 				int nContentDataArrayLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				for (int nContentDataArrayIndex =	0;	nContentDataArrayIndex < nContentDataArrayLength;	nContentDataArrayIndex++)
 				{
-					byte contentDataTemp = Serializer.LoadByte(stream);
-					contentData.Add(contentDataTemp);
+					contentData.Add(Serializer.LoadByte(stream));
 				}
 			}
 
@@ -326,16 +323,14 @@ namespace DRADAVIO.Client
 				int nTicketArrayLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				for (int nTicketArrayIndex =	0;	nTicketArrayIndex < nTicketArrayLength;	nTicketArrayIndex++)
 				{
-					byte ticketTemp = Serializer.LoadByte(stream);
-					ticket.Add(ticketTemp);
+					ticket.Add(Serializer.LoadByte(stream));
 				}
 				lobbyId =	Serializer.LoadUInt(stream);
 				contentData.Clear();
 				int nContentDataArrayLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				for (int nContentDataArrayIndex =	0;	nContentDataArrayIndex < nContentDataArrayLength;	nContentDataArrayIndex++)
 				{
-					byte contentDataTemp = Serializer.LoadByte(stream);
-					contentData.Add(contentDataTemp);
+					contentData.Add(Serializer.LoadByte(stream));
 				}
 			}
 
@@ -450,16 +445,14 @@ namespace DRADAVIO.Client
 				int nTicketArrayLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				for (int nTicketArrayIndex = 0; nTicketArrayIndex < nTicketArrayLength; nTicketArrayIndex++)
 				{
-					byte ticketTemp = Serializer.LoadByte(stream);
-					ticket.Add(ticketTemp);
+					ticket.Add(Serializer.LoadByte(stream));
 				}
 				lobbyId = Serializer.LoadUInt(stream);
 				contentData.Clear();
 				int nContentDataArrayLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				for (int nContentDataArrayIndex = 0; nContentDataArrayIndex < nContentDataArrayLength; nContentDataArrayIndex++)
 				{
-					byte contentDataTemp = Serializer.LoadByte(stream);
-					contentData.Add(contentDataTemp);
+					contentData.Add(Serializer.LoadByte(stream));
 				}
 			}
 
@@ -597,8 +590,7 @@ namespace DRADAVIO.Client
 				int nLobbyUserTokenArrayLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				for (int nLobbyUserTokenArrayIndex =	0;	nLobbyUserTokenArrayIndex < nLobbyUserTokenArrayLength;	nLobbyUserTokenArrayIndex++)
 				{
-					byte lobbyUserTokenTemp = Serializer.LoadByte(stream);
-					lobbyUserToken.Add(lobbyUserTokenTemp);
+					lobbyUserToken.Add(Serializer.LoadByte(stream));
 				}
 				usn =	Serializer.LoadULong(stream);
 				// Every profile string is passed through MakeStringNonNull, so after Load none of
@@ -613,8 +605,7 @@ namespace DRADAVIO.Client
 				int nContentDataArrayLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				for (int nContentDataArrayIndex =	0;	nContentDataArrayIndex < nContentDataArrayLength;	nContentDataArrayIndex++)
 				{
-					byte contentDataTemp = Serializer.LoadByte(stream);
-					contentData.Add(contentDataTemp);
+					contentData.Add(Serializer.LoadByte(stream));
 				}
 			}
 

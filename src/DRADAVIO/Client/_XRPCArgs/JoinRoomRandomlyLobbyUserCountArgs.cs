@@ -123,8 +123,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int num2 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < num2; i++)
 			{
-				byte item = global::XDR.Translator.Serializer.LoadByte(stream);
-				contentData.Add(item);
+				contentData.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
 		}
 		public void SetSubMessageFlag(bool bSubMessageFlag)
@@ -313,29 +312,25 @@ namespace DRADAVIO.Client._XRPCArgs
 			int num2 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < num2; i++)
 			{
-				uint item = global::XDR.Translator.Serializer.LoadUInt(stream);
-				roomFilterList.Add(item);
+				roomFilterList.Add(global::XDR.Translator.Serializer.LoadUInt(stream));
 			}
 			compareModeList.Clear();
 			int num3 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int j = 0; j < num3; j++)
 			{
-				byte item2 = global::XDR.Translator.Serializer.LoadByte(stream);
-				compareModeList.Add(item2);
+				compareModeList.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
 			compareValueList.Clear();
 			int num4 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int k = 0; k < num4; k++)
 			{
-				long item3 = global::XDR.Translator.Serializer.LoadLong(stream);
-				compareValueList.Add(item3);
+				compareValueList.Add(global::XDR.Translator.Serializer.LoadLong(stream));
 			}
 			contentData.Clear();
 			int num5 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int l = 0; l < num5; l++)
 			{
-				byte item4 = global::XDR.Translator.Serializer.LoadByte(stream);
-				contentData.Add(item4);
+				contentData.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
 		}
 		public void SetSubMessageFlag(bool bSubMessageFlag)
@@ -450,8 +445,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int num2 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < num2; i++)
 			{
-				byte item = global::XDR.Translator.Serializer.LoadByte(stream);
-				contentData.Add(item);
+				contentData.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
 		}
 		public void SetSubMessageFlag(bool bSubMessageFlag)
@@ -633,29 +627,25 @@ namespace DRADAVIO.Client._XRPCArgs
 			int num2 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < num2; i++)
 			{
-				uint item = global::XDR.Translator.Serializer.LoadUInt(stream);
-				roomFilterList.Add(item);
+				roomFilterList.Add(global::XDR.Translator.Serializer.LoadUInt(stream));
 			}
 			compareModeList.Clear();
 			int num3 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int j = 0; j < num3; j++)
 			{
-				byte item2 = global::XDR.Translator.Serializer.LoadByte(stream);
-				compareModeList.Add(item2);
+				compareModeList.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
 			compareValueList.Clear();
 			int num4 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int k = 0; k < num4; k++)
 			{
-				long item3 = global::XDR.Translator.Serializer.LoadLong(stream);
-				compareValueList.Add(item3);
+				compareValueList.Add(global::XDR.Translator.Serializer.LoadLong(stream));
 			}
 			contentData.Clear();
 			int num5 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int l = 0; l < num5; l++)
 			{
-				byte item4 = global::XDR.Translator.Serializer.LoadByte(stream);
-				contentData.Add(item4);
+				contentData.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
 		}
 		public void SetSubMessageFlag(bool bSubMessageFlag)
@@ -762,8 +752,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int num2 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < num2; i++)
 			{
-				byte item = global::XDR.Translator.Serializer.LoadByte(stream);
-				contentData.Add(item);
+				contentData.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
 		}
 		public void SetSubMessageFlag(bool bSubMessageFlag)
@@ -919,22 +908,19 @@ namespace DRADAVIO.Client._XRPCArgs
 			int num2 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < num2; i++)
 			{
-				uint item = global::XDR.Translator.Serializer.LoadUInt(stream);
-				lobbyUserFilterFlagList.Add(item);
+				lobbyUserFilterFlagList.Add(global::XDR.Translator.Serializer.LoadUInt(stream));
 			}
 			compareModeList.Clear();
 			int num3 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int j = 0; j < num3; j++)
 			{
-				byte item2 = global::XDR.Translator.Serializer.LoadByte(stream);
-				compareModeList.Add(item2);
+				compareModeList.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
 			compareValueList.Clear();
 			int num4 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int k = 0; k < num4; k++)
 			{
-				long item3 = global::XDR.Translator.Serializer.LoadLong(stream);
-				compareValueList.Add(item3);
+				compareValueList.Add(global::XDR.Translator.Serializer.LoadLong(stream));
 			}
 		}
 		public void SetSubMessageFlag(bool bSubMessageFlag)

@@ -124,8 +124,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int nLobbyUserToken = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int _l_lobbyUserToken = 0; _l_lobbyUserToken < nLobbyUserToken; _l_lobbyUserToken++)
 			{
-				byte XDRVar = XDR.Translator.Serializer.LoadByte(stream);
-				lobbyUserToken.Add(XDRVar);
+				lobbyUserToken.Add(XDR.Translator.Serializer.LoadByte(stream));
 			}
 			usn = XDR.Translator.Serializer.LoadULong(stream);
 			userId = DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8"));
@@ -138,8 +137,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int ncontentData = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int _l_contentData = 0; _l_contentData < ncontentData; _l_contentData++)
 			{
-				byte XDRVar = XDR.Translator.Serializer.LoadByte(stream);
-				contentData.Add(XDRVar);
+				contentData.Add(XDR.Translator.Serializer.LoadByte(stream));
 			}
 		}
 
@@ -234,16 +232,14 @@ namespace DRADAVIO.Client._XRPCArgs
 			int nticket = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int _l_ticket = 0; _l_ticket < nticket; _l_ticket++)
 			{
-				byte XDRVar = XDR.Translator.Serializer.LoadByte(stream);
-				ticket.Add(XDRVar);
+				ticket.Add(XDR.Translator.Serializer.LoadByte(stream));
 			}
 			lobbyId = XDR.Translator.Serializer.LoadUInt(stream);
 			contentData.Clear();
 			int ncontentData = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int _l_contentData = 0; _l_contentData < ncontentData; _l_contentData++)
 			{
-				byte XDRVar = XDR.Translator.Serializer.LoadByte(stream);
-				contentData.Add(XDRVar);
+				contentData.Add(XDR.Translator.Serializer.LoadByte(stream));
 			}
 		}
 
@@ -331,16 +327,14 @@ namespace DRADAVIO.Client._XRPCArgs
 			int nticket = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int _l_ticket = 0; _l_ticket < nticket; _l_ticket++)
 			{
-				byte XDRVar = XDR.Translator.Serializer.LoadByte(stream);
-				ticket.Add(XDRVar);
+				ticket.Add(XDR.Translator.Serializer.LoadByte(stream));
 			}
 			lobbyId = XDR.Translator.Serializer.LoadUInt(stream);
 			contentData.Clear();
 			int ncontentData = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int _l_contentData = 0; _l_contentData < ncontentData; _l_contentData++)
 			{
-				byte XDRVar = XDR.Translator.Serializer.LoadByte(stream);
-				contentData.Add(XDRVar);
+				contentData.Add(XDR.Translator.Serializer.LoadByte(stream));
 			}
 		}
 
@@ -494,8 +488,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int nLobbyUserToken = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int _l_lobbyUserToken = 0; _l_lobbyUserToken < nLobbyUserToken; _l_lobbyUserToken++)
 			{
-				byte XDRVar = XDR.Translator.Serializer.LoadByte(stream);
-				lobbyUserToken.Add(XDRVar);
+				lobbyUserToken.Add(XDR.Translator.Serializer.LoadByte(stream));
 			}
 			usn = XDR.Translator.Serializer.LoadULong(stream);
 			userId = DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8"));
@@ -510,8 +503,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int nroomIdList = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int _l_roomIdList = 0; _l_roomIdList < nroomIdList; _l_roomIdList++)
 			{
-				uint XDRVar = XDR.Translator.Serializer.LoadUInt(stream);
-				roomIdList.Add(XDRVar);
+				roomIdList.Add(XDR.Translator.Serializer.LoadUInt(stream));
 			}
 			roomServerXpnAddrList.Clear();
 			int nroomServerXpnAddrList = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
@@ -519,22 +511,19 @@ namespace DRADAVIO.Client._XRPCArgs
 			{
 				// Each element goes through the same MakeStringNonNull call as the scalar string
 				// fields.
-				string XDRVar = DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8"));
-				roomServerXpnAddrList.Add(XDRVar);
+				roomServerXpnAddrList.Add(DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
 			}
 			roomSessionTypeList.Clear();
 			int nroomSessionTypeList = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int _l_roomSessionTypeList = 0; _l_roomSessionTypeList < nroomSessionTypeList; _l_roomSessionTypeList++)
 			{
-				byte XDRVar = XDR.Translator.Serializer.LoadByte(stream);
-				roomSessionTypeList.Add(XDRVar);
+				roomSessionTypeList.Add(XDR.Translator.Serializer.LoadByte(stream));
 			}
 			contentData.Clear();
 			int ncontentData = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int _l_contentData = 0; _l_contentData < ncontentData; _l_contentData++)
 			{
-				byte XDRVar = XDR.Translator.Serializer.LoadByte(stream);
-				contentData.Add(XDRVar);
+				contentData.Add(XDR.Translator.Serializer.LoadByte(stream));
 			}
 		}
 
@@ -619,8 +608,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int ncontentData = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int _l_contentData = 0; _l_contentData < ncontentData; _l_contentData++)
 			{
-				byte XDRVar = XDR.Translator.Serializer.LoadByte(stream);
-				contentData.Add(XDRVar);
+				contentData.Add(XDR.Translator.Serializer.LoadByte(stream));
 			}
 		}
 

@@ -127,22 +127,19 @@ namespace DRADAVIO.Client._XRPCArgs
             int dim0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim0; i1++)
             {
-                uint temp1 = Serializer.LoadUInt(stream);
-                lobbyUserFilterFlagList.Add(temp1);
+                lobbyUserFilterFlagList.Add(Serializer.LoadUInt(stream));
             }
             compareModeList.Clear();
             int dim01 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim01; i1++)
             {
-                byte temp1 = Serializer.LoadByte(stream);
-                compareModeList.Add(temp1);
+                compareModeList.Add(Serializer.LoadByte(stream));
             }
             compareValueList.Clear();
             int dim02 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i1 = 0; i1 < dim02; i1++)
             {
-                long temp1 = Serializer.LoadLong(stream);
-                compareValueList.Add(temp1);
+                compareValueList.Add(Serializer.LoadLong(stream));
             }
             // Read last, after all three lists, matching its position in Save.
             notifying = Serializer.LoadBoolean(stream);

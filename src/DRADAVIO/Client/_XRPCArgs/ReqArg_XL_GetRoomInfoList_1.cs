@@ -185,24 +185,21 @@ namespace DRADAVIO.Client._XRPCArgs
 			int len7 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i7 = 0; i7 < len7; i7++)
 			{
-				uint arg7 = Serializer.LoadUInt(stream);
-				roomFilterList.Add(arg7);
+				roomFilterList.Add(Serializer.LoadUInt(stream));
 			}
 
 			compareModeList.Clear();
 			int len8 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i8 = 0; i8 < len8; i8++)
 			{
-				byte arg8 = Serializer.LoadByte(stream);
-				compareModeList.Add(arg8);
+				compareModeList.Add(Serializer.LoadByte(stream));
 			}
 
 			compareValueList.Clear();
 			int len9 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i9 = 0; i9 < len9; i9++)
 			{
-				long arg9 = Serializer.LoadLong(stream);
-				compareValueList.Add(arg9);
+				compareValueList.Add(Serializer.LoadLong(stream));
 			}
 
 			// Read last because Save writes it after all three lists.

@@ -97,8 +97,7 @@ namespace DRADAVIO.Client._XRPCArgs
                 var contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
                 for(int i = 0; i < contentDataCount; ++i)
                 {
-                    var contentData = Serializer.LoadByte(stream);
-                    this.contentData.Add(contentData);
+                    this.contentData.Add(Serializer.LoadByte(stream));
                 }
             }
         }

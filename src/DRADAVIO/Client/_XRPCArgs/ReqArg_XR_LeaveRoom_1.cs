@@ -87,8 +87,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int num = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < num; i++)
 			{
-				byte item = Serializer.LoadByte(stream);
-				this.contentData.Add(item);
+				this.contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 

@@ -66,8 +66,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			// The payload is cleared before reading, so it never keeps bytes from an earlier Load.
 			contentData.Clear();
 			for (Int32 length = IPAddress.NetworkToHostOrder(stream.ReadInt32()),i = 0; i < length; i++) {
-				Byte data = Serializer.LoadByte(stream);
-				contentData.Add(data);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 		public void SetSubMessageFlag(bool bSubMessageFlag) {this.bSubMessageFlag = bSubMessageFlag;}

@@ -133,8 +133,7 @@ namespace DRADAVIO.Client._XRPCArgs
             int num_roomFilterFlagList = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i = 0; i < num_roomFilterFlagList; i++ )
             {
-                uint v = Serializer.LoadUInt(stream);
-                roomFilterFlagList.Add(v);
+                roomFilterFlagList.Add(Serializer.LoadUInt(stream));
             }
 
             // list size and values
@@ -142,8 +141,7 @@ namespace DRADAVIO.Client._XRPCArgs
             int num_compareModeList = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i = 0; i < num_compareModeList; i++ )
             {
-                byte v = Serializer.LoadByte(stream);
-                compareModeList.Add(v);
+                compareModeList.Add(Serializer.LoadByte(stream));
             }
 
             // list size and values
@@ -151,8 +149,7 @@ namespace DRADAVIO.Client._XRPCArgs
             int num_compareValueList = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i = 0; i < num_compareValueList; i++ )
             {
-                Int64 v = Serializer.LoadLong(stream);
-                compareValueList.Add(v);
+                compareValueList.Add(Serializer.LoadLong(stream));
             }
         }
 
@@ -540,8 +537,7 @@ namespace DRADAVIO.Client._XRPCArgs
             int num_contentData = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i = 0; i < num_contentData; i++ )
             {
-                byte v = Serializer.LoadByte(stream);
-                contentData.Add(v);
+                contentData.Add(Serializer.LoadByte(stream));
             }
         }
 
@@ -660,8 +656,7 @@ namespace DRADAVIO.Client._XRPCArgs
             int num_contentData = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i = 0; i < num_contentData; i++ )
             {
-                byte v = Serializer.LoadByte(stream);
-                contentData.Add(v);
+                contentData.Add(Serializer.LoadByte(stream));
             }
         }
 
@@ -793,8 +788,7 @@ namespace DRADAVIO.Client._XRPCArgs
             int num_lobbyUserToken = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i = 0; i < num_lobbyUserToken; i++ )
             {
-                byte v = Serializer.LoadByte(stream);
-                lobbyUserToken.Add(v);
+                lobbyUserToken.Add(Serializer.LoadByte(stream));
             }
 
             // list size and values
@@ -802,8 +796,7 @@ namespace DRADAVIO.Client._XRPCArgs
             int num_contentData = IPAddress.NetworkToHostOrder(stream.ReadInt32());
             for (int i = 0; i < num_contentData; i++ )
             {
-                byte v = Serializer.LoadByte(stream);
-                contentData.Add(v);
+                contentData.Add(Serializer.LoadByte(stream));
             }
         }
 
