@@ -82,13 +82,13 @@ sealed class CDS_ReqChannelList : IMessage
 		keyType = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
 		keyData.Clear();
 		// Lengths are read as big-endian ints, the counterpart of HostToNetworkOrder in Save.
-		int nValGurListLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-		for (int i = 0; i < nValGurListLength; i++) {
+		int keyDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+		for (int i = 0; i < keyDataCount; i++) {
 			keyData.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 		}
 		columns.Clear();
-		int nValGurListLength2 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-		for (int i = 0; i < nValGurListLength2; i++) {
+		int columnCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+		for (int i = 0; i < columnCount; i++) {
 			columns.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 		}
 		order = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));

@@ -78,8 +78,8 @@ sealed class CDS_ResChannelList : IMessage
 		error = Serializer.LoadInt(stream);
 		table = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
 		columns.Clear();
-		int nValGurListLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-		for (int i = 0; i < nValGurListLength; i++) {
+		int columnCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+		for (int i = 0; i < columnCount; i++) {
 			columns.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 		}
 		chnDataList.Clear();

@@ -58,8 +58,8 @@ sealed class StrList : IMessage
 		}
 		strList.Clear();
 		// A negative count skips the loop and leaves the list empty.
-		int nValGurListLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-		for (int i = 0; i < nValGurListLength; i++) {
+		int strCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+		for (int i = 0; i < strCount; i++) {
 			strList.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 		}
 	}

@@ -227,75 +227,75 @@ namespace DRADAVIO.Client._XRPCArgs
             roomIdList.Clear();
             // A zero or negative count leaves the list empty because the loop never runs; a count
             // larger than the data remaining fails inside the read.
-            int dim0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim0; i1++)
+            int roomIdCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < roomIdCount; i++)
             {
                 roomIdList.Add(Serializer.LoadUInt(stream));
             }
             roomNoList.Clear();
-            int dim01 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim01; i1++)
+            int roomNoCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < roomNoCount; i++)
             {
                 roomNoList.Add(Serializer.LoadUInt(stream));
             }
             titleList.Clear();
-            int dim02 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim02; i1++)
+            int titleCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < titleCount; i++)
             {
                 // Titles are made non-null on load, so callers can use them without null checks.
                 titleList.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
             }
             hasPasswordList.Clear();
-            int dim03 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim03; i1++)
+            int hasPasswordCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < hasPasswordCount; i++)
             {
                 hasPasswordList.Add(Serializer.LoadBoolean(stream));
             }
             curUsersList.Clear();
-            int dim04 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim04; i1++)
+            int curUsersCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < curUsersCount; i++)
             {
                 curUsersList.Add(Serializer.LoadUInt(stream));
             }
             curMalesList.Clear();
-            int dim05 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim05; i1++)
+            int curMalesCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < curMalesCount; i++)
             {
                 curMalesList.Add(Serializer.LoadUInt(stream));
             }
             curFemalesList.Clear();
-            int dim06 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim06; i1++)
+            int curFemalesCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < curFemalesCount; i++)
             {
                 curFemalesList.Add(Serializer.LoadUInt(stream));
             }
             maxUsersList.Clear();
-            int dim07 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim07; i1++)
+            int maxUsersCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < maxUsersCount; i++)
             {
                 maxUsersList.Add(Serializer.LoadUInt(stream));
             }
             roomStateList.Clear();
-            int dim08 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim08; i1++)
+            int roomStateCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < roomStateCount; i++)
             {
                 roomStateList.Add(Serializer.LoadUInt(stream));
             }
             gameStateList.Clear();
-            int dim09 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim09; i1++)
+            int gameStateCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < gameStateCount; i++)
             {
                 gameStateList.Add(Serializer.LoadUInt(stream));
             }
             creationTimeList.Clear();
-            int dim010 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim010; i1++)
+            int creationTimeCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < creationTimeCount; i++)
             {
                 creationTimeList.Add(Serializer.LoadInt(stream));
             }
             contentData.Clear();
-            int dim011 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim011; i1++)
+            int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < contentDataCount; i++)
             {
                 contentData.Add(Serializer.LoadByte(stream));
             }

@@ -104,8 +104,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			errCode = Serializer.LoadInt(stream);
 			// Cleared so a reused instance holds only the bytes from this load.
 			contentData.Clear();
-			int len3 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i3 = 0; i3 < len3; i3++)
+			int contentDataCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(Serializer.LoadByte(stream));
 			}

@@ -203,9 +203,9 @@ namespace DRADAVIO.Client._XRPCArgs
 			// Clearing first lets one instance be reused for several loads without appending to
 			// old entries.
 			lobbyUserToken.Clear();
-			int len13 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			int lobbyUserTokenCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			// A zero or negative count leaves the list empty, since the loop body never runs.
-			for (int i13 = 0; i13 < len13; i13++)
+			for (int i = 0; i < lobbyUserTokenCount; i++)
 			{
 				lobbyUserToken.Add(Serializer.LoadByte(stream));
 			}
@@ -218,29 +218,29 @@ namespace DRADAVIO.Client._XRPCArgs
 			birthdate = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
 
 			roomIdList.Clear();
-			int len18 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i18 = 0; i18 < len18; i18++)
+			int roomIdCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < roomIdCount; i++)
 			{
 				roomIdList.Add(Serializer.LoadUInt(stream));
 			}
 
 			roomServerXpnAddrList.Clear();
-			int len25 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i25 = 0; i25 < len25; i25++)
+			int roomServerXpnAddrCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < roomServerXpnAddrCount; i++)
 			{
 				roomServerXpnAddrList.Add(DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8")));
 			}
 
 			roomSessionTypeList.Clear();
-			int len27 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i27 = 0; i27 < len27; i27++)
+			int roomSessionTypeCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < roomSessionTypeCount; i++)
 			{
 				roomSessionTypeList.Add(Serializer.LoadByte(stream));
 			}
 
 			contentData.Clear();
-			int len30 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i30 = 0; i30 < len30; i30++)
+			int contentDataCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(Serializer.LoadByte(stream));
 			}

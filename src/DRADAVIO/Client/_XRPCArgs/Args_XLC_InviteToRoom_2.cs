@@ -112,8 +112,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			password = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
 
 			contentData.Clear();
-			int len4 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < len4; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				byte temp;
 				temp = Serializer.LoadByte(stream);

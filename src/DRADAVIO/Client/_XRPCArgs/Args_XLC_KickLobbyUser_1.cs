@@ -39,8 +39,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			errCode = Serializer.LoadInt(stream);
 
 			contentData.Clear();
-			int len4 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < len4; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				byte temp;
 				temp = Serializer.LoadByte(stream);

@@ -84,8 +84,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			peerIP = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
 
 			contentData.Clear();
-			int len4 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < len4; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				byte temp;
 				temp = Serializer.LoadByte(stream);
@@ -149,8 +149,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			usn = Serializer.LoadULong(stream);
 
 			contentData.Clear();
-			int len4 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < len4; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				byte temp;
 				temp = Serializer.LoadByte(stream);
@@ -214,8 +214,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			errCode = Serializer.LoadInt(stream);
 
 			contentData.Clear();
-			int len4 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < len4; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				byte temp;
 				temp = Serializer.LoadByte(stream);
@@ -294,8 +294,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			gameState = Serializer.LoadUInt(stream);
 
 			contentData.Clear();
-			int len4 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < len4; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				byte temp;
 				temp = Serializer.LoadByte(stream);
@@ -358,8 +358,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 
 			userNoList.Clear();
-			int len1 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < len1; i++)
+			int userNoCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < userNoCount; i++)
 			{
 				ulong temp1;
 				temp1 = Serializer.LoadULong(stream);
@@ -367,8 +367,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 
 			networkStatusList.Clear();
-			int len2 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < len2; i++)
+			int networkStatusCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < networkStatusCount; i++)
 			{
 				int temp2;
 				temp2 = Serializer.LoadInt(stream);

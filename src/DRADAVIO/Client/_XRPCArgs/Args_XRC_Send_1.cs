@@ -47,8 +47,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 
 			contentData.Clear();
-			int len1 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < len1; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				byte temp;
 				temp =  Serializer.LoadByte(stream);

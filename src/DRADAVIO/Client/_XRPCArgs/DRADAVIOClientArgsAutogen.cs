@@ -100,8 +100,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			// The count is a 4-byte big-endian int, matching the HostToNetworkOrder write in Save.
 			// A negative count skips the loop and leaves the list empty. A count larger than the
 			// remaining bytes fails partway through, with earlier fields already overwritten.
-			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i0 = 0; i0 < cnt0; i0++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(Serializer.LoadByte(stream));
 			}
@@ -192,8 +192,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			lobbyUserToken.Clear();
 			// A zero count leaves the token empty. A negative count is treated the same way
 			// because the loop never runs.
-			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i0 = 0; i0 < cnt0; i0++)
+			int lobbyUserTokenCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < lobbyUserTokenCount; i++)
 			{
 				lobbyUserToken.Add(Serializer.LoadByte(stream));
 			}
@@ -305,8 +305,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			contentData.Clear();
 			// This must come last, after creationTime, in the same position where Save writes the
 			// count.
-			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i0 = 0; i0 < cnt0; i0++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(Serializer.LoadByte(stream));
 			}
@@ -388,8 +388,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			gender = Serializer.LoadByte(stream);
 			avatarId = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
 			contentData.Clear();
-			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i0 = 0; i0 < cnt0; i0++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(Serializer.LoadByte(stream));
 			}
@@ -490,8 +490,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			gameState = Serializer.LoadUInt(stream);
 			creationTime = Serializer.LoadInt(stream);
 			contentData.Clear();
-			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i0 = 0; i0 < cnt0; i0++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(Serializer.LoadByte(stream));
 			}
@@ -548,8 +548,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			roomViewId = Serializer.LoadUInt(stream);
 			roomNo = Serializer.LoadUInt(stream);
 			contentData.Clear();
-			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i0 = 0; i0 < cnt0; i0++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(Serializer.LoadByte(stream));
 			}
@@ -630,8 +630,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			gender = Serializer.LoadByte(stream);
 			avatarId = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
 			contentData.Clear();
-			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i0 = 0; i0 < cnt0; i0++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(Serializer.LoadByte(stream));
 			}
@@ -688,8 +688,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			userViewId = Serializer.LoadUInt(stream);
 			usn = Serializer.LoadULong(stream);
 			contentData.Clear();
-			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i0 = 0; i0 < cnt0; i0++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(Serializer.LoadByte(stream));
 			}
@@ -815,8 +815,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			// misread the count.
 			password = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
 			contentData.Clear();
-			int cnt0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i0 = 0; i0 < cnt0; i0++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(Serializer.LoadByte(stream));
 			}

@@ -120,8 +120,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			// If the count is zero or negative, the loop does not run and contentData stays empty.
 			// If the count exceeds the bytes left, the reader fails partway, and the earlier
 			// fields are already overwritten.
-			int num2 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num2; i++)
+			int contentDataCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
@@ -309,26 +309,26 @@ namespace DRADAVIO.Client._XRPCArgs
 			// the earlier lists already hold new data while the later ones still hold old data.
 			roomFilterList.Clear();
 			// A negative count leaves the list empty and moves on to the next prefix.
-			int num2 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num2; i++)
+			int roomFilterCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < roomFilterCount; i++)
 			{
 				roomFilterList.Add(global::XDR.Translator.Serializer.LoadUInt(stream));
 			}
 			compareModeList.Clear();
-			int num3 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int j = 0; j < num3; j++)
+			int compareModeCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int j = 0; j < compareModeCount; j++)
 			{
 				compareModeList.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
 			compareValueList.Clear();
-			int num4 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int k = 0; k < num4; k++)
+			int compareValueCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int k = 0; k < compareValueCount; k++)
 			{
 				compareValueList.Add(global::XDR.Translator.Serializer.LoadLong(stream));
 			}
 			contentData.Clear();
-			int num5 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int l = 0; l < num5; l++)
+			int contentDataCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int l = 0; l < contentDataCount; l++)
 			{
 				contentData.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
@@ -442,8 +442,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			roomServerXpnAddr = global::DRADAVIO.Client.DRADAVIOUtils.MakeStringNonNull(global::XDR.Translator.Serializer.LoadString(stream, "utf-8"));
 			roomSessionType = global::XDR.Translator.Serializer.LoadByte(stream);
 			contentData.Clear();
-			int num2 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num2; i++)
+			int contentDataCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
@@ -624,26 +624,26 @@ namespace DRADAVIO.Client._XRPCArgs
 				}
 			}
 			roomFilterList.Clear();
-			int num2 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num2; i++)
+			int roomFilterCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < roomFilterCount; i++)
 			{
 				roomFilterList.Add(global::XDR.Translator.Serializer.LoadUInt(stream));
 			}
 			compareModeList.Clear();
-			int num3 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int j = 0; j < num3; j++)
+			int compareModeCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int j = 0; j < compareModeCount; j++)
 			{
 				compareModeList.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
 			compareValueList.Clear();
-			int num4 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int k = 0; k < num4; k++)
+			int compareValueCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int k = 0; k < compareValueCount; k++)
 			{
 				compareValueList.Add(global::XDR.Translator.Serializer.LoadLong(stream));
 			}
 			contentData.Clear();
-			int num5 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int l = 0; l < num5; l++)
+			int contentDataCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int l = 0; l < contentDataCount; l++)
 			{
 				contentData.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
@@ -749,8 +749,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			roomServerXpnAddr = global::DRADAVIO.Client.DRADAVIOUtils.MakeStringNonNull(global::XDR.Translator.Serializer.LoadString(stream, "utf-8"));
 			roomSessionType = global::XDR.Translator.Serializer.LoadByte(stream);
 			contentData.Clear();
-			int num2 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num2; i++)
+			int contentDataCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
@@ -905,20 +905,20 @@ namespace DRADAVIO.Client._XRPCArgs
 			}
 			// Clearing before reading keeps a reused request from mixing old and new filters.
 			lobbyUserFilterFlagList.Clear();
-			int num2 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num2; i++)
+			int lobbyUserFilterFlagCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < lobbyUserFilterFlagCount; i++)
 			{
 				lobbyUserFilterFlagList.Add(global::XDR.Translator.Serializer.LoadUInt(stream));
 			}
 			compareModeList.Clear();
-			int num3 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int j = 0; j < num3; j++)
+			int compareModeCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int j = 0; j < compareModeCount; j++)
 			{
 				compareModeList.Add(global::XDR.Translator.Serializer.LoadByte(stream));
 			}
 			compareValueList.Clear();
-			int num4 = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int k = 0; k < num4; k++)
+			int compareValueCount = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int k = 0; k < compareValueCount; k++)
 			{
 				compareValueList.Add(global::XDR.Translator.Serializer.LoadLong(stream));
 			}

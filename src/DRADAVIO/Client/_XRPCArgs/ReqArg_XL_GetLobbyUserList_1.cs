@@ -124,20 +124,20 @@ namespace DRADAVIO.Client._XRPCArgs
             lobbyUserSortFlag = Serializer.LoadUInt(stream);
             // Lists are cleared first so a reused request holds only the filters just read.
             lobbyUserFilterFlagList.Clear();
-            int dim0 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim0; i1++)
+            int lobbyUserFilterFlagCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < lobbyUserFilterFlagCount; i++)
             {
                 lobbyUserFilterFlagList.Add(Serializer.LoadUInt(stream));
             }
             compareModeList.Clear();
-            int dim01 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim01; i1++)
+            int compareModeCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < compareModeCount; i++)
             {
                 compareModeList.Add(Serializer.LoadByte(stream));
             }
             compareValueList.Clear();
-            int dim02 = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-            for (int i1 = 0; i1 < dim02; i1++)
+            int compareValueCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            for (int i = 0; i < compareValueCount; i++)
             {
                 compareValueList.Add(Serializer.LoadLong(stream));
             }

@@ -182,22 +182,22 @@ namespace DRADAVIO.Client._XRPCArgs
 			// Each list is cleared before reading so a reused instance does not keep filters from
 			// an earlier load.
 			roomFilterList.Clear();
-			int len7 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i7 = 0; i7 < len7; i7++)
+			int roomFilterCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < roomFilterCount; i++)
 			{
 				roomFilterList.Add(Serializer.LoadUInt(stream));
 			}
 
 			compareModeList.Clear();
-			int len8 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i8 = 0; i8 < len8; i8++)
+			int compareModeCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < compareModeCount; i++)
 			{
 				compareModeList.Add(Serializer.LoadByte(stream));
 			}
 
 			compareValueList.Clear();
-			int len9 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i9 = 0; i9 < len9; i9++)
+			int compareValueCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < compareValueCount; i++)
 			{
 				compareValueList.Add(Serializer.LoadLong(stream));
 			}

@@ -97,8 +97,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			// Cleared so a reused instance holds only the bytes from this load; a zero or negative
 			// count leaves it empty.
 			contentData.Clear();
-			int len3 = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i3 = 0; i3 < len3; i3++)
+			int contentDataCount = System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				contentData.Add(Serializer.LoadByte(stream));
 			}
