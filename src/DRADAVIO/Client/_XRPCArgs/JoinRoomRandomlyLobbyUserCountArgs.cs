@@ -35,31 +35,31 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public override int GetLength()
 		{
-			int num = 0;
+			int length = 0;
 			// The ID is counted only when Save writes it. This keeps GetLength equal to the number
 			// of bytes Save produces in both modes.
 			if (!bSubMessageFlag)
 			{
-				num += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
+				length += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
 			}
-			num += global::XDR.Translator.Serializer.GetIntLength(errCode);
-			num += global::XDR.Translator.Serializer.GetUIntLength(roomId);
-			num += global::XDR.Translator.Serializer.GetStringLength(roomServerXpnAddr, "utf-8");
-			num += global::XDR.Translator.Serializer.GetByteLength(roomSessionType);
+			length += global::XDR.Translator.Serializer.GetIntLength(errCode);
+			length += global::XDR.Translator.Serializer.GetUIntLength(roomId);
+			length += global::XDR.Translator.Serializer.GetStringLength(roomServerXpnAddr, "utf-8");
+			length += global::XDR.Translator.Serializer.GetByteLength(roomSessionType);
 			// These 4 bytes are the contentData count prefix that Save writes as a raw Int32. If
 			// the list is empty, only these 4 bytes are added.
-			num += 4;
+			length += 4;
 			List<byte>.Enumerator enumerator = contentData.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
 					byte current = enumerator.Current;
-					num += global::XDR.Translator.Serializer.GetByteLength(current);
+					length += global::XDR.Translator.Serializer.GetByteLength(current);
 				}
 				// Returning inside try still runs the finally block, so the enumerator is disposed
 				// on this path as well.
-				return num;
+				return length;
 			}
 			finally
 			{
@@ -100,10 +100,10 @@ namespace DRADAVIO.Client._XRPCArgs
 		{
 			if (!bSubMessageFlag)
 			{
-				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int msgId = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				// An ID mismatch throws before any field is assigned, so the fields keep the
 				// values they held before the call.
-				if (num != nMsgID)
+				if (msgId != nMsgID)
 				{
 					throw new global::XDR.XDRException("AnsArg_XL_RequestRoomServerToJoinRoom_1.Load() - Invalid message identifier");
 				}
@@ -165,69 +165,69 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public override int GetLength()
 		{
-			int num = 0;
+			int length = 0;
 			if (!bSubMessageFlag)
 			{
-				num += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
+				length += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
 			}
 			// Each list contributes a 4-byte count prefix plus its elements. With all four lists
 			// empty and sub-message mode on, the length is 4 × 4 = 16.
-			num += 4;
+			length += 4;
 			List<uint>.Enumerator enumerator = roomFilterList.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
 					uint current = enumerator.Current;
-					num += global::XDR.Translator.Serializer.GetUIntLength(current);
+					length += global::XDR.Translator.Serializer.GetUIntLength(current);
 				}
 			}
 			finally
 			{
 				enumerator.Dispose();
 			}
-			num += 4;
-			List<byte>.Enumerator enumerator2 = compareModeList.GetEnumerator();
+			length += 4;
+			List<byte>.Enumerator compareModeEnumerator = compareModeList.GetEnumerator();
 			try
 			{
-				while (enumerator2.MoveNext())
+				while (compareModeEnumerator.MoveNext())
 				{
-					byte current2 = enumerator2.Current;
-					num += global::XDR.Translator.Serializer.GetByteLength(current2);
+					byte current = compareModeEnumerator.Current;
+					length += global::XDR.Translator.Serializer.GetByteLength(current);
 				}
 			}
 			finally
 			{
-				enumerator2.Dispose();
+				compareModeEnumerator.Dispose();
 			}
-			num += 4;
-			List<long>.Enumerator enumerator3 = compareValueList.GetEnumerator();
+			length += 4;
+			List<long>.Enumerator compareValueEnumerator = compareValueList.GetEnumerator();
 			try
 			{
-				while (enumerator3.MoveNext())
+				while (compareValueEnumerator.MoveNext())
 				{
-					long current3 = enumerator3.Current;
-					num += global::XDR.Translator.Serializer.GetLongLength(current3);
+					long current = compareValueEnumerator.Current;
+					length += global::XDR.Translator.Serializer.GetLongLength(current);
 				}
 			}
 			finally
 			{
-				enumerator3.Dispose();
+				compareValueEnumerator.Dispose();
 			}
-			num += 4;
-			List<byte>.Enumerator enumerator4 = contentData.GetEnumerator();
+			length += 4;
+			List<byte>.Enumerator contentDataEnumerator = contentData.GetEnumerator();
 			try
 			{
-				while (enumerator4.MoveNext())
+				while (contentDataEnumerator.MoveNext())
 				{
-					byte current4 = enumerator4.Current;
-					num += global::XDR.Translator.Serializer.GetByteLength(current4);
+					byte current = contentDataEnumerator.Current;
+					length += global::XDR.Translator.Serializer.GetByteLength(current);
 				}
-				return num;
+				return length;
 			}
 			finally
 			{
-				enumerator4.Dispose();
+				contentDataEnumerator.Dispose();
 			}
 		}
 		public override void Save(BinaryWriter stream)
@@ -253,54 +253,54 @@ namespace DRADAVIO.Client._XRPCArgs
 				enumerator.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(compareModeList.Count));
-			List<byte>.Enumerator enumerator2 = compareModeList.GetEnumerator();
+			List<byte>.Enumerator compareModeEnumerator = compareModeList.GetEnumerator();
 			try
 			{
-				while (enumerator2.MoveNext())
+				while (compareModeEnumerator.MoveNext())
 				{
-					byte current2 = enumerator2.Current;
-					global::XDR.Translator.Serializer.SaveByte(stream, current2);
+					byte current = compareModeEnumerator.Current;
+					global::XDR.Translator.Serializer.SaveByte(stream, current);
 				}
 			}
 			finally
 			{
-				enumerator2.Dispose();
+				compareModeEnumerator.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(compareValueList.Count));
-			List<long>.Enumerator enumerator3 = compareValueList.GetEnumerator();
+			List<long>.Enumerator compareValueEnumerator = compareValueList.GetEnumerator();
 			try
 			{
-				while (enumerator3.MoveNext())
+				while (compareValueEnumerator.MoveNext())
 				{
-					long current3 = enumerator3.Current;
-					global::XDR.Translator.Serializer.SaveLong(stream, current3);
+					long current = compareValueEnumerator.Current;
+					global::XDR.Translator.Serializer.SaveLong(stream, current);
 				}
 			}
 			finally
 			{
-				enumerator3.Dispose();
+				compareValueEnumerator.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(contentData.Count));
-			List<byte>.Enumerator enumerator4 = contentData.GetEnumerator();
+			List<byte>.Enumerator contentDataEnumerator = contentData.GetEnumerator();
 			try
 			{
-				while (enumerator4.MoveNext())
+				while (contentDataEnumerator.MoveNext())
 				{
-					byte current4 = enumerator4.Current;
-					global::XDR.Translator.Serializer.SaveByte(stream, current4);
+					byte current = contentDataEnumerator.Current;
+					global::XDR.Translator.Serializer.SaveByte(stream, current);
 				}
 			}
 			finally
 			{
-				enumerator4.Dispose();
+				contentDataEnumerator.Dispose();
 			}
 		}
 		public override void Load(BinaryReader stream)
 		{
 			if (!bSubMessageFlag)
 			{
-				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (num != nMsgID)
+				int msgId = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				if (msgId != nMsgID)
 				{
 					throw new global::XDR.XDRException("ReqArg_XL_RequestRoomServerToJoinRoomRandomly_1.Load() - Invalid message identifier");
 				}
@@ -373,27 +373,27 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public override int GetLength()
 		{
-			int num = 0;
+			int length = 0;
 			if (!bSubMessageFlag)
 			{
-				num += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
+				length += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
 			}
-			num += global::XDR.Translator.Serializer.GetIntLength(errCode);
-			num += global::XDR.Translator.Serializer.GetUIntLength(roomId);
-			num += global::XDR.Translator.Serializer.GetStringLength(roomServerXpnAddr, "utf-8");
-			num += global::XDR.Translator.Serializer.GetByteLength(roomSessionType);
+			length += global::XDR.Translator.Serializer.GetIntLength(errCode);
+			length += global::XDR.Translator.Serializer.GetUIntLength(roomId);
+			length += global::XDR.Translator.Serializer.GetStringLength(roomServerXpnAddr, "utf-8");
+			length += global::XDR.Translator.Serializer.GetByteLength(roomSessionType);
 			// This is the 4-byte contentData count prefix, which matches the raw Int32 that Save
 			// writes.
-			num += 4;
+			length += 4;
 			List<byte>.Enumerator enumerator = contentData.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
 					byte current = enumerator.Current;
-					num += global::XDR.Translator.Serializer.GetByteLength(current);
+					length += global::XDR.Translator.Serializer.GetByteLength(current);
 				}
-				return num;
+				return length;
 			}
 			finally
 			{
@@ -429,8 +429,8 @@ namespace DRADAVIO.Client._XRPCArgs
 		{
 			if (!bSubMessageFlag)
 			{
-				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (num != nMsgID)
+				int msgId = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				if (msgId != nMsgID)
 				{
 					throw new global::XDR.XDRException("AnsArg_XL_RequestRoomServerToJoinRoomRandomly_1.Load() - Invalid message identifier");
 				}
@@ -483,69 +483,69 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public override int GetLength()
 		{
-			int num = 0;
+			int length = 0;
 			if (!bSubMessageFlag)
 			{
-				num += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
+				length += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
 			}
 			// There are four count prefixes of 4 bytes each, added whether or not the lists are
 			// empty.
-			num += 4;
+			length += 4;
 			List<uint>.Enumerator enumerator = roomFilterList.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
 					uint current = enumerator.Current;
-					num += global::XDR.Translator.Serializer.GetUIntLength(current);
+					length += global::XDR.Translator.Serializer.GetUIntLength(current);
 				}
 			}
 			finally
 			{
 				enumerator.Dispose();
 			}
-			num += 4;
-			List<byte>.Enumerator enumerator2 = compareModeList.GetEnumerator();
+			length += 4;
+			List<byte>.Enumerator compareModeEnumerator = compareModeList.GetEnumerator();
 			try
 			{
-				while (enumerator2.MoveNext())
+				while (compareModeEnumerator.MoveNext())
 				{
-					byte current2 = enumerator2.Current;
-					num += global::XDR.Translator.Serializer.GetByteLength(current2);
+					byte current = compareModeEnumerator.Current;
+					length += global::XDR.Translator.Serializer.GetByteLength(current);
 				}
 			}
 			finally
 			{
-				enumerator2.Dispose();
+				compareModeEnumerator.Dispose();
 			}
-			num += 4;
-			List<long>.Enumerator enumerator3 = compareValueList.GetEnumerator();
+			length += 4;
+			List<long>.Enumerator compareValueEnumerator = compareValueList.GetEnumerator();
 			try
 			{
-				while (enumerator3.MoveNext())
+				while (compareValueEnumerator.MoveNext())
 				{
-					long current3 = enumerator3.Current;
-					num += global::XDR.Translator.Serializer.GetLongLength(current3);
+					long current = compareValueEnumerator.Current;
+					length += global::XDR.Translator.Serializer.GetLongLength(current);
 				}
 			}
 			finally
 			{
-				enumerator3.Dispose();
+				compareValueEnumerator.Dispose();
 			}
-			num += 4;
-			List<byte>.Enumerator enumerator4 = contentData.GetEnumerator();
+			length += 4;
+			List<byte>.Enumerator contentDataEnumerator = contentData.GetEnumerator();
 			try
 			{
-				while (enumerator4.MoveNext())
+				while (contentDataEnumerator.MoveNext())
 				{
-					byte current4 = enumerator4.Current;
-					num += global::XDR.Translator.Serializer.GetByteLength(current4);
+					byte current = contentDataEnumerator.Current;
+					length += global::XDR.Translator.Serializer.GetByteLength(current);
 				}
-				return num;
+				return length;
 			}
 			finally
 			{
-				enumerator4.Dispose();
+				contentDataEnumerator.Dispose();
 			}
 		}
 		public override void Save(BinaryWriter stream)
@@ -569,56 +569,56 @@ namespace DRADAVIO.Client._XRPCArgs
 				enumerator.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(compareModeList.Count));
-			List<byte>.Enumerator enumerator2 = compareModeList.GetEnumerator();
+			List<byte>.Enumerator compareModeEnumerator = compareModeList.GetEnumerator();
 			try
 			{
-				while (enumerator2.MoveNext())
+				while (compareModeEnumerator.MoveNext())
 				{
-					byte current2 = enumerator2.Current;
-					global::XDR.Translator.Serializer.SaveByte(stream, current2);
+					byte current = compareModeEnumerator.Current;
+					global::XDR.Translator.Serializer.SaveByte(stream, current);
 				}
 			}
 			finally
 			{
-				enumerator2.Dispose();
+				compareModeEnumerator.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(compareValueList.Count));
-			List<long>.Enumerator enumerator3 = compareValueList.GetEnumerator();
+			List<long>.Enumerator compareValueEnumerator = compareValueList.GetEnumerator();
 			try
 			{
-				while (enumerator3.MoveNext())
+				while (compareValueEnumerator.MoveNext())
 				{
-					long current3 = enumerator3.Current;
-					global::XDR.Translator.Serializer.SaveLong(stream, current3);
+					long current = compareValueEnumerator.Current;
+					global::XDR.Translator.Serializer.SaveLong(stream, current);
 				}
 			}
 			finally
 			{
-				enumerator3.Dispose();
+				compareValueEnumerator.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(contentData.Count));
-			List<byte>.Enumerator enumerator4 = contentData.GetEnumerator();
+			List<byte>.Enumerator contentDataEnumerator = contentData.GetEnumerator();
 			try
 			{
-				while (enumerator4.MoveNext())
+				while (contentDataEnumerator.MoveNext())
 				{
-					byte current4 = enumerator4.Current;
-					global::XDR.Translator.Serializer.SaveByte(stream, current4);
+					byte current = contentDataEnumerator.Current;
+					global::XDR.Translator.Serializer.SaveByte(stream, current);
 				}
 			}
 			finally
 			{
-				enumerator4.Dispose();
+				contentDataEnumerator.Dispose();
 			}
 		}
 		public override void Load(BinaryReader stream)
 		{
 			if (!bSubMessageFlag)
 			{
-				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				int msgId = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
 				// This accepts the same ID as the _1 request, so a stream written by either class
 				// loads into this one.
-				if (num != nMsgID)
+				if (msgId != nMsgID)
 				{
 					throw new global::XDR.XDRException("ReqArg_XL_RequestRoomServerToJoinRoomRandomly_2.Load() - Invalid message identifier");
 				}
@@ -683,25 +683,25 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public override int GetLength()
 		{
-			int num = 0;
+			int length = 0;
 			if (!bSubMessageFlag)
 			{
-				num += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
+				length += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
 			}
-			num += global::XDR.Translator.Serializer.GetIntLength(errCode);
-			num += global::XDR.Translator.Serializer.GetUIntLength(roomId);
-			num += global::XDR.Translator.Serializer.GetStringLength(roomServerXpnAddr, "utf-8");
-			num += global::XDR.Translator.Serializer.GetByteLength(roomSessionType);
-			num += 4;
+			length += global::XDR.Translator.Serializer.GetIntLength(errCode);
+			length += global::XDR.Translator.Serializer.GetUIntLength(roomId);
+			length += global::XDR.Translator.Serializer.GetStringLength(roomServerXpnAddr, "utf-8");
+			length += global::XDR.Translator.Serializer.GetByteLength(roomSessionType);
+			length += 4;
 			List<byte>.Enumerator enumerator = contentData.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
 					byte current = enumerator.Current;
-					num += global::XDR.Translator.Serializer.GetByteLength(current);
+					length += global::XDR.Translator.Serializer.GetByteLength(current);
 				}
-				return num;
+				return length;
 			}
 			finally
 			{
@@ -737,8 +737,8 @@ namespace DRADAVIO.Client._XRPCArgs
 		{
 			if (!bSubMessageFlag)
 			{
-				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (num != nMsgID)
+				int msgId = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				if (msgId != nMsgID)
 				{
 					throw new global::XDR.XDRException("AnsArg_XL_RequestRoomServerToJoinRoomRandomly_2.Load() - Invalid message identifier");
 				}
@@ -790,56 +790,56 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public override int GetLength()
 		{
-			int num = 0;
+			int length = 0;
 			if (!bSubMessageFlag)
 			{
-				num += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
+				length += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
 			}
 			// With all lists empty and sub-message mode on, the length is 3 × 4 = 12.
-			num += 4;
+			length += 4;
 			List<uint>.Enumerator enumerator = lobbyUserFilterFlagList.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
 					uint current = enumerator.Current;
-					num += global::XDR.Translator.Serializer.GetUIntLength(current);
+					length += global::XDR.Translator.Serializer.GetUIntLength(current);
 				}
 			}
 			finally
 			{
 				enumerator.Dispose();
 			}
-			num += 4;
-			List<byte>.Enumerator enumerator2 = compareModeList.GetEnumerator();
+			length += 4;
+			List<byte>.Enumerator compareModeEnumerator = compareModeList.GetEnumerator();
 			try
 			{
-				while (enumerator2.MoveNext())
+				while (compareModeEnumerator.MoveNext())
 				{
-					byte current2 = enumerator2.Current;
-					num += global::XDR.Translator.Serializer.GetByteLength(current2);
+					byte current = compareModeEnumerator.Current;
+					length += global::XDR.Translator.Serializer.GetByteLength(current);
 				}
 			}
 			finally
 			{
-				enumerator2.Dispose();
+				compareModeEnumerator.Dispose();
 			}
-			num += 4;
-			List<long>.Enumerator enumerator3 = compareValueList.GetEnumerator();
+			length += 4;
+			List<long>.Enumerator compareValueEnumerator = compareValueList.GetEnumerator();
 			try
 			{
-				while (enumerator3.MoveNext())
+				while (compareValueEnumerator.MoveNext())
 				{
-					long current3 = enumerator3.Current;
-					num += global::XDR.Translator.Serializer.GetLongLength(current3);
+					long current = compareValueEnumerator.Current;
+					length += global::XDR.Translator.Serializer.GetLongLength(current);
 				}
 				// The last list's loop returns the total from inside try, and the finally block
 				// still disposes the enumerator.
-				return num;
+				return length;
 			}
 			finally
 			{
-				enumerator3.Dispose();
+				compareValueEnumerator.Dispose();
 			}
 		}
 		public override void Save(BinaryWriter stream)
@@ -865,40 +865,40 @@ namespace DRADAVIO.Client._XRPCArgs
 				enumerator.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(compareModeList.Count));
-			List<byte>.Enumerator enumerator2 = compareModeList.GetEnumerator();
+			List<byte>.Enumerator compareModeEnumerator = compareModeList.GetEnumerator();
 			try
 			{
-				while (enumerator2.MoveNext())
+				while (compareModeEnumerator.MoveNext())
 				{
-					byte current2 = enumerator2.Current;
-					global::XDR.Translator.Serializer.SaveByte(stream, current2);
+					byte current = compareModeEnumerator.Current;
+					global::XDR.Translator.Serializer.SaveByte(stream, current);
 				}
 			}
 			finally
 			{
-				enumerator2.Dispose();
+				compareModeEnumerator.Dispose();
 			}
 			stream.Write(global::System.Net.IPAddress.HostToNetworkOrder(compareValueList.Count));
-			List<long>.Enumerator enumerator3 = compareValueList.GetEnumerator();
+			List<long>.Enumerator compareValueEnumerator = compareValueList.GetEnumerator();
 			try
 			{
-				while (enumerator3.MoveNext())
+				while (compareValueEnumerator.MoveNext())
 				{
-					long current3 = enumerator3.Current;
-					global::XDR.Translator.Serializer.SaveLong(stream, current3);
+					long current = compareValueEnumerator.Current;
+					global::XDR.Translator.Serializer.SaveLong(stream, current);
 				}
 			}
 			finally
 			{
-				enumerator3.Dispose();
+				compareValueEnumerator.Dispose();
 			}
 		}
 		public override void Load(BinaryReader stream)
 		{
 			if (!bSubMessageFlag)
 			{
-				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (num != nMsgID)
+				int msgId = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				if (msgId != nMsgID)
 				{
 					throw new global::XDR.XDRException("ReqArg_XL_GetTotalLobbyUserCount_1.Load() - Invalid message identifier");
 				}
@@ -956,14 +956,14 @@ namespace DRADAVIO.Client._XRPCArgs
 		}
 		public override int GetLength()
 		{
-			int num = 0;
+			int length = 0;
 			if (!bSubMessageFlag)
 			{
-				num += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
+				length += global::XDR.Translator.Serializer.GetIntLength(nMsgID);
 			}
-			num += global::XDR.Translator.Serializer.GetIntLength(errCode);
+			length += global::XDR.Translator.Serializer.GetIntLength(errCode);
 			// The users field is counted last to match the order of Save and Load.
-			return num + global::XDR.Translator.Serializer.GetUIntLength(users);
+			return length + global::XDR.Translator.Serializer.GetUIntLength(users);
 		}
 		public override void Save(BinaryWriter stream)
 		{
@@ -978,8 +978,8 @@ namespace DRADAVIO.Client._XRPCArgs
 		{
 			if (!bSubMessageFlag)
 			{
-				int num = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (num != nMsgID)
+				int msgId = global::System.Net.IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				if (msgId != nMsgID)
 				{
 					throw new global::XDR.XDRException("AnsArg_XL_GetTotalLobbyUserCount_1.Load() - Invalid message identifier");
 				}
