@@ -78,8 +78,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			{
 				// Read only when the flag is false; a wrong ID stops the load with an
 				// XDRException.
-				int a = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (a != AnsArg_XR_LeaveRoom_1.nMsgID)
+				int msgId = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				if (msgId != AnsArg_XR_LeaveRoom_1.nMsgID)
 				{
 					throw new XDRException("AnsArg_XR_LeaveRoom_1.Load() - Invalid message identifier");
 				}
@@ -87,8 +87,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			this.errCode = Serializer.LoadInt(stream);
 			// Clearing first keeps a reused instance from accumulating bytes across loads.
 			this.contentData.Clear();
-			int num = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				this.contentData.Add(Serializer.LoadByte(stream));
 			}

@@ -79,8 +79,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			if (!this.bSubMessageFlag)
 			{
 				// A mismatched ID throws before errCode or hasPassword are changed.
-				int a = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (a != AnsArg_XR_SetRoomPassword_1.nMsgID)
+				int msgId = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				if (msgId != AnsArg_XR_SetRoomPassword_1.nMsgID)
 				{
 					throw new XDRException("AnsArg_XR_SetRoomPassword_1.Load() - Invalid message identifier");
 				}
@@ -89,8 +89,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			this.hasPassword = Serializer.LoadBoolean(stream);
 			// Cleared so a reused instance holds only the newly read bytes.
 			this.contentData.Clear();
-			int num = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				this.contentData.Add(Serializer.LoadByte(stream));
 			}

@@ -93,8 +93,8 @@ namespace DRADAVIO.Client._XRPCArgs
 		{
 			if (!this.bSubMessageFlag)
 			{
-				int a = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (a != AnsArg_XR_SetRoomProperty_1.nMsgID)
+				int msgId = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				if (msgId != AnsArg_XR_SetRoomProperty_1.nMsgID)
 				{
 					throw new XDRException("AnsArg_XR_SetRoomProperty_1.Load() - Invalid message identifier");
 				}
@@ -108,8 +108,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			// Cleared so reused instances start from an empty list before the counted bytes are
 			// added.
 			this.contentData.Clear();
-			int num = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				this.contentData.Add(Serializer.LoadByte(stream));
 			}

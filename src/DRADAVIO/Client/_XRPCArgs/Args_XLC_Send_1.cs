@@ -42,8 +42,8 @@ namespace DRADAVIO.Client._XRPCArgs
 		{
 			contentData.Clear();
 			// A negative count leaves contentData empty rather than failing.
-			int nGurListLength = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < nGurListLength; i++) {
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++) {
 				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}

@@ -87,9 +87,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < contentDataCount; i++)
 			{
-				byte temp;
-				temp = Serializer.LoadByte(stream);
-				contentData.Add(temp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 
@@ -152,9 +150,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < contentDataCount; i++)
 			{
-				byte temp;
-				temp = Serializer.LoadByte(stream);
-				contentData.Add(temp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 
@@ -217,9 +213,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < contentDataCount; i++)
 			{
-				byte temp;
-				temp = Serializer.LoadByte(stream);
-				contentData.Add(temp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 
@@ -297,9 +291,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < contentDataCount; i++)
 			{
-				byte temp;
-				temp = Serializer.LoadByte(stream);
-				contentData.Add(temp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 
@@ -361,18 +353,14 @@ namespace DRADAVIO.Client._XRPCArgs
 			int userNoCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < userNoCount; i++)
 			{
-				ulong temp1;
-				temp1 = Serializer.LoadULong(stream);
-				userNoList.Add(temp1);
+				userNoList.Add(Serializer.LoadULong(stream));
 			}
 
 			networkStatusList.Clear();
 			int networkStatusCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < networkStatusCount; i++)
 			{
-				int temp2;
-				temp2 = Serializer.LoadInt(stream);
-				networkStatusList.Add(temp2);
+				networkStatusList.Add(Serializer.LoadInt(stream));
 			}
 		}
 

@@ -50,9 +50,7 @@ namespace DRADAVIO.Client._XRPCArgs
 			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
 			for (int i = 0; i < contentDataCount; i++)
 			{
-				byte temp;
-				temp =  Serializer.LoadByte(stream);
-				contentData.Add(temp);
+				contentData.Add(Serializer.LoadByte(stream));
 			}
 		}
 

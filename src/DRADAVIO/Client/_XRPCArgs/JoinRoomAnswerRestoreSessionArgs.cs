@@ -187,9 +187,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				usnList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.UInt64 element;
-					element = (XDR.Translator.Serializer.LoadULong(stream));
-					usnList.Add(element);
+					usnList.Add(XDR.Translator.Serializer.LoadULong(stream));
 				}
 			}
 			{
@@ -197,9 +195,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				userIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					string element;
-					element = (DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
-					userIdList.Add(element);
+					userIdList.Add(DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
 				}
 			}
 			{
@@ -207,9 +203,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				nickList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					string element;
-					element = (DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
-					nickList.Add(element);
+					nickList.Add(DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
 				}
 			}
 			{
@@ -217,9 +211,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				ageList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.Byte element;
-					element = (XDR.Translator.Serializer.LoadByte(stream));
-					ageList.Add(element);
+					ageList.Add(XDR.Translator.Serializer.LoadByte(stream));
 				}
 			}
 			{
@@ -227,9 +219,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				genderList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.Byte element;
-					element = (XDR.Translator.Serializer.LoadByte(stream));
-					genderList.Add(element);
+					genderList.Add(XDR.Translator.Serializer.LoadByte(stream));
 				}
 			}
 			{
@@ -237,9 +227,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				xpnIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.UInt32 element;
-					element = (XDR.Translator.Serializer.LoadUInt(stream));
-					xpnIdList.Add(element);
+					xpnIdList.Add(XDR.Translator.Serializer.LoadUInt(stream));
 				}
 			}
 			{
@@ -247,9 +235,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				p2pXpnIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.UInt32 element;
-					element = (XDR.Translator.Serializer.LoadUInt(stream));
-					p2pXpnIdList.Add(element);
+					p2pXpnIdList.Add(XDR.Translator.Serializer.LoadUInt(stream));
 				}
 			}
 			{
@@ -257,9 +243,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				avatarIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					string element;
-					element = (DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
-					avatarIdList.Add(element);
+					avatarIdList.Add(DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
 				}
 			}
 			{
@@ -267,9 +251,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				contentData.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.Byte element;
-					element = (XDR.Translator.Serializer.LoadByte(stream));
-					contentData.Add(element);
+					contentData.Add(XDR.Translator.Serializer.LoadByte(stream));
 				}
 			}
 		}
@@ -462,9 +444,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				usnList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.UInt64 element;
-					element = (XDR.Translator.Serializer.LoadULong(stream));
-					usnList.Add(element);
+					usnList.Add(XDR.Translator.Serializer.LoadULong(stream));
 				}
 			}
 			{
@@ -472,9 +452,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				userIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					string element;
-					element = (DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
-					userIdList.Add(element);
+					userIdList.Add(DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
 				}
 			}
 			{
@@ -482,9 +460,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				nickList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					string element;
-					element = (DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
-					nickList.Add(element);
+					nickList.Add(DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
 				}
 			}
 			{
@@ -492,9 +468,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				ageList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.Byte element;
-					element = (XDR.Translator.Serializer.LoadByte(stream));
-					ageList.Add(element);
+					ageList.Add(XDR.Translator.Serializer.LoadByte(stream));
 				}
 			}
 			{
@@ -502,9 +476,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				genderList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.Byte element;
-					element = (XDR.Translator.Serializer.LoadByte(stream));
-					genderList.Add(element);
+					genderList.Add(XDR.Translator.Serializer.LoadByte(stream));
 				}
 			}
 			{
@@ -512,9 +484,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				xpnIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.UInt32 element;
-					element = (XDR.Translator.Serializer.LoadUInt(stream));
-					xpnIdList.Add(element);
+					xpnIdList.Add(XDR.Translator.Serializer.LoadUInt(stream));
 				}
 			}
 			{
@@ -522,9 +492,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				p2pXpnIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.UInt32 element;
-					element = (XDR.Translator.Serializer.LoadUInt(stream));
-					p2pXpnIdList.Add(element);
+					p2pXpnIdList.Add(XDR.Translator.Serializer.LoadUInt(stream));
 				}
 			}
 			{
@@ -532,9 +500,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				avatarIdList.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					string element;
-					element = (DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
-					avatarIdList.Add(element);
+					avatarIdList.Add(DRADAVIOUtils.MakeStringNonNull(XDR.Translator.Serializer.LoadString(stream, "utf-8")));
 				}
 			}
 			{
@@ -542,9 +508,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				contentData.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.Byte element;
-					element = (XDR.Translator.Serializer.LoadByte(stream));
-					contentData.Add(element);
+					contentData.Add(XDR.Translator.Serializer.LoadByte(stream));
 				}
 			}
 		}
@@ -658,9 +622,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				lobbyUserToken.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.Byte element;
-					element = (XDR.Translator.Serializer.LoadByte(stream));
-					lobbyUserToken.Add(element);
+					lobbyUserToken.Add(XDR.Translator.Serializer.LoadByte(stream));
 				}
 			}
 			{
@@ -668,9 +630,7 @@ namespace DRADAVIO.Client._XRPCArgs
 				contentData.Clear();
 				for(int i = 0 ; i < nCount ; ++i)
 				{
-					System.Byte element;
-					element = (XDR.Translator.Serializer.LoadByte(stream));
-					contentData.Add(element);
+					contentData.Add(XDR.Translator.Serializer.LoadByte(stream));
 				}
 			}
 		}

@@ -71,16 +71,16 @@ namespace DRADAVIO.Client._XRPCArgs
 		{
 			if (!this.bSubMessageFlag)
 			{
-				int a = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (a != ReqArg_XR_GetRoomUserList_1.nMsgID)
+				int msgId = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				if (msgId != ReqArg_XR_GetRoomUserList_1.nMsgID)
 				{
 					throw new XDRException("ReqArg_XR_GetRoomUserList_1.Load() - Invalid message identifier");
 				}
 			}
 			// Cleared so old content does not mix with the bytes read next.
 			this.contentData.Clear();
-			int num = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				this.contentData.Add(Serializer.LoadByte(stream));
 			}

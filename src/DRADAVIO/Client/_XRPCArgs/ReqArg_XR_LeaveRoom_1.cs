@@ -75,8 +75,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			{
 				// A mismatched ID throws before any field is touched, leaving contentData as it
 				// was.
-				int a = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (a != ReqArg_XR_LeaveRoom_1.nMsgID)
+				int msgId = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				if (msgId != ReqArg_XR_LeaveRoom_1.nMsgID)
 				{
 					throw new XDRException("ReqArg_XR_LeaveRoom_1.Load() - Invalid message identifier");
 				}
@@ -84,8 +84,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			// Cleared so a reused instance does not keep bytes from an earlier Load; a count of
 			// zero or less leaves it empty.
 			this.contentData.Clear();
-			int num = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				this.contentData.Add(Serializer.LoadByte(stream));
 			}

@@ -74,8 +74,8 @@ namespace DRADAVIO.Client._XRPCArgs
 		{
 			if (!this.bSubMessageFlag)
 			{
-				int a = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (a != ReqArg_XR_SetRoomPassword_1.nMsgID)
+				int msgId = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				if (msgId != ReqArg_XR_SetRoomPassword_1.nMsgID)
 				{
 					throw new XDRException("ReqArg_XR_SetRoomPassword_1.Load() - Invalid message identifier");
 				}
@@ -84,8 +84,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			this.roomPassword = DRADAVIOUtils.MakeStringNonNull(Serializer.LoadString(stream, "utf-8"));
 			// Cleared first so bytes from an earlier load are dropped.
 			this.contentData.Clear();
-			int num = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				this.contentData.Add(Serializer.LoadByte(stream));
 			}

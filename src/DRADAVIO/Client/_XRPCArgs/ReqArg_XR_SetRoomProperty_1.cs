@@ -90,8 +90,8 @@ namespace DRADAVIO.Client._XRPCArgs
 		{
 			if (!this.bSubMessageFlag)
 			{
-				int a = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-				if (a != ReqArg_XR_SetRoomProperty_1.nMsgID)
+				int msgId = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+				if (msgId != ReqArg_XR_SetRoomProperty_1.nMsgID)
 				{
 					throw new XDRException("ReqArg_XR_SetRoomProperty_1.Load() - Invalid message identifier");
 				}
@@ -103,8 +103,8 @@ namespace DRADAVIO.Client._XRPCArgs
 			this.gameState = Serializer.LoadUInt(stream);
 			// Cleared so bytes from an earlier load do not remain.
 			this.contentData.Clear();
-			int num = IPAddress.NetworkToHostOrder(stream.ReadInt32());
-			for (int i = 0; i < num; i++)
+			int contentDataCount = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+			for (int i = 0; i < contentDataCount; i++)
 			{
 				this.contentData.Add(Serializer.LoadByte(stream));
 			}
