@@ -75,39 +75,39 @@ namespace DRADAVIO.Client._XRPCArgs
             // The seven lists are written as separate counted arrays; nothing in this class checks
             // that they have the same length.
             nByteCount += 4; // usnList Count의 byte수
-            foreach (var usnList in usnList)
+            foreach (var element in usnList)
             {
-                nByteCount += Serializer.GetULongLength(usnList);
+                nByteCount += Serializer.GetULongLength(element);
             }
             nByteCount += 4; // userIdList Count의 byte수
-            foreach (var userIdList in userIdList)
+            foreach (var element in userIdList)
             {
-                nByteCount += Serializer.GetStringLength(userIdList, "utf-8");
+                nByteCount += Serializer.GetStringLength(element, "utf-8");
             }
             nByteCount += 4; // nickList Count의 byte수
-            foreach (var nickList in nickList)
+            foreach (var element in nickList)
             {
-                nByteCount += Serializer.GetStringLength(nickList, "utf-8");
+                nByteCount += Serializer.GetStringLength(element, "utf-8");
             }
             nByteCount += 4; // ageList Count의 byte수
-            foreach (var ageList in ageList)
+            foreach (var element in ageList)
             {
-                nByteCount += Serializer.GetByteLength(ageList);
+                nByteCount += Serializer.GetByteLength(element);
             }
             nByteCount += 4; // genderList Count의 byte수
-            foreach (var genderList in genderList)
+            foreach (var element in genderList)
             {
-                nByteCount += Serializer.GetByteLength(genderList);
+                nByteCount += Serializer.GetByteLength(element);
             }
             nByteCount += 4; // avatarIdList Count의 byte수
-            foreach (var avatarIdList in avatarIdList)
+            foreach (var element in avatarIdList)
             {
-                nByteCount += Serializer.GetStringLength(avatarIdList, "utf-8");
+                nByteCount += Serializer.GetStringLength(element, "utf-8");
             }
             nByteCount += 4; // contentData Count의 byte수
-            foreach (var contentData in contentData)
+            foreach (var element in contentData)
             {
-                nByteCount += Serializer.GetByteLength(contentData);
+                nByteCount += Serializer.GetByteLength(element);
             }
 
             return nByteCount;
@@ -127,26 +127,26 @@ namespace DRADAVIO.Client._XRPCArgs
             // Counts go out as big-endian Int32 through HostToNetworkOrder, the same order Load
             // reverses.
             stream.Write(IPAddress.HostToNetworkOrder(usnList.Count));
-            foreach (var usnList in usnList)
-                Serializer.SaveULong(stream, usnList);
+            foreach (var element in usnList)
+                Serializer.SaveULong(stream, element);
             stream.Write(IPAddress.HostToNetworkOrder(userIdList.Count));
-            foreach (var userIdList in userIdList)
-                Serializer.SaveString(stream, userIdList, "utf-8");
+            foreach (var element in userIdList)
+                Serializer.SaveString(stream, element, "utf-8");
             stream.Write(IPAddress.HostToNetworkOrder(nickList.Count));
-            foreach (var nickList in nickList)
-                Serializer.SaveString(stream, nickList, "utf-8");
+            foreach (var element in nickList)
+                Serializer.SaveString(stream, element, "utf-8");
             stream.Write(IPAddress.HostToNetworkOrder(ageList.Count));
-            foreach (var ageList in ageList)
-                Serializer.SaveByte(stream, ageList);
+            foreach (var element in ageList)
+                Serializer.SaveByte(stream, element);
             stream.Write(IPAddress.HostToNetworkOrder(genderList.Count));
-            foreach (var genderList in genderList)
-                Serializer.SaveByte(stream, genderList);
+            foreach (var element in genderList)
+                Serializer.SaveByte(stream, element);
             stream.Write(IPAddress.HostToNetworkOrder(avatarIdList.Count));
-            foreach (var avatarIdList in avatarIdList)
-                Serializer.SaveString(stream, avatarIdList, "utf-8");
+            foreach (var element in avatarIdList)
+                Serializer.SaveString(stream, element, "utf-8");
             stream.Write(IPAddress.HostToNetworkOrder(contentData.Count));
-            foreach (var contentData in contentData)
-                Serializer.SaveByte(stream, contentData);
+            foreach (var element in contentData)
+                Serializer.SaveByte(stream, element);
         }
 
         /// <summary>

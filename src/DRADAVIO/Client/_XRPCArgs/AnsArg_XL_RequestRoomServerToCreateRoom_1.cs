@@ -65,9 +65,9 @@ namespace DRADAVIO.Client._XRPCArgs
             nByteCount += Serializer.GetStringLength(roomServerXpnAddr, "utf-8");
             nByteCount += Serializer.GetByteLength(roomSessionType);
             nByteCount += 4; // contentData Count의 byte수
-            foreach (var contentData in contentData)
+            foreach (var element in contentData)
             {
-                nByteCount += Serializer.GetByteLength(contentData);
+                nByteCount += Serializer.GetByteLength(element);
             }
 
             return nByteCount;
@@ -86,8 +86,8 @@ namespace DRADAVIO.Client._XRPCArgs
             Serializer.SaveString(stream, roomServerXpnAddr, "utf-8");
             Serializer.SaveByte(stream, roomSessionType);
             stream.Write(IPAddress.HostToNetworkOrder(contentData.Count));
-            foreach (var contentData in contentData)
-                Serializer.SaveByte(stream, contentData);
+            foreach (var element in contentData)
+                Serializer.SaveByte(stream, element);
         }
 
         public override void Load(BinaryReader stream)

@@ -62,9 +62,9 @@ namespace DRADAVIO.Client._XRPCArgs
             nByteCount += Serializer.GetULongLength(usn);
             nByteCount += Serializer.GetUIntLength(roomNo);
             nByteCount += 4; // contentData Count의 byte수
-            foreach (var contentData in contentData)
+            foreach (var element in contentData)
             {
-                nByteCount += Serializer.GetByteLength(contentData);
+                nByteCount += Serializer.GetByteLength(element);
             }
 
             return nByteCount;
@@ -80,8 +80,8 @@ namespace DRADAVIO.Client._XRPCArgs
             Serializer.SaveULong(stream, usn);
             Serializer.SaveUInt(stream, roomNo);
             stream.Write(IPAddress.HostToNetworkOrder(contentData.Count));
-            foreach (var contentData in contentData)
-                Serializer.SaveByte(stream, contentData);
+            foreach (var element in contentData)
+                Serializer.SaveByte(stream, element);
         }
 
         public override void Load(BinaryReader stream)

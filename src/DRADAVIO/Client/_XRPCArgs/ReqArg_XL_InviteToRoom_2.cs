@@ -65,9 +65,9 @@ namespace DRADAVIO.Client._XRPCArgs
             nByteCount += Serializer.GetBooleanLength(routing);
             nByteCount += Serializer.GetUIntLength(lobbyId);
             nByteCount += 4; // contentData Count의 byte수
-            foreach (var contentData in contentData)
+            foreach (var element in contentData)
             {
-                nByteCount += Serializer.GetByteLength(contentData);
+                nByteCount += Serializer.GetByteLength(element);
             }
 
             return nByteCount;
@@ -86,8 +86,8 @@ namespace DRADAVIO.Client._XRPCArgs
             Serializer.SaveBoolean(stream, routing);
             Serializer.SaveUInt(stream, lobbyId);
             stream.Write(IPAddress.HostToNetworkOrder(contentData.Count));
-            foreach (var contentData in contentData)
-                Serializer.SaveByte(stream, contentData);
+            foreach (var element in contentData)
+                Serializer.SaveByte(stream, element);
         }
 
         public override void Load(BinaryReader stream)

@@ -59,9 +59,9 @@ namespace DRADAVIO.Client._XRPCArgs
                 nByteCount += Serializer.GetIntLength(nMsgID);
             nByteCount += Serializer.GetUIntLength(roomNo);
             nByteCount += 4; // contentData Count의 byte수
-            foreach (var contentData in contentData)
+            foreach (var element in contentData)
             {
-                nByteCount += Serializer.GetByteLength(contentData);
+                nByteCount += Serializer.GetByteLength(element);
             }
 
             return nByteCount;
@@ -76,8 +76,8 @@ namespace DRADAVIO.Client._XRPCArgs
                 stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
             Serializer.SaveUInt(stream, roomNo);
             stream.Write(IPAddress.HostToNetworkOrder(contentData.Count));
-            foreach (var contentData in contentData)
-                Serializer.SaveByte(stream, contentData);
+            foreach (var element in contentData)
+                Serializer.SaveByte(stream, element);
         }
 
         public override void Load(BinaryReader stream)

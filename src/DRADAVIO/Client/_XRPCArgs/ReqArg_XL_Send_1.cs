@@ -56,9 +56,9 @@ namespace DRADAVIO.Client._XRPCArgs
             if (bSubMessageFlag == false)
                 nByteCount += Serializer.GetIntLength(nMsgID);
             nByteCount += 4; // contentData Count의 byte수
-            foreach (var contentData in contentData)
+            foreach (var element in contentData)
             {
-                nByteCount += Serializer.GetByteLength(contentData);
+                nByteCount += Serializer.GetByteLength(element);
             }
 
             return nByteCount;
@@ -72,8 +72,8 @@ namespace DRADAVIO.Client._XRPCArgs
             if (bSubMessageFlag == false)
                 stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
             stream.Write(IPAddress.HostToNetworkOrder(contentData.Count));
-            foreach (var contentData in contentData)
-                Serializer.SaveByte(stream, contentData);
+            foreach (var element in contentData)
+                Serializer.SaveByte(stream, element);
         }
 
         public override void Load(BinaryReader stream)
