@@ -24,7 +24,7 @@ namespace DRADAVIO.Client
         private Socket cdsClientSocket_ = null;
         private MemoryStream cdsBuffer_ = null;
         private BinaryReader cdsStreamReader_ = null;
-        private LobbyManager.Req_GetLobbyInfoListContext contextArray_ = null;
+        private LobbyManager.Req_GetLobbyInfoListContext cdsReqContext_ = null;
         private EventHandler eventHandler_ = null;
         private ILobbyManagerCallback callback_ = null;
         private object data_ = null;
@@ -61,8 +61,8 @@ namespace DRADAVIO.Client
             {
                 for (int i = items.Value.GetCount(), j = 0; j < i; j++)
                 {
-                    Room room_ = (Room)items.Value.At(j);
-                    room_.Release(0x113F07);
+                    Room room = (Room)items.Value.At(j);
+                    room.Release(0x113F07);
                 }
             }
             myOrphanRooms_.Clear();
@@ -70,8 +70,8 @@ namespace DRADAVIO.Client
             {
                 for (int i = items.Value.GetCount(), j = 0; j < i; j++)
                 {
-                    Room room_ = (Room)items.Value.At(j);
-                    room_.Release(0x113F07);
+                    Room room = (Room)items.Value.At(j);
+                    room.Release(0x113F07);
                 }
             }
             myTempOrphanRooms_.Clear();
@@ -82,8 +82,8 @@ namespace DRADAVIO.Client
                 IRoomList rooms = lobby.GetMyRoomList();
                 for (int k = rooms.GetCount(), m = 0; m < k; m++)
                 {
-                    Room room_ = (Room)rooms.At(m);
-                    room_.Release(0x113F07);
+                    Room room = (Room)rooms.At(m);
+                    room.Release(0x113F07);
                 }
                 lobby.Release(0x113F07);
             }
@@ -149,7 +149,7 @@ namespace DRADAVIO.Client
             singletonInstance_.log_.DebugLog("LobbyManager.Req_GetLobbyInfoList");
 
             // Only one directory-list request can be outstanding. It shares a single socket,
-            // buffer and contextArray_, so an overlapping call is refused instead of queued.
+            // buffer and cdsReqContext_, so an overlapping call is refused instead of queued.
             if (isCdsReqInProgress_)
             {
                 singletonInstance_.log_.DebugLog("[LobbyManager.Req_LobbyInfoList] overlapped request is ignored.");
@@ -167,15 +167,15 @@ namespace DRADAVIO.Client
                 // The socket is stored in the field before BeginConnect, because CdsOnConnected
                 // compares its argument with cdsClientSocket_ to accept the result.
                 cdsClientSocket_ = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                TCPSocket.AsyncConnectContext context_ = new TCPSocket.AsyncConnectContext();
-                context_.s_ = cdsClientSocket_;
-                context_.resultCallback = this.CdsOnConnected;
-                context_.connectResultQueue_ = singletonInstance_.dradavioClient_.GetConnectResultQueue();
+                TCPSocket.AsyncConnectContext connectContext = new TCPSocket.AsyncConnectContext();
+                connectContext.s_ = cdsClientSocket_;
+                connectContext.resultCallback = this.CdsOnConnected;
+                connectContext.connectResultQueue_ = singletonInstance_.dradavioClient_.GetConnectResultQueue();
 
                 IPAddress ipAddress = IPAddress.Parse(ip);
                 IPEndPoint endPoint = new IPEndPoint(ipAddress, (int)port);
 
-                cdsClientSocket_.BeginConnect(endPoint, new AsyncCallback(TCPSocket.OnAsyncConnected), context_);
+                cdsClientSocket_.BeginConnect(endPoint, new AsyncCallback(TCPSocket.OnAsyncConnected), connectContext);
             }
             catch (ArgumentOutOfRangeException)
             {
@@ -216,10 +216,10 @@ namespace DRADAVIO.Client
             }
             req.order = "LobbyID";
             // The request body is built now but only sent once CdsOnConnected reports success.
-            // contextArray_ carries it together with the reqId used for the answer event.
-            contextArray_ = new LobbyManager.Req_GetLobbyInfoListContext();
-            contextArray_.reqId = reqId;
-            contextArray_.req = req;
+            // cdsReqContext_ carries it together with the reqId used for the answer event.
+            cdsReqContext_ = new LobbyManager.Req_GetLobbyInfoListContext();
+            cdsReqContext_.reqId = reqId;
+            cdsReqContext_.req = req;
 
             // The flag is set only once every step above has succeeded, so an early return never
             // leaves the manager blocked.
@@ -886,7 +886,7 @@ namespace DRADAVIO.Client
                 // The socket is reset before the error event is queued, so isCdsReqInProgress_ is
                 // already false when the caller sees the failure and can issue a new request.
                 ResetCdsData();
-                EVT_LOBBYMANAGER_ANS_GET_LOBBYINFOLIST eventReq = (EVT_LOBBYMANAGER_ANS_GET_LOBBYINFOLIST)eventHandler_.DeleteRequestItem(contextArray_.reqId);
+                EVT_LOBBYMANAGER_ANS_GET_LOBBYINFOLIST eventReq = (EVT_LOBBYMANAGER_ANS_GET_LOBBYINFOLIST)eventHandler_.DeleteRequestItem(cdsReqContext_.reqId);
                 if (null == eventReq)
                 {
                     singletonInstance_.log_.DebugLog(string.Format("[CdsOnConnected LobbyManager()] Cannot find connect request.", 0));
@@ -899,9 +899,9 @@ namespace DRADAVIO.Client
             }
 
             {
-                CDS_ReqChannelList req = contextArray_.req;
-                MemoryStream mem_ = new MemoryStream();
-                BinaryWriter writeStream = new BinaryWriter(mem_);
+                CDS_ReqChannelList req = cdsReqContext_.req;
+                MemoryStream mem = new MemoryStream();
+                BinaryWriter writeStream = new BinaryWriter(mem);
 
                 // length(payload)-4 = 0x*** -4byte
                 writeStream.Write(IPAddress.HostToNetworkOrder(req.GetLength()));
@@ -916,7 +916,7 @@ namespace DRADAVIO.Client
                     // Only a single Send is issued. Its result is judged by the SocketError value
                     // and the exceptions caught below, not by comparing nSent with the buffer
                     // length.
-                    nSent += cdsClientSocket_.Send(mem_.GetBuffer(), nSent, (int)mem_.Length - nSent, SocketFlags.None, out socketError);
+                    nSent += cdsClientSocket_.Send(mem.GetBuffer(), nSent, (int)mem.Length - nSent, SocketFlags.None, out socketError);
                     if (SocketError.Success == socketError)
                     {
                         isSuccess = true;
@@ -954,7 +954,7 @@ namespace DRADAVIO.Client
                 else
                 {
                     ResetCdsData();
-                    EVT_LOBBYMANAGER_ANS_GET_LOBBYINFOLIST eventReq = (EVT_LOBBYMANAGER_ANS_GET_LOBBYINFOLIST)eventHandler_.DeleteRequestItem(contextArray_.reqId);
+                    EVT_LOBBYMANAGER_ANS_GET_LOBBYINFOLIST eventReq = (EVT_LOBBYMANAGER_ANS_GET_LOBBYINFOLIST)eventHandler_.DeleteRequestItem(cdsReqContext_.reqId);
                     if (null == eventReq)
                     {
                         singletonInstance_.log_.DebugLog(string.Format("[CdsOnConnected LobbyManager()] Cannot find connect request.", 0));
@@ -988,7 +988,7 @@ namespace DRADAVIO.Client
                 int nReadable = cdsClientSocket_.Available;
                 if (nReadable > 0)
                 {
-                    CdsOnRecved(nReadable, contextArray_.reqId);
+                    CdsOnRecved(nReadable, cdsReqContext_.reqId);
                 }
             }
             catch (SocketException ex)
@@ -1075,8 +1075,7 @@ namespace DRADAVIO.Client
             }
             else
             {
-                LobbyInfoList ll = new LobbyInfoList(res.chnDataList);
-                eventReq.lobbyInfoList = ll;
+                eventReq.lobbyInfoList = new LobbyInfoList(res.chnDataList);
                 eventReq.errorCode = 0;
                 eventHandler_.QueueEvent(eventReq);
             }
